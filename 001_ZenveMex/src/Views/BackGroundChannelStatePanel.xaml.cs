@@ -1,0 +1,105 @@
+using LogWrapper;
+using System;
+using System.Linq;
+using BaseEngine;
+using System.Windows.Controls;
+using EngineWrapper;
+using System.Windows.Media;
+using EngineApiBase;
+using BaseTypes;
+using System.Windows;
+
+namespace ZenveMex.Views
+{
+    /// <summary>
+    /// Interaction logic for BackGroundChannelStatePanel.xaml
+    /// </summary>
+    public partial class BackGroundChannelStatePanel : UserControl
+    {
+        BackgroundPanelsManager manager;
+        string defaultCaption = "";
+        public GraphID graph = GraphID.Error;
+
+        public BackGroundChannelStatePanel(GraphID gr, string caption, object manag)
+        {
+            InitializeComponent();
+
+            manager = (BackgroundPanelsManager)manag;
+            graph = gr;
+            // The "Virtual device" caption is replaced by an empty string, so such a panel shows
+            // only the channel name.
+            defaultCaption = caption == "Virtual device" ? "" : caption;
+
+            mainCaption.Content = defaultCaption;
+
+            ShowPmsButtonIfNeed();
+        }
+
+        void ShowPmsButtonIfNeed()
+        {
+            bool hasPms = CMyOptions._m.m_MediaServer != null;
+            // The media-server button is shown only while a media server is configured; Hidden
+            // keeps its place in the header.
+            pmsButton.Visibility = hasPms ? Visibility.Visible : Visibility.Hidden;
+        }
+
+        public void SetFocus(bool in_foucs)
+        {
+            // The border brush stores the focus state, and IsPanelFocused reads it back, so any
+            // other code that sets BorderBrush also changes the reported focus.
+            BorderBrush = in_foucs ? Brushes.Black : null;
+        }
+
+        public bool IsPanelFocused()
+        {
+            return BorderBrush != null ? true : false;
+        }
+
+        public void AfterChannelChange(Channel ch)
+        {
+            // For example, caption "Tuner 1" and channel "News" give Tuner 1  "News" followed by a
+            // space; a null channel restores the plain caption.
+            if (ch != null)
+                mainCaption.Content = defaultCaption + "  \"" + ch.m_Caption + "\" ";
+            else
+                mainCaption.Content = defaultCaption;
+            ShowPmsButtonIfNeed();
+        }
+
+        private void pmsButton_Click(object sender, RoutedEventArgs e)
+        {
+            // The panel's graph is selected first so the settings dialog applies to this tuner.
+            ProgEngineWrapper.Owner.FindGraphByID(graph).Select();
+            // The media server is checked again at click time because it may have been removed
+            // since the button was shown.
+            if (CMyOptions._m.m_MediaServer != null)
+                ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper
+                .Module_ShowDialog(IntPtr.Zero, EModuleListType.MODULELIST_DIALOG, CMyOptions._m.m_MediaServer.ID);
+        }
+
+        private void closeButton_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+
+
+        public void UpdatePanelStatus()
+        {
+        }
+
+        public void UpdateRecordStatus(bool is_recording)
+        {
+        }
+
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            ShowPmsButtonIfNeed();
+        }
+
+        private void BackGroundChannelStatePanel_Click(object sender, RoutedEventArgs e)
+        {
+            ProgEngineWrapper.Owner.FindGraphByID(graph).Select();
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace ProgDvbEngine
+{
+    public class AudioProcessor
+    {
+        public class Equalizer
+        {
+        }
+
+        public class Settings
+        {
+            public bool bIsPressent;
+            public bool bEqualizerEnabled;
+            public bool bSpectrumEnabled;
+            public bool bAgcEnabled;
+        }
+
+        public class Spectrum
+        {
+        }
+    }
+}
