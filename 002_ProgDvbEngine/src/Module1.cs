@@ -15,10 +15,31 @@ using ProgDvbEngine.Dialogs;
 internal unsafe partial class Module1
 {
 	/// <summary>
+	/// Library names of the native engine and of the scheduler; their functions are bound by ordinal.
+	/// </summary>
+	internal const string EngineDll = "EngineApi.dll";
+	internal const string SchedulerDll = "ProgScheduler.dll";
+
+	/// <summary>
+	/// The scheduler instance, set when the scheduler starts and cleared by List.Done.
+	/// </summary>
+	internal unsafe static ProgScheduler.IProgScheduler* dn;
+
+	internal static DateTime GetUtcTimeFromEngineFormat(TDateTime t)
+	{
+		return DateTime.SpecifyKind(DateTime.FromOADate(t.m_Value), DateTimeKind.Utc);
+	}
+
+	internal static DateTime GetLocalTimeFromEngineFormat(TDateTime t)
+	{
+		return GetUtcTimeFromEngineFormat(t).ToLocalTime();
+	}
+
+	/// <summary>
 	/// Entry points are bound by ordinal, so each declared signature must match the export at that
 	/// ordinal exactly.
 	/// </summary>
-	[DllImport("", EntryPoint = "#11", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "Sleep", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint iMilliseconds);
@@ -27,7 +48,7 @@ internal unsafe partial class Module1
 	/// CRT string functions use Cdecl, where the caller cleans the stack; declaring them StdCall
 	/// would unbalance the stack after each call.
 	/// </summary>
-	[DllImport("", EntryPoint = "#84", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "wcscpy_s", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int wcscpy_s(char* strDest, uint numberOfElements, char* strSource);
@@ -36,518 +57,518 @@ internal unsafe partial class Module1
 	/// The U1 return marshalling matches a one-byte native bool. The default four-byte BOOL
 	/// marshalling would also read three unrelated bytes.
 	/// </summary>
-	[DllImport("", EntryPoint = "#124", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#124", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_SetBaseDialogStruct(SBase* base_params);
 
-	[DllImport("", EntryPoint = "#129", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#129", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Device_GetAttribute(TDeviceID* DevID, EDeviceAttribute.EEnum eAttrib);
 
-	[DllImport("", EntryPoint = "#130", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#130", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_GetBaseDialogStruct(SBase* base_params);
 
-	[DllImport("", EntryPoint = "#155", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "OutputDebugStringW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void OutputDebugStringW(char* lpOutputString);
 
-	[DllImport("", EntryPoint = "#154", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "wcsncpy_s", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int wcsncpy_s(char* strDest, uint numberOfElements, char* strSource, uint count);
 
-	[DllImport("", EntryPoint = "#191", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "DestroyWindow", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int DestroyWindow(HWND__* hWnd);
 
-	[DllImport("", EntryPoint = "#212", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "GetCurrentProcessId", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint GetCurrentProcessId();
 
-	[DllImport("", EntryPoint = "#214", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "CloseHandle", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int CloseHandle(void* hObject);
 
-	[DllImport("", EntryPoint = "#244", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("psapi.dll", EntryPoint = "GetProcessImageFileNameW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern uint GetProcessImageFileNameW(void* hProcess, char* lpImageFileName, uint nSize);
 
-	[DllImport("", EntryPoint = "#287", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "TrackPopupMenu", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int TrackPopupMenu(HMENU__* hMenu, uint uFlags, int x, int y, int nReserved, HWND__* hWnd, tagRECT* prcRect);
 
-	[DllImport("", EntryPoint = "#399", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "UnregisterClassW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int UnregisterClassW(char* lpClassName, HINSTANCE__* hInstance);
 
-	[DllImport("", EntryPoint = "#410", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "_wcsicmp", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int wcsicmp(char* string1, char* string2);
 
-	[DllImport("", EntryPoint = "#456", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "GetParent", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HWND__* GetParent(HWND__* hWnd);
 
-	[DllImport("", EntryPoint = "#515", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "LoadCursorW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HICON__* LoadCursorW(HINSTANCE__* hInstance, char* lpCursorName);
 
-	[DllImport("", EntryPoint = "#533", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "GetMenuItemInfoW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int GetMenuItemInfoW(HMENU__* hMenu, uint uItem, int fByPosition, tagMENUITEMINFOW* lpmii);
 
-	[DllImport("", EntryPoint = "#544", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "GetClassInfoW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int GetClassInfoW(HINSTANCE__* hInstance, char* lpClassName, tagWNDCLASSW* lpWndClass);
 
-	[DllImport("", EntryPoint = "#609", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "GetModuleFileNameW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern uint GetModuleFileNameW(HINSTANCE__* hModule, char* lpFilename, uint nSize);
 
-	[DllImport("", EntryPoint = "#615", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "wcsstr", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern char* wcsstr(char* string1, char* string2);
 
-	[DllImport("", EntryPoint = "#616", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "_wcslwr_s", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int _wcslwr_s(char* _String, uint _SizeInWords);
 
-	[DllImport("", EntryPoint = "#141", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#141", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Device_CI_OpenMenu(int iSlot);
 
-	[DllImport("", EntryPoint = "#149", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#149", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_Diseq_DoCommand(SDiseqCommand* Command);
 
-	[DllImport("", EntryPoint = "#172", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#172", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Debug_GetInputTrafficInfo(int copyOfSRRD_Guid, SInputTrafficInfo* info);
 
-	[DllImport("", EntryPoint = "#183", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#183", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_Diseq_GetUsalsSettings(SUsalsSettings* Param);
 
-	[DllImport("", EntryPoint = "#213", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#213", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Engine_SetChannel(TSetChannelParams* parameters);
 
-	[DllImport("", EntryPoint = "#221", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#221", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_About(TAboutEngine* aboutData);
 
-	[DllImport("", EntryPoint = "#278", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#278", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Teletext_SetSettings(int iDataForm, STeletextSettings* par);
 
-	[DllImport("", EntryPoint = "#288", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#288", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Playback_Play(char* fileName);
 
-	[DllImport("", EntryPoint = "#300", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#300", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_GetSignalState(TDeviceTunerState* Result);
 
-	[DllImport("", EntryPoint = "#140", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#140", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_CI_GetCaName(ushort Slot, char* pName, int iSize);
 
-	[DllImport("", EntryPoint = "#345", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#345", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Mosaic_RequestImages(SMosaicRequestParams* par);
 
-	[DllImport("", EntryPoint = "#355", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#355", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Device_CI_CloseMenu(int iSlot);
 
-	[DllImport("", EntryPoint = "#378", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#378", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_GetMediaProperties([MarshalAs(UnmanagedType.U1)] bool bPlaybackRealTimeOnly, TMediaProperties2* Result);
 
-	[DllImport("", EntryPoint = "#392", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#392", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_GetMisInfo(TMisInfo* Result);
 
-	[DllImport("", EntryPoint = "#336", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#336", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_AudioProcessor_Equalizer_GetBands(SEqualizerParameters* Result);
 
-	[DllImport("", EntryPoint = "#396", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#396", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Module_GetAttribute(TModuleInfo.ID* ModuleID, EModuleAttribute.EEnum attrib);
 
-	[DllImport("", EntryPoint = "#400", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#400", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_GetOptions(TOptions2* Options);
 
-	[DllImport("", EntryPoint = "#418", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#418", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Playback_Nav_ChangePosition(TTimeSpan chgPosValue);
 
-	[DllImport("", EntryPoint = "#425", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#425", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_Stop();
 
-	[DllImport("", EntryPoint = "#440", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#440", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Device_GetDetectList(TDeviceInfo* DevicesList);
 
-	[DllImport("", EntryPoint = "#509", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#509", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Module_GetList(EModuleType.EEnum wtType, TModuleInfo* pList);
 
-	[DllImport("", EntryPoint = "#560", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#560", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_BlindScannerStep(TBlindScannerStepParams* par);
 
-	[DllImport("", EntryPoint = "#567", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#567", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_ShowDialog(TShowDevDialogParams* pDialog);
 
-	[DllImport("", EntryPoint = "#572", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#572", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_GetBufferInfo(TBuffersStatus* BufferStatus);
 
-	[DllImport("", EntryPoint = "#589", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#589", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Module_SetList(EModuleType.EEnum wtType, TModuleInfo* pList, int iSize);
 
-	[DllImport("", EntryPoint = "#600", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#600", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool AV_SetSyncRecordMode([MarshalAs(UnmanagedType.U1)] bool bSyncRecord);
 
-	[DllImport("", EntryPoint = "#648", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#648", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Scanner_PlayTimePatParser_ScanNewChannels(SPatParserSidListParams* par);
 
-	[DllImport("", EntryPoint = "#74", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#74", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Playback_Pause();
 
-	[DllImport("", EntryPoint = "#99", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#99", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool VideoWindow_EnumGraphs(TEnumGraphDesctiptions* pGraphItem);
 
-	[DllImport("", EntryPoint = "#490", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#490", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool AV_SetVolume(int Volume, [MarshalAs(UnmanagedType.U1)] bool bMute);
 
-	[DllImport("", EntryPoint = "#550", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#550", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int AV_GetFilterList(TStringItem* pFilterList, int iFilterCount);
 
-	[DllImport("", EntryPoint = "#575", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#575", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_ShowFilterPropertyDlg(TShowFilterPropertyDlgParams* pFilter);
 
-	[DllImport("", EntryPoint = "#583", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#583", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_SetSettings(TAVSettings* settings, [MarshalAs(UnmanagedType.U1)] bool bInitialize);
 
-	[DllImport("", EntryPoint = "#586", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#586", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_SetList(TDeviceInfo* DevicesList, int count);
 
-	[DllImport("", EntryPoint = "#595", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#595", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint Engine_SendModuleMessage(uint message, uint wParam, uint lParam);
 
-	[DllImport("", EntryPoint = "#157", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#157", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_Diseq_SetUsalsSettings(SUsalsSettings* Param);
 
-	[DllImport("", EntryPoint = "#426", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#426", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Engine_IsStarted();
 
-	[DllImport("", EntryPoint = "#338", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#338", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_AudioProcessor_Equalizer_SetBands(SEqualizerParameters* Result);
 
-	[DllImport("", EntryPoint = "#340", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#340", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_AudioProcessor_SetSettings(SAudioProcessorSettings* Result);
 
-	[DllImport("", EntryPoint = "#447", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#447", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_SetTransponder(TSetTransponderParams* pParams);
 
-	[DllImport("", EntryPoint = "#463", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#463", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_CI_Answer(SCIAnswer* pData);
 
-	[DllImport("", EntryPoint = "#488", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#488", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_AudioProcessor_GetSettings(SAudioProcessorSettings* Result);
 
-	[DllImport("", EntryPoint = "#627", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#627", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Playback_Nav_GetTimeShiftStatus(TTimeShiftStatus* pStatus);
 
-	[DllImport("", EntryPoint = "#103", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#103", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Playback_Last();
 
-	[DllImport("", EntryPoint = "#68", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#68", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern TChannel* Playback_GetChannelFromTsFile();
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "AV_GetSettings", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_GetSettings(TAVSettings* settings, [MarshalAs(UnmanagedType.U1)] bool bDefault);
 
-	[DllImport("", EntryPoint = "#118", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#118", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool RemoteControl_GetSettings(SRemoteControlSettings* settings, [MarshalAs(UnmanagedType.U1)] bool bOnlyStatusLine);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_SetOptions", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_SetOptions(TOptions2* Options);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Debug_ShowFilerManagerTree", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Debug_ShowFilerManagerTree(int iGraphId, HWND__* hParent);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_Preinitialization", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_Preinitialization(TPreinitializationParams* par);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Playback_Stop", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Playback_Stop();
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "AV_GetVolume", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_GetVolume(int* pVolume, bool* pMute);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_GetPluginsMenu", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HMENU__* Engine_GetPluginsMenu();
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Module_ShowDialog", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Module_ShowDialog(TShowDialogParams* pDialog);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "AV_SetPictureColorParams2", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_SetPictureColorParams2(TPictureColorParams* par);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_GetCurrentChannel", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern TChannel* Engine_GetCurrentChannel(int iGraphId);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_ChangingApplicationState", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Engine_ChangingApplicationState(EApplicationState.EEnum state);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_Finalization", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Engine_Finalization();
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Record_GetTransportPossibility", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_GetTransportPossibility(STransportPossibility* par);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "AV_AudioProcessor_Spectrum_Get", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_AudioProcessor_Spectrum_Get(SSpectrumParameters* Result);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_GetSubChannels", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_GetSubChannels(TDeviceID* DevID, SSubChannelUrlCollecttion* Result);
 
-	[DllImport("", EntryPoint = "", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "Engine_Start", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_Start(TStartParams* par);
 
-	[DllImport("", EntryPoint = "#126", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#126", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool RemoteControl_SetSettings(SRemoteControlSettings* settings);
 
-	[DllImport("", EntryPoint = "#130", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#130", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int AV_EnumDsFilters(TEnumDsFilter* pFilters);
 
-	[DllImport("", EntryPoint = "#133", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#133", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Playback_GetPlaybackFileName(char* pFileName);
 
-	[DllImport("", EntryPoint = "#206", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#206", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Debug_GetLastErrorText(char* pBuffer, int ReservedParam);
 
-	[DllImport("", EntryPoint = "#295", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#295", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Teletext_GetData(int iPageAddres, STeletextPage* PageData);
 
-	[DllImport("", EntryPoint = "#439", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#439", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Device_GetList(TDeviceInfo* DevicesList, [MarshalAs(UnmanagedType.U1)] bool bPhysicalDevicesOnly);
 
-	[DllImport("", EntryPoint = "#594", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#594", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_SetChannelSubStream(sbyte iStream, TChannel* pChannel, int iParam);
 
-	[DllImport("", EntryPoint = "#123", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#123", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern EVideoRenderCaps AV_GetRenderSupportedCaps(TAVSettings.ERenderType renderer);
 
-	[DllImport("", EntryPoint = "#151", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#151", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Device_RFScan(TRFScan* Param);
 
-	[DllImport("", EntryPoint = "#289", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#289", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
@@ -557,376 +578,376 @@ internal unsafe partial class Module1
 	/// Called with a null output buffer and zero size, WideCharToMultiByte returns the required
 	/// byte count, so it is usually called twice.
 	/// </summary>
-	[DllImport("", EntryPoint = "#168", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "WideCharToMultiByte", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int WideCharToMultiByte(uint CodePage, uint dwFlags, char* lpWideCharStr, int cchWideChar, sbyte* lpMultiByteStr, int cbMultiByte, sbyte* lpDefaultChar, int* lpUsedDefaultChar);
 
-	[DllImport("", EntryPoint = "#352", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "OpenProcess", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void* OpenProcess(uint dwDesiredAccess, int bInheritHandle, uint dwProcessId);
 
-	[DllImport("", EntryPoint = "#418", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "GetModuleHandleW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HINSTANCE__* GetModuleHandleW(char* lpModuleName);
 
-	[DllImport("", EntryPoint = "#502", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("psapi.dll", EntryPoint = "EnumProcesses", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int EnumProcesses(uint* lpidProcess, uint cb, uint* lpcbNeeded);
 
-	[DllImport("", EntryPoint = "#526", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "GetMenuItemCount", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int GetMenuItemCount(HMENU__* hMenu);
 
-	[DllImport("", EntryPoint = "#402", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "FindWindowExW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HWND__* FindWindowExW(HWND__* hWndParent, HWND__* hWndChildAfter, char* lpszClass, char* lpszWindow);
 
-	[DllImport("", EntryPoint = "#187", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "CreateWindowExW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HWND__* CreateWindowExW(uint dwExStyle, char* lpClassName, char* lpWindowName, uint dwStyle, int x, int y, int nWidth, int nHeight, HWND__* hWndParent, HMENU__* hMenu, HINSTANCE__* hInstance, void* lpParam);
 
-	[DllImport("", EntryPoint = "#350", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "RegisterClassW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern ushort RegisterClassW(tagWNDCLASSW* lpWndClass);
 
-	[DllImport("", EntryPoint = "#396", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "SendMessageW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int SendMessageW(HWND__* hWnd, uint Msg, uint wParam, int lParam);
 
-	[DllImport("", EntryPoint = "#108", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "DefWindowProcW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int DefWindowProcW(HWND__* hWnd, uint Msg, uint wParam, int lParam);
 
-	[DllImport("", EntryPoint = "#177", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "memmove_s", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int memmove_s(void* dest, uint numberOfElements, void* src, uint count);
 
-	[DllImport("", EntryPoint = "#465", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "??2@YAPAXI@Z", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void* @new(uint cb);
 
-	[DllImport("", EntryPoint = "#531", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "wcscat_s", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int wcscat_s(char* strDestination, uint numberOfElements, char* strSource);
 
-	[DllImport("", EntryPoint = "#765", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "CreateFileMappingW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void* CreateFileMappingW(void* hFile, _SECURITY_ATTRIBUTES* lpFileMappingAttributes, uint fProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, char* lpName);
 
-	[DllImport("", EntryPoint = "#781", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("gdi32.dll", EntryPoint = "CreateFontIndirectW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HFONT__* CreateFontIndirectW(tagLOGFONTW* lplf);
 
-	[DllImport("", EntryPoint = "#789", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "??3@YAXPAX@Z", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void delete(void* pv);
 
-	[DllImport("", EntryPoint = "#888", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
+	[DllImport("msvcrt.dll", EntryPoint = "_itow_s", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int _itow_s(int _Value, char* _DstBuf, uint _SizeInWords, int _Radix);
 
-	[DllImport("", EntryPoint = "#865", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("gdi32.dll", EntryPoint = "DeleteObject", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int DeleteObject(void* ho);
 
-	[DllImport("", EntryPoint = "#933", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("user32.dll", EntryPoint = "SetRect", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int SetRect(tagRECT* lprc, int xLeft, int yTop, int xRight, int yBottom);
 
-	[DllImport("", EntryPoint = "#161", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#161", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool OSD_GetSettings(TOSDSettings* result, [MarshalAs(UnmanagedType.U1)] bool bValidateRequestedContols);
 
-	[DllImport("", EntryPoint = "#461", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#461", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool VideoWindow_SetVideoZoom(int iGraphId, int iZoom);
 
-	[DllImport("", EntryPoint = "#506", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#506", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_SetClipParams(int iGraphId, SRecordStartParams* par);
 
-	[DllImport("", EntryPoint = "#672", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#672", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool OSD_DeleteWindow(void* hWnd);
 
-	[DllImport("", EntryPoint = "#676", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#676", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Scanner_DestroyEnvironment(void* hEnvironment);
 
-	[DllImport("", EntryPoint = "#698", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#698", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern bool VideoWindow_SetLetterBox(int iGraphId, ELetterBox.Values eLetterBox);
+	public static extern bool VideoWindow_SetLetterBox(int iGraphId, ChListFormat.ELetterBox.Values eLetterBox);
 
-	[DllImport("", EntryPoint = "#705", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#705", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Engine_GetDeviceOfGraph(int iGraphId, TDeviceID* pResultRef);
 
-	[DllImport("", EntryPoint = "#732", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#732", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool VideoWindow_MoveWindow(int iGraphId, tagRECT* pRect);
 
-	[DllImport("", EntryPoint = "#711", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#711", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool OSD_SetWindowVisible(void* hWnd, [MarshalAs(UnmanagedType.U1)] bool bVisible);
 
-	[DllImport("", EntryPoint = "#722", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#722", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool VideoWindow_ParentControlDialogMode(int iGraphId, [MarshalAs(UnmanagedType.U1)] bool bModal);
 
-	[DllImport("", EntryPoint = "#734", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#734", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern bool VideoWindow_Set3DFormat(int iGraphId, E3DFormat.Values e3d_mode);
+	public static extern bool VideoWindow_Set3DFormat(int iGraphId, ChListFormat.E3DFormat.Values e3d_mode);
 
-	[DllImport("", EntryPoint = "#315", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#315", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Record_IsRecording(int iGraphId);
 
-	[DllImport("", EntryPoint = "#330", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#330", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Scanner_StopProccessesBeforScanner(TDeviceID* DevID);
 
-	[DllImport("", EntryPoint = "#333", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#333", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Record_Stop(int iGraphId, int iProcessId);
 
-	[DllImport("", EntryPoint = "#196", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#196", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int VideoWindow_GetVideoZoom(int iGraphId);
 
-	[DllImport("", EntryPoint = "#208", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#208", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool OSD_SetBitmap(void* hWnd, int w, int h, byte* pData);
 
-	[DllImport("", EntryPoint = "#356", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#356", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void* Scanner_CreateEnvironment(TCreateScannerEnvironmentParams* iTunersIDCollection);
 
-	[DllImport("", EntryPoint = "#505", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#505", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Record_Start(SRecordStartParams* Params);
 
-	[DllImport("", EntryPoint = "#358", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#358", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Scanner_ScanTrasponder(void* hEnvironment, TTransponderInfo4* Transponder, [MarshalAs(UnmanagedType.U1)] bool bReset);
 
-	[DllImport("", EntryPoint = "#378", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#378", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool VideoWindow_CreateScreenShot(int iGraphId, char* pFileName, int iQuality);
 
-	[DllImport("", EntryPoint = "#642", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#642", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Playback_IsPaused(int iGraphId);
 
-	[DllImport("", EntryPoint = "#95", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#95", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool VideoWindow_SelectGraph(int iGraphId);
 
-	[DllImport("", EntryPoint = "#282", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#282", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_GetCurrentDirectory(char* pBuffer, int buffer_size);
 
-	[DllImport("", EntryPoint = "#63", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#63", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool VideoWindow_Create(TCreateVideoWindowParams* p);
 
-	[DllImport("", EntryPoint = "#217", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#217", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool VideoWindow_MultiChannelRendering([MarshalAs(UnmanagedType.U1)] bool bMultiChannelRendering);
 
-	[DllImport("", EntryPoint = "#278", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#278", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_GetSettings(TRecordSettings* Params);
 
-	[DllImport("", EntryPoint = "#302", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#302", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_SetCurrentDirectory(char* pDir);
 
-	[DllImport("", EntryPoint = "#194", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#194", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern E3DFormat.Values VideoWindow_Get3DFormat(int iGraphId);
+	public static extern ChListFormat.E3DFormat.Values VideoWindow_Get3DFormat(int iGraphId);
 
-	[DllImport("", EntryPoint = "#214", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#214", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool OSD_SetSettings(TOSDSettings* result);
 
-	[DllImport("", EntryPoint = "#170", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#170", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int VideoWindow_GetSetParallax(int iGraphId);
 
-	[DllImport("", EntryPoint = "#189", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#189", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int OSD_GetMaxWindowCount(int iGraphId);
 
-	[DllImport("", EntryPoint = "#207", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#207", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void* OSD_AddWindow(int iGraphId, TCreateOSDWindowParams* p);
 
-	[DllImport("", EntryPoint = "#653", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#653", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool Scanner_PlayTimePmtParser_UpdateCurrentChannel(int iGraphId);
 
-	[DllImport("", EntryPoint = "#100", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#100", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern HBITMAP__* VideoWindow_GetIcon(int iGraphId, TDateTime UtcTime);
 
-	[DllImport("", EntryPoint = "#292", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#292", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_GetGraphRecordPossibility(TGraphRecordPossibility* par);
 
-	[DllImport("", EntryPoint = "#697", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#697", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern ELetterBox.Values VideoWindow_GetLetterBox(int iGraphId);
+	public static extern ChListFormat.ELetterBox.Values VideoWindow_GetLetterBox(int iGraphId);
 
-	[DllImport("", EntryPoint = "#298", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#298", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_GetStatus(TRecordStatus* par);
 
-	[DllImport("", EntryPoint = "#303", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#303", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Record_SetSettings(TRecordSettings* Params);
 
-	[DllImport("", EntryPoint = "#549", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#549", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool AV_GetChannelStatus(int iGraphId, TMediaChannelStatus* pParams);
 
-	[DllImport("", EntryPoint = "#78", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#78", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public static extern bool VideoWindow_CloseGraph(int iGraphId);
 
-	[DllImport("", EntryPoint = "#334", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#334", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Scanner_RequestChannelList(TDeviceID* DevIDRef);
 
-	[DllImport("", EntryPoint = "#729", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#729", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
-	public static extern bool VideoWindow_SetVideoRatio(int iGraphId, ERatio.Values eRatio);
+	public static extern bool VideoWindow_SetVideoRatio(int iGraphId, ChListFormat.ERatio.Values eRatio);
 
-	[DllImport("", EntryPoint = "#547", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#547", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern ERatio.Values VideoWindow_GetVideoRatio(int iGraphId);
+	public static extern ChListFormat.ERatio.Values VideoWindow_GetVideoRatio(int iGraphId);
 
-	[DllImport("", EntryPoint = "#342", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#342", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool Scanner_Terminated(void* hEnvironment);
 
-	[DllImport("", EntryPoint = "#513", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("gdi32.dll", EntryPoint = "GetObjectW", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int GetObjectW(void* h, int c, void* pv);
 
-	[DllImport("", EntryPoint = "#600", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "UnmapViewOfFile", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int UnmapViewOfFile(void* lpBaseAddress);
 
-	[DllImport("", EntryPoint = "#750", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport("kernel32.dll", EntryPoint = "MapViewOfFile", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void* MapViewOfFile(void* hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
 
-	[DllImport("", EntryPoint = "#141", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "#141", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool GetModuleVersion(char* pInfo, int* value);
 
-	[DllImport("", EntryPoint = "#5", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(SchedulerDll, EntryPoint = "#5", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void IProgScheduler_LeaveControl();
@@ -935,18 +956,18 @@ internal unsafe partial class Module1
 	/// The returned status is written into pStatus. The wait and lifetime arguments are in seconds,
 	/// as their names state.
 	/// </summary>
-	[DllImport("", EntryPoint = "#6", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(SchedulerDll, EntryPoint = "#6", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int IProgScheduler_TryTakeControl([MarshalAs(UnmanagedType.U1)] bool bReconnection, ProgScheduler.SRecordServiceStatus* pStatus, int iConnectionWaitingSeconds, TTimeSpan ControlLifeTimeInSeconds);
 
-	[DllImport("", EntryPoint = "#7", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(SchedulerDll, EntryPoint = "#7", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]
 	public unsafe static extern bool IProgScheduler_CreateInstance(ProgScheduler.SCreateInstanceParams* pCreateInstanceParams, ProgScheduler.IProgScheduler** ppObject);
 
-	[DllImport("", EntryPoint = "#8", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(SchedulerDll, EntryPoint = "#8", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void IProgScheduler_DestroyInstance(ProgScheduler.IProgScheduler* hProgScheduler);
@@ -1284,6 +1305,40 @@ internal unsafe partial class Module1
 		}
 	}
 
+	/// <summary>
+	/// Reads a tuner state record; HandleUpdateTunerState and CDeviceInfo.GetSignalState share it.
+	/// </summary>
+	internal unsafe static CSignalInfo SignalInfoFromEngine(TDeviceTunerState* sr_state)
+	{
+		CSignalInfo cSignalInfo = new CSignalInfo();
+		cSignalInfo.m_bSignalLocked = *(byte*)((nint)sr_state + 9L) != 0;
+		cSignalInfo.m_bSignalPresent = *(byte*)((nint)sr_state + 8L) != 0;
+		cSignalInfo.m_Quality = *(int*)((nint)sr_state + 20L);
+		cSignalInfo.m_LevelPercent = *(int*)((nint)sr_state + 12L);
+		cSignalInfo.m_LevelMDecibel = *(int*)((nint)sr_state + 16L);
+		// Bit 4 of the flags word at offset 4 marks the millidecibel level as valid. For
+		// example, flags 0x110 give 1 here and also set the peers bit tested below.
+		int num = (*(int*)((nint)sr_state + 4L) >> 4) & 1;
+		cSignalInfo.m_bLevelMDecibelPresent = num != 0;
+		cSignalInfo.m_NetworkStatus = (CSignalInfo.ENetworkConnectionStatus)(*(int*)((nint)sr_state + 32L));
+		cSignalInfo.m_TrafficCounter = *(long*)((nint)sr_state + 24L);
+		// This structure carries no dropped-traffic value, so the field is always reported as
+		// zero.
+		cSignalInfo.m_DroppedTraffic = 0L;
+		cSignalInfo.m_bErrorMessagePresent = *(byte*)((nint)sr_state + 64L) != 0;
+		// Bit 8 (0x100) of the same flags word marks the peer count at offset 76 as valid.
+		// When it is clear, -1 is reported so that "unknown" is not confused with zero peers.
+		if ((*(int*)((nint)sr_state + 4L) & 0x100) != 0)
+		{
+			cSignalInfo.m_Peers = *(int*)((nint)sr_state + 76L);
+		}
+		else
+		{
+			cSignalInfo.m_Peers = -1;
+		}
+		return cSignalInfo;
+	}
+
 	internal unsafe static void HandleUpdateTunerState(CFromEngineBackApi* backApi, TDeviceTunerState* sr_state)
 	{
 		// The first int is the size the engine reports for its state structure. At least 80 bytes
@@ -1291,32 +1346,7 @@ internal unsafe partial class Module1
 		// shorter structure is dropped without raising an event.
 		if ((uint)(*(int*)sr_state) >= 80u && Engine.OnUpdateTunerState != null)
 		{
-			CSignalInfo cSignalInfo = new CSignalInfo();
-			cSignalInfo.m_bSignalLocked = *(byte*)((nint)sr_state + 9L) != 0;
-			cSignalInfo.m_bSignalPresent = *(byte*)((nint)sr_state + 8L) != 0;
-			cSignalInfo.m_Quality = *(int*)((nint)sr_state + 20L);
-			cSignalInfo.m_LevelPercent = *(int*)((nint)sr_state + 12L);
-			cSignalInfo.m_LevelMDecibel = *(int*)((nint)sr_state + 16L);
-			// Bit 4 of the flags word at offset 4 marks the millidecibel level as valid. For
-			// example, flags 0x110 give 1 here and also set the peers bit tested below.
-			int num = (*(int*)((nint)sr_state + 4L) >> 4) & 1;
-			cSignalInfo.m_bLevelMDecibelPresent = num != 0;
-			cSignalInfo.m_NetworkStatus = (CSignalInfo.ENetworkConnectionStatus)(*(int*)((nint)sr_state + 32L));
-			cSignalInfo.m_TrafficCounter = *(long*)((nint)sr_state + 24L);
-			// This structure carries no dropped-traffic value, so the field is always reported as
-			// zero.
-			cSignalInfo.m_DroppedTraffic = 0L;
-			cSignalInfo.m_bErrorMessagePresent = *(byte*)((nint)sr_state + 64L) != 0;
-			// Bit 8 (0x100) of the same flags word marks the peer count at offset 76 as valid.
-			// When it is clear, -1 is reported so that "unknown" is not confused with zero peers.
-			if ((*(int*)((nint)sr_state + 4L) & 0x100) != 0)
-			{
-				cSignalInfo.m_Peers = *(int*)((nint)sr_state + 76L);
-			}
-			else
-			{
-				cSignalInfo.m_Peers = -1;
-			}
+			CSignalInfo cSignalInfo = SignalInfoFromEngine(sr_state);
 			// The device ID is embedded in the state structure at offset 36, after the traffic
 			// counter (24) and network status (32).
 			DeviceID deviceID = new DeviceID((void*)((nint)sr_state + 36L));
@@ -1655,7 +1685,7 @@ internal unsafe partial class Module1
 				};
 				// Invoke, not BeginInvoke, because the engine needs the handler's result. The
 				// engine thread blocks until the handler returns.
-				obj = Engine.m_pSyncControl.SyncController_Invoke(Win.Scheduler.List.OnStartRecord, array);
+				obj = Engine.m_pSyncControl.SyncController_Invoke2(Win.Scheduler.List.OnStartRecord, array);
 				// The handler's result must be a boxed ulong. Any other type, or null, throws; the
 				// catch below then turns that into 0, the same value used when no handler is set.
 				return (int)(ulong)obj;
@@ -1695,7 +1725,7 @@ internal unsafe partial class Module1
 			array[3] = providers;
 			// This call is synchronous so the chosen graph's ID can be returned. A null result,
 			// like a missing handler, gives -1.
-			object obj = Engine.m_pSyncControl.SyncController_Invoke(Win.Scheduler.List.OnSetChannel, array);
+			object obj = Engine.m_pSyncControl.SyncController_Invoke2(Win.Scheduler.List.OnSetChannel, array);
 			int num2;
 			if (obj == null)
 			{
@@ -1740,7 +1770,7 @@ internal unsafe partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool HandleSchedulerItemState(Win.Scheduler.CBackApiHalpper* backApi, [MarshalAs(UnmanagedType.U1)] bool start, TDateTime start_Utctime, ProgScheduler.SItem* Item)
+	internal unsafe static bool HandleSchedulerItemState(Win.Scheduler.CBackApiHalpper* backApi, [MarshalAs(UnmanagedType.U1)] bool start, TDateTime start_Utctime, Win.Scheduler.SItem* Item)
 	{
 		// Item state changes are accepted and ignored; true is always returned.
 		return true;

@@ -17,7 +17,7 @@ namespace ProgDvbEngine
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool UpdateChannelStreamList()
         {
-            return Module1.AV_SetChannelSubStream(-1, 0, 0);
+            return Module1.AV_SetChannelSubStream(-1, null, 0);
         }
 
         /// <summary>

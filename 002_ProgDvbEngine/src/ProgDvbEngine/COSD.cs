@@ -90,8 +90,8 @@ namespace ProgDvbEngine
 		public unsafe void Destroy(long id)
 		{
 			int p_ID = (int)id;
-			Module1.OSD_SetWindowVisible(p_ID, false);
-			Module1.OSD_DeleteWindow(p_ID);
+			Module1.OSD_SetWindowVisible((void*)p_ID, false);
+			Module1.OSD_DeleteWindow((void*)p_ID);
 		}
 
         /// <summary>
@@ -104,14 +104,14 @@ namespace ProgDvbEngine
 			Rectangle rect = new Rectangle(0, 0, gr.Width, gr.Height);
 			BitmapData bitmapData = gr.LockBits(rect, ImageLockMode.ReadOnly, gr.PixelFormat);
 			IntPtr scan = bitmapData.Scan0;
-			bool result = Module1.OSD_SetBitmap((int)id, gr.Width, gr.Height, (byte*)(void*)scan);
+			bool result = Module1.OSD_SetBitmap((void*)(int)id, gr.Width, gr.Height, (byte*)(void*)scan);
 			gr.UnlockBits(bitmapData);
 			return result;
 		}
 
 		public unsafe void Show(long id, [MarshalAs(UnmanagedType.U1)] bool visible)
 		{
-			Module1.OSD_SetWindowVisible((int)id, visible);
+			Module1.OSD_SetWindowVisible((void*)(int)id, visible);
 		}
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace ProgDvbEngine
 
 		public BaseTypes.ERatio GetRatio()
 		{
-			return Module1.VideoWindow_GetVideoRatio(this.m_GraphID.GetID());
+			return (BaseTypes.ERatio)Module1.VideoWindow_GetVideoRatio(this.m_GraphID.GetID());
 		}
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -85,7 +85,7 @@ namespace ProgDvbEngine
 
 		public BaseTypes.ELetterBox GetLetterBox()
 		{
-			return Module1.VideoWindow_GetLetterBox(this.m_GraphID.GetID());
+			return (BaseTypes.ELetterBox)Module1.VideoWindow_GetLetterBox(this.m_GraphID.GetID());
 		}
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -96,7 +96,7 @@ namespace ProgDvbEngine
 
 		public BaseTypes.E3DFormat Get3DFormat()
 		{
-			return Module1.VideoWindow_Get3DFormat(this.m_GraphID.GetID());
+			return (BaseTypes.E3DFormat)Module1.VideoWindow_Get3DFormat(this.m_GraphID.GetID());
 		}
 
         [return: MarshalAs(UnmanagedType.U1)]

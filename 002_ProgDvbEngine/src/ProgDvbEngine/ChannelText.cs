@@ -40,6 +40,45 @@ namespace ProgDvbEngine
         public SubChannelUrl m_Current;
         public string m_M3uUrl;
 
+        /// <summary>
+        /// Reads the engine's list (SSubChannelUrlCollecttion, packed): i32 count@0; i32 current
+        /// index@4 (-1 = none); w[1000] M3U URL@8; then count items of 2482 bytes from @2008:
+        /// u8 ID@0; u8 supported@1; u8 record over download@2; u8 3D@3; u8 radio@4;
+        /// u8 bandwidth@5; i32 level@6; i32 bitrate@10; i32 width@14; i32 height@18;
+        /// w[200] caption@22; w[1000] URL@422; w[20] transport format@2422; w[10] record
+        /// extension@2462. The flat list, ordered by level, is then made into a tree.
+        /// </summary>
+        internal unsafe SubChannelsUrlCollection(SSubChannelUrlCollecttion* s)
+        {
+            byte* b = (byte*)s;
+            int count = *(int*)b;
+            int current = *(int*)(b + 4);
+            m_M3uUrl = new string((char*)(b + 8));
+            m_SubChannels = new List<SubChannelUrl>();
+            for (int i = 0; i < count; i++)
+            {
+                byte* it = b + 2008 + i * 2482;
+                SubChannelUrl u = new SubChannelUrl();
+                u.m_ID = it[0];
+                u.m_IsSupportedForPlayback = it[1] != 0;
+                u.m_IsRecordOverDownload = it[2] != 0;
+                u.m_Is3D = it[3] != 0;
+                u.m_IsRadio = it[4] != 0;
+                u.m_BandwidthAlias = (EBandwidthAlias)it[5];
+                u.m_Level = *(int*)(it + 6);
+                u.m_BitrateBPS = *(int*)(it + 10);
+                u.m_VideoWidth = *(int*)(it + 14);
+                u.m_VideoHeight = *(int*)(it + 18);
+                u.m_Caption = new string((char*)(it + 22));
+                u.m_Url = new string((char*)(it + 422));
+                u.m_TransportFormat = new string((char*)(it + 2422));
+                u.m_RecordExt = new string((char*)(it + 2462));
+                m_SubChannels.Add(u);
+                if (i == current) m_Current = u;
+            }
+            MakeTree(m_SubChannels);
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsMoreOneItemPressent()
         {

@@ -184,7 +184,7 @@ namespace ProgDvbEngine
 				// IsEngineWindowsShow reports true while the menu is open.
 				m_ShowWindowCounter++;
 				// 0x40 is TPM_RETURNCMD; the returned command is discarded here.
-				Module1.TrackPopupMenu( menu, 0x40, x,y, 0,(HWND__*)wnd.ToPointer(),0 );
+				Module1.TrackPopupMenu( menu, 0x40, x,y, 0,(HWND__*)wnd.ToPointer(),null );
 				m_ShowWindowCounter--;
 			}
 			return true;
@@ -229,7 +229,7 @@ namespace ProgDvbEngine
 		{
 			// Sends WM_USER (0x0400) with the given wParam and lParam through the engine's module
 			// message route.
-			return (IntPtr)Module1.Engine_SendModuleMessage( 0x0400/*WM_USER*/, wParam.ToPointer(), lParam.ToPointer() );
+			return (IntPtr)Module1.Engine_SendModuleMessage( 0x0400/*WM_USER*/, (uint)wParam.ToPointer(), (uint)lParam.ToPointer() );
 		}
 
 		//----------------------------------------
