@@ -5,7 +5,7 @@ namespace ProgDvbEngine
     using System.Drawing;
     using System.Runtime.InteropServices;
 
-    public struct AV
+    public partial struct AV
     {
         private static uint DVB_SOUND_OUT_ID = 0xff123456;
 

@@ -1,6 +1,6 @@
 namespace ProgDvbEngine
 {
-    public class AudioProcessor
+    public partial class AudioProcessor
     {
         public class Equalizer
         {

@@ -2,7 +2,7 @@ using Microsoft.VisualC;
 
 namespace ProgDvbEngine
 {
-	public class CAboutEngine
+	public partial class CAboutEngine
 	{
 		public string m_ExtName;
 

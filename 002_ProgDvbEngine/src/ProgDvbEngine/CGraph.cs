@@ -8,7 +8,7 @@ namespace ProgDvbEngine
 	/// Handle to a native playback graph, identified only by an integer ID; 0 means the current
 	/// graph and -1 means invalid.
 	/// </summary>
-	public class CGraph : IEquatable<CGraph>
+	public partial class CGraph : IEquatable<CGraph>
 	{
 		public class CMediaChannelStatus
 		{

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace ProgDvbEngine
 {
-	public class CRecord
+	public partial class CRecord
 	{
 		/// <summary>
 		/// Identifies one recording job by an integer ID kept as text by callers.

@@ -8,7 +8,7 @@ namespace ProgDvbEngine
 	/// Binds a native video window to one graph and registers itself on that graph in the
 	/// constructor.
 	/// </summary>
-	public class CVideoWindow : IDisposable
+	public partial class CVideoWindow : IDisposable
 	{
 		internal IntPtr m_Parent;
 

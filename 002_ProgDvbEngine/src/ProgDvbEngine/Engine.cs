@@ -28,7 +28,7 @@ namespace ProgDvbEngine
 	/// Static-only facade over the native engine; all state lives in static fields shared by the
 	/// whole process.
 	/// </summary>
-	public struct Engine
+	public partial struct Engine
 	{
 		//! инициализация событий для сообщения об основных изменениях
 

@@ -6,7 +6,7 @@ namespace ProgDvbEngine
     /// <summary>
     /// Managed copy of one native graph record, read field by field from fixed byte offsets.
     /// </summary>
-    public class CGraphDescription
+    public partial class CGraphDescription
     {
         public CGraph m_ID;
         public string m_Caption;

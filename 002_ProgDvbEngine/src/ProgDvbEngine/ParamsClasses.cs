@@ -2,7 +2,7 @@ namespace ProgDvbEngine
 {
     using BaseTypes;
 
-    public class CMediaProperties
+    public partial class CMediaProperties
     {
         public int m_Width;
         public int m_Height;

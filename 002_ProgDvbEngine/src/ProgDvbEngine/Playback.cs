@@ -4,7 +4,7 @@ namespace ProgDvbEngine
     using System;
     using System.Runtime.InteropServices;
 
-    public struct Playback
+    public partial struct Playback
     {
         public static void Pause()
         {

@@ -1,6 +1,6 @@
 namespace ProgDvbEngine
 {
-    public class Teletext
+    public partial class Teletext
     {
         private static int m_EnableCounter = 0;
         public static COnPageUpdated OnPageUpdated;
