@@ -49,7 +49,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TTransponderInfo4 { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TTimeShiftStatus { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TStringItem { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TStartParams { }
+[StructLayout(LayoutKind.Sequential, Size = 32)] internal struct TStartParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TShowDialogParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TShowDevDialogParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TShowFilterPropertyDlgParams { }

@@ -12,7 +12,7 @@ namespace ProgScheduler
 
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct IProgScheduler { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SRecordServiceStatus { }
-	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SCreateInstanceParams { }
+	[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct SCreateInstanceParams { }
 
 	/// <summary>Engine forms of Win.Scheduler.ECommand and EError; the numbers are the same.</summary>
 	internal struct ECommand { internal enum Values { } }

@@ -1,2 +1,920 @@
-/* Stand-in for the native TV engine (a device and renderer, not rebuilt): placeholder until the stand-in is written. */
-int enginestub_placeholder(void) { return 0; }
+/*
+ * Stand-in for the native TV engine (EngineApi.dll): a device and renderer, not rebuilt.
+ * It shows no picture and plays no sound. It keeps what the host sets (channel per graph,
+ * video settings, volume, recordings, OSD windows, teletext pages, CI menu state) and gives
+ * it back, and it calls the host's back-calls, synchronously, as the effect of the call that
+ * causes them. Calls are expected from one thread at a time.
+ *
+ * Ordinal collisions in Module1.cs (one symbol per ordinal): #141 is Device_CI_OpenMenu (called)
+ * and not GetModuleVersion; #278 is Teletext_SetSettings and not Record_GetSettings; #378 is
+ * AV_GetMediaProperties and not VideoWindow_CreateScreenShot; #130 (Engine_GetBaseDialogStruct
+ * or AV_EnumDsFilters) is not exported, since neither is called.
+ */
+#include <stdlib.h>
+#include <string.h>
+#include "engine.h"
+
+_Static_assert(offsetof(SCIMenu, count) == 0x6A14, "SCIMenu");
+_Static_assert(offsetof(SCIMenu, items) == 0x612, "SCIMenu");
+_Static_assert(offsetof(SPmtParserUpdateChannelParams, channelId) == 1931, "SPmtParser");
+_Static_assert(offsetof(TDeviceTunerState, peers) == 76 && sizeof(TDeviceTunerState) == 80, "tuner");
+_Static_assert(offsetof(TMediaProperties2, videoFormat) == 888, "TMediaProperties2");
+_Static_assert(offsetof(TSetChannelParams, mode) == 596, "TSetChannelParams");
+_Static_assert(offsetof(SRecordStartParams, actionAfterFinish) == 2012, "SRecordStartParams");
+_Static_assert(sizeof(TStartParams) == 32, "TStartParams");
+
+#define MAX_GRAPHS 16
+#define MAX_RECORDS 32
+#define MAX_OSD 16
+#define MAX_PAGES 128
+#define MAX_CI_SLOTS 4
+#define FILE_CHARS 1000
+
+enum { MODE_BACKGROUND_RECORD = 3, MODE_ADD_BLANK_GRAPH = 5, MODE_BACKGROUND2 = 6 };
+enum { MOSAIC_OK = 0, MOSAIC_IMPOSSIBLE = 3 };
+enum { CI_ANSWER_CLOSE = 2 };
+enum { EPG_EVENT_SIZE = 8984 };
+
+typedef struct Graph {
+	int id;                       /* 0: free slot */
+	uint8_t tuned;                /* a channel id is set */
+	uint8_t hasRecord;            /* the channel record below is set */
+	uint8_t channelId[CHANNEL_ID_SIZE];
+	uint8_t channel[CHANNEL_SIZE];
+	wchar16 file[FILE_CHARS];     /* file played, empty when none */
+	uint8_t paused, modal, format3d;
+	int8_t ratio, letterBox, subStream;
+	int zoom;
+	tagRECT rect;
+} Graph;
+
+typedef struct Record {
+	int id;                       /* 0: free slot */
+	int graph, action;
+	uint8_t end[8];
+	wchar16 file[FILE_CHARS];
+} Record;
+
+typedef struct OsdWindow {
+	int id, graph;                /* id 0: free slot */
+	uint8_t visible;
+	int width, height;
+} OsdWindow;
+
+typedef struct Page {
+	int page, subpage, length, order; /* order 0: free slot */
+	uint8_t data[TELETEXT_DATA];
+} Page;
+
+static struct {
+	uint8_t preinitialized, started, syncRecord, multiChannel, mute;
+	int appState, volume, parallax, selected, teletextForm;
+	int nextGraph, nextRecord, nextOsd, nextPage;
+	void *backApi, *mainWindow;
+	EngineBackCalls back;
+	Graph graphs[MAX_GRAPHS];
+	Record records[MAX_RECORDS];
+	OsdWindow osd[MAX_OSD];
+	Page pages[MAX_PAGES];
+	uint8_t device[DEVICE_ID_SIZE]; /* device of the last tuning */
+	uint8_t ciOpen[MAX_CI_SLOTS];
+	SAudioProcessorSettings ap;
+	SEqualizerParameters eq;
+} e;
+
+/* A back-call is made only while the engine is started and the host gave that entry. */
+#define BACK(name) (e.started && e.back.name)
+
+static void u16copy(wchar16 *dst, int cap, const wchar16 *src)
+{
+	int n = 0;
+	while (src && src[n] && n < cap - 1) {
+		dst[n] = src[n];
+		n++;
+	}
+	dst[n] = 0;
+}
+
+/* ---- graphs ---- */
+
+static Graph *graph_find(int id)
+{
+	if (id == 0)
+		id = e.selected;
+	for (int i = 0; id > 0 && i < MAX_GRAPHS; i++)
+		if (e.graphs[i].id == id)
+			return &e.graphs[i];
+	return NULL;
+}
+
+static void graph_select(int id)
+{
+	if (e.selected == id)
+		return;
+	e.selected = id;
+	if (id && BACK(AfterChangeCurrentGraph))
+		e.back.AfterChangeCurrentGraph(e.backApi, id);
+}
+
+static Graph *graph_new(void)
+{
+	for (int i = 0; i < MAX_GRAPHS; i++) {
+		Graph *g = &e.graphs[i];
+		if (g->id)
+			continue;
+		memset(g, 0, sizeof *g);
+		g->id = ++e.nextGraph;
+		if (!e.selected)
+			graph_select(g->id);
+		if (BACK(AfterRenderInit))
+			e.back.AfterRenderInit(e.backApi, g->id);
+		return g;
+	}
+	return NULL;
+}
+
+static Graph *graph_with_channel(const uint8_t *channelId)
+{
+	for (int i = 0; i < MAX_GRAPHS; i++)
+		if (e.graphs[i].id && e.graphs[i].tuned &&
+		    !memcmp(e.graphs[i].channelId, channelId, CHANNEL_ID_SIZE))
+			return &e.graphs[i];
+	return NULL;
+}
+
+/* ---- recordings ---- */
+
+static void record_report(const Record *r, uint8_t started)
+{
+	SRecordingStateUpdate u = { r->graph, r->id, started, r->action };
+	if (BACK(RecordingStateUpdate))
+		e.back.RecordingStateUpdate(e.backApi, &u);
+}
+
+/* Stops the recordings of a graph (-1: any) with the given id (0: any); returns how many. */
+static int records_stop(int graph, int id)
+{
+	int n = 0;
+	for (int i = 0; i < MAX_RECORDS; i++) {
+		Record *r = &e.records[i];
+		if (!r->id || (graph != -1 && r->graph != graph) || (id && r->id != id))
+			continue;
+		Record stopped = *r;
+		r->id = 0;
+		record_report(&stopped, 0);
+		n++;
+	}
+	return n;
+}
+
+static Record *record_latest(int graph)
+{
+	Record *best = NULL;
+	for (int i = 0; i < MAX_RECORDS; i++) {
+		Record *r = &e.records[i];
+		if (r->id && (graph == -1 || r->graph == graph) && (!best || r->id > best->id))
+			best = r;
+	}
+	return best;
+}
+
+static void graph_close(Graph *g)
+{
+	int id = g->id;
+	records_stop(id, 0);
+	for (int i = 0; i < MAX_OSD; i++)
+		if (e.osd[i].graph == id)
+			e.osd[i].id = 0;
+	g->id = 0;
+	if (e.selected != id)
+		return;
+	e.selected = 0;
+	for (int i = 0; i < MAX_GRAPHS; i++)
+		if (e.graphs[i].id) {
+			graph_select(e.graphs[i].id);
+			break;
+		}
+}
+
+/* ---- engine ---- */
+
+uint8_t Engine_Preinitialization(const void *par)
+{
+	(void)par;
+	e.preinitialized = 1;
+	return 1;
+}
+
+uint8_t Engine_Start(const TStartParams *par)
+{
+	if (!par || par->size < (int32_t)sizeof(TStartParams))
+		return 0;
+	e.backApi = par->backApi;
+	e.mainWindow = par->mainWindow;
+	if (par->table)
+		e.back = *par->table;
+	else
+		memset(&e.back, 0, sizeof e.back);
+	e.started = 1;
+	return 1;
+}
+
+uint8_t Engine_Stop(void)
+{
+	if (!e.started)
+		return 0;
+	records_stop(-1, 0);
+	e.started = 0;
+	return 1;
+}
+
+uint8_t Engine_IsStarted(void)
+{
+	return e.started;
+}
+
+uint8_t Engine_Finalization(void)
+{
+	memset(&e, 0, sizeof e);
+	return 1;
+}
+
+uint8_t Engine_ChangingApplicationState(int state)
+{
+	e.appState = state;
+	return 1;
+}
+
+uint8_t Engine_About(TAboutEngine *about)
+{
+	if (!about)
+		return 0;
+	memset(about, 0, sizeof *about);
+	about->registrationState = 1; /* Trial: the stand-in is never registered nor activated */
+	about->x64 = sizeof(void *) == 8;
+	return 1;
+}
+
+/* Sets the channel on the selected graph, or on a new graph for the background modes; returns
+ * the graph id, or -1. Reports the new graph, the tuner state and the channel change. The
+ * ChannelChange back-call is not made here: it asks the host to change the channel, and the
+ * host answers by calling this function. */
+int Engine_SetChannel(const TSetChannelParams *p)
+{
+	Graph *g = NULL;
+	if (!e.started || !p)
+		return -1;
+	if (p->mode != MODE_BACKGROUND_RECORD && p->mode != MODE_ADD_BLANK_GRAPH &&
+	    p->mode != MODE_BACKGROUND2)
+		g = graph_find(0);
+	if (!g && !(g = graph_new()))
+		return -1;
+	memcpy(g->channelId, p->channelId, CHANNEL_ID_SIZE);
+	g->tuned = 1;
+	g->hasRecord = p->channel != NULL;
+	if (p->channel)
+		memcpy(g->channel, p->channel, CHANNEL_SIZE);
+	g->file[0] = 0;
+	g->paused = 0;
+	if (p->nProviders > 0)
+		memcpy(e.device, p->providers[0] + 24, DEVICE_ID_SIZE);
+	if (BACK(UpdateTunerState)) {
+		TDeviceTunerState s = { .size = sizeof s };
+		Device_GetSignalState(&s);
+	}
+	if (BACK(AfterChannelChange))
+		e.back.AfterChannelChange(e.backApi, g->id, g->hasRecord ? g->channel : NULL);
+	return g->id;
+}
+
+const uint8_t *Engine_GetCurrentChannel(int graph)
+{
+	Graph *g = graph_find(graph);
+	return g && g->hasRecord ? g->channel : NULL;
+}
+
+void *Engine_GetPluginsMenu(void)
+{
+	return NULL; /* the stand-in loads no plugins */
+}
+
+uint32_t Engine_SendModuleMessage(uint32_t message, uint32_t wParam, uint32_t lParam)
+{
+	(void)message, (void)wParam, (void)lParam;
+	return 0;
+}
+
+uint8_t Debug_ShowFilerManagerTree(int graph, void *parent)
+{
+	(void)graph, (void)parent;
+	return 0; /* no filter graph to show */
+}
+
+/* ---- video window ---- */
+
+uint8_t VideoWindow_Create(const void *p)
+{
+	return e.started && p;
+}
+
+uint8_t VideoWindow_MoveWindow(int graph, const tagRECT *rect)
+{
+	Graph *g = graph_find(graph);
+	if (!g || !rect)
+		return 0;
+	g->rect = *rect;
+	return 1;
+}
+
+uint8_t VideoWindow_SelectGraph(int graph)
+{
+	Graph *g = graph_find(graph);
+	if (!g)
+		return 0;
+	graph_select(g->id);
+	return 1;
+}
+
+uint8_t VideoWindow_CloseGraph(int graph)
+{
+	Graph *g;
+	if (graph == -2) {
+		for (int i = 0; i < MAX_GRAPHS; i++)
+			if (e.graphs[i].id)
+				graph_close(&e.graphs[i]);
+		return 1;
+	}
+	if (!(g = graph_find(graph)))
+		return 0;
+	graph_close(g);
+	return 1;
+}
+
+uint8_t VideoWindow_ParentControlDialogMode(int graph, uint8_t modal)
+{
+	Graph *g;
+	if (graph == -1) {
+		for (int i = 0; i < MAX_GRAPHS; i++)
+			e.graphs[i].modal = modal;
+		return 1;
+	}
+	if (!(g = graph_find(graph)))
+		return 0;
+	g->modal = modal;
+	return 1;
+}
+
+int VideoWindow_GetVideoZoom(int graph)
+{
+	Graph *g = graph_find(graph);
+	return g ? g->zoom : 0;
+}
+
+uint8_t VideoWindow_SetVideoZoom(int graph, int zoom)
+{
+	Graph *g = graph_find(graph);
+	if (!g)
+		return 0;
+	g->zoom = zoom;
+	return 1;
+}
+
+int8_t VideoWindow_GetVideoRatio(int graph)
+{
+	Graph *g = graph_find(graph);
+	return g ? g->ratio : 0;
+}
+
+uint8_t VideoWindow_SetVideoRatio(int graph, int8_t ratio)
+{
+	Graph *g = graph_find(graph);
+	if (!g)
+		return 0;
+	g->ratio = ratio;
+	return 1;
+}
+
+int8_t VideoWindow_GetLetterBox(int graph)
+{
+	Graph *g = graph_find(graph);
+	return g ? g->letterBox : 0;
+}
+
+uint8_t VideoWindow_SetLetterBox(int graph, int8_t letterBox)
+{
+	Graph *g = graph_find(graph);
+	if (!g)
+		return 0;
+	g->letterBox = letterBox;
+	return 1;
+}
+
+uint8_t VideoWindow_Get3DFormat(int graph)
+{
+	Graph *g = graph_find(graph);
+	return g ? g->format3d : 0;
+}
+
+uint8_t VideoWindow_Set3DFormat(int graph, uint8_t format)
+{
+	Graph *g = graph_find(graph);
+	if (!g)
+		return 0;
+	g->format3d = format;
+	return 1;
+}
+
+/* -100000 reads the parallax; any other value sets it. Returns the parallax. */
+int VideoWindow_GetSetParallax(int value)
+{
+	if (value != -100000)
+		e.parallax = value;
+	return e.parallax;
+}
+
+uint8_t VideoWindow_MultiChannelRendering(uint8_t all)
+{
+	e.multiChannel = all;
+	return 1;
+}
+
+/* ---- playback (on the selected graph) ---- */
+
+uint8_t Playback_Play(const wchar16 *fileName)
+{
+	Graph *g;
+	if (!e.started || !fileName || !fileName[0])
+		return 0;
+	if (!(g = graph_find(0)) && !(g = graph_new()))
+		return 0;
+	g->tuned = g->hasRecord = g->paused = 0;
+	u16copy(g->file, FILE_CHARS, fileName);
+	if (BACK(AfterFileChannelChange))
+		e.back.AfterFileChannelChange(e.backApi, g->id, g->file);
+	return 1;
+}
+
+static Graph *graph_playing(void)
+{
+	Graph *g = graph_find(0);
+	return g && (g->tuned || g->file[0]) ? g : NULL;
+}
+
+uint8_t Playback_Pause(void)
+{
+	Graph *g = graph_playing();
+	if (!g)
+		return 0;
+	g->paused = !g->paused;
+	return 1;
+}
+
+uint8_t Playback_Stop(void)
+{
+	Graph *g = graph_find(0);
+	if (!g || !g->file[0])
+		return 0;
+	g->file[0] = 0;
+	g->paused = 0;
+	return 1;
+}
+
+uint8_t Playback_First(void)
+{
+	return graph_playing() != NULL;
+}
+
+uint8_t Playback_Last(void)
+{
+	return graph_playing() != NULL;
+}
+
+uint8_t Playback_IsPaused(int graph)
+{
+	Graph *g = graph_find(graph);
+	return g ? g->paused : 0;
+}
+
+const uint8_t *Playback_GetChannelFromTsFile(void)
+{
+	return NULL; /* the stand-in reads no transport stream */
+}
+
+/* ---- audio and video ---- */
+
+uint8_t AV_SetVolume(int volume, uint8_t mute)
+{
+	e.volume = volume;
+	e.mute = mute;
+	if (BACK(UpdateMuteAndVolume))
+		e.back.UpdateMuteAndVolume(e.backApi, volume, mute);
+	return 1;
+}
+
+uint8_t AV_GetVolume(int *volume, uint8_t *mute)
+{
+	if (volume)
+		*volume = e.volume;
+	if (mute)
+		*mute = e.mute;
+	return 1;
+}
+
+uint8_t AV_SetSyncRecordMode(uint8_t sync)
+{
+	e.syncRecord = sync;
+	return 1;
+}
+
+/* Stream -1 with no channel asks for the stream list again. */
+uint8_t AV_SetChannelSubStream(int8_t stream, const uint8_t *channel, int param)
+{
+	Graph *g = graph_find(0);
+	(void)channel, (void)param;
+	if (!g || !g->tuned)
+		return 0;
+	if (stream >= 0)
+		g->subStream = stream;
+	return 1;
+}
+
+int AV_GetRenderSupportedCaps(int renderer)
+{
+	(void)renderer;
+	return 0; /* the stand-in renders nothing */
+}
+
+/* The stand-in decodes nothing: no video, sizes 0, texts empty. */
+uint8_t AV_GetMediaProperties(uint8_t realTimeOnly, TMediaProperties2 *r)
+{
+	(void)realTimeOnly;
+	if (!r || !graph_playing())
+		return 0;
+	r->videoPresent = 0;
+	r->width = r->height = r->widthAfterCut = r->heightAfterCut = 0;
+	r->videoBitrate = r->audioBitrate = 0;
+	r->frameRate[0] = r->ratio[0] = r->audioFormat[0] = r->renderMode[0] = r->videoFormat[0] = 0;
+	return 1;
+}
+
+uint8_t AV_AudioProcessor_GetSettings(SAudioProcessorSettings *s)
+{
+	if (!s)
+		return 0;
+	*s = e.ap;
+	s->present = 1;
+	return 1;
+}
+
+uint8_t AV_AudioProcessor_SetSettings(const SAudioProcessorSettings *s)
+{
+	if (!s)
+		return 0;
+	e.ap = *s;
+	return 1;
+}
+
+uint8_t AV_AudioProcessor_Equalizer_GetBands(SEqualizerParameters *p)
+{
+	if (!p)
+		return 0;
+	*p = e.eq;
+	return 1;
+}
+
+uint8_t AV_AudioProcessor_Equalizer_SetBands(const SEqualizerParameters *p)
+{
+	if (!p)
+		return 0;
+	e.eq = *p;
+	return 1;
+}
+
+/* No sound passes the stand-in, so the spectrum is flat. */
+uint8_t AV_AudioProcessor_Spectrum_Get(SSpectrumParameters *p)
+{
+	if (!p || !e.ap.spectrumEnabled)
+		return 0;
+	if (p->count < 0)
+		p->count = 0;
+	if (p->count > 64)
+		p->count = 64;
+	memset(p->values, 0, sizeof p->values);
+	return 1;
+}
+
+/* ---- recording ---- */
+
+int Record_Start(const SRecordStartParams *p)
+{
+	Graph *g;
+	if (!e.started || !p || !(g = graph_find(p->graph)) || !(g->tuned || g->file[0]))
+		return 0;
+	for (int i = 0; i < MAX_RECORDS; i++) {
+		Record *r = &e.records[i];
+		if (r->id)
+			continue;
+		r->id = ++e.nextRecord;
+		r->graph = g->id;
+		r->action = p->actionAfterFinish;
+		memcpy(r->end, p->end, sizeof r->end);
+		u16copy(r->file, FILE_CHARS, p->fileName);
+		record_report(r, 1);
+		return r->id;
+	}
+	return 0;
+}
+
+static int graph_or_all(int graph)
+{
+	Graph *g;
+	if (graph == -1)
+		return -1;
+	g = graph_find(graph);
+	return g ? g->id : -2;
+}
+
+uint8_t Record_Stop(int graph, int recProcId)
+{
+	int id = graph_or_all(graph);
+	return id != -2 && records_stop(id, recProcId) > 0;
+}
+
+uint8_t Record_IsRecording(int graph)
+{
+	int id = graph_or_all(graph);
+	return id != -2 && record_latest(id) != NULL;
+}
+
+uint8_t Record_GetStatus(TRecordStatus *s)
+{
+	Record *r = NULL;
+	int graph;
+	if (!s || (graph = graph_or_all(s->graph)) == -2)
+		return 0;
+	if (!s->recProcId)
+		r = record_latest(graph);
+	for (int i = 0; !r && i < MAX_RECORDS; i++)
+		if (e.records[i].id == s->recProcId && (graph == -1 || e.records[i].graph == graph))
+			r = &e.records[i];
+	if (!r)
+		return 0;
+	s->graph = r->graph;
+	s->recProcId = r->id;
+	s->recording = 1;
+	s->finishCommand = r->action;
+	memcpy(s->end, r->end, sizeof s->end);
+	u16copy(s->fileName, FILE_CHARS, r->file);
+	return 1;
+}
+
+/* ---- OSD windows: the handle is the window id ---- */
+
+static OsdWindow *osd_find(void *window)
+{
+	int id = (int)(intptr_t)window;
+	for (int i = 0; id > 0 && i < MAX_OSD; i++)
+		if (e.osd[i].id == id)
+			return &e.osd[i];
+	return NULL;
+}
+
+int OSD_GetMaxWindowCount(int graph)
+{
+	(void)graph;
+	return MAX_OSD;
+}
+
+void *OSD_AddWindow(int graph, const void *p)
+{
+	Graph *g = graph_find(graph);
+	(void)p;
+	if (!e.started || !g)
+		return NULL;
+	for (int i = 0; i < MAX_OSD; i++) {
+		OsdWindow *w = &e.osd[i];
+		if (w->id)
+			continue;
+		memset(w, 0, sizeof *w);
+		w->id = ++e.nextOsd;
+		w->graph = g->id;
+		return (void *)(intptr_t)w->id;
+	}
+	return NULL;
+}
+
+uint8_t OSD_SetWindowVisible(void *window, uint8_t visible)
+{
+	OsdWindow *w = osd_find(window);
+	if (!w)
+		return 0;
+	w->visible = visible;
+	return 1;
+}
+
+uint8_t OSD_DeleteWindow(void *window)
+{
+	OsdWindow *w = osd_find(window);
+	if (!w)
+		return 0;
+	w->id = 0;
+	return 1;
+}
+
+/* The pixels are not kept: only the size of the last bitmap. */
+uint8_t OSD_SetBitmap(void *window, int width, int height, const uint8_t *data)
+{
+	OsdWindow *w = osd_find(window);
+	if (!w || !data)
+		return 0;
+	w->width = width;
+	w->height = height;
+	return 1;
+}
+
+/* ---- teletext ---- */
+
+static int page_count(int page)
+{
+	int n = 0;
+	for (int i = 0; i < MAX_PAGES; i++)
+		n += e.pages[i].order && e.pages[i].page == page;
+	return n;
+}
+
+uint8_t EngineStub_PutTeletextPage(int page, int subpage, const uint8_t *data, int length)
+{
+	Page *slot = NULL;
+	if (length < 0 || (length && !data))
+		return 0;
+	for (int i = 0; i < MAX_PAGES && !slot; i++)
+		if (e.pages[i].order && e.pages[i].page == page && e.pages[i].subpage == subpage)
+			slot = &e.pages[i];
+	for (int i = 0; i < MAX_PAGES && !slot; i++)
+		if (!e.pages[i].order)
+			slot = &e.pages[i];
+	if (!slot)
+		return 0;
+	slot->page = page;
+	slot->subpage = subpage;
+	slot->length = length < TELETEXT_DATA ? length : TELETEXT_DATA;
+	slot->order = ++e.nextPage;
+	if (slot->length)
+		memcpy(slot->data, data, slot->length);
+	if (BACK(TeletextPageUpdated))
+		e.back.TeletextPageUpdated(e.backApi, page, subpage, page_count(page));
+	return 1;
+}
+
+uint8_t Teletext_SetSettings(int dataForm, const void *settings)
+{
+	(void)settings;
+	e.teletextForm = dataForm;
+	return 1;
+}
+
+uint8_t Teletext_GetData(int page, STeletextPage *p)
+{
+	Page *found = NULL;
+	if (!p)
+		return 0;
+	for (int i = 0; i < MAX_PAGES; i++) {
+		Page *s = &e.pages[i];
+		if (!s->order || s->page != page)
+			continue;
+		if (p->subpage < 0 ? (!found || s->order > found->order) : s->subpage == p->subpage)
+			found = s;
+	}
+	if (!found)
+		return 0;
+	p->page = found->page;
+	p->subpage = found->subpage;
+	p->subpageCount = page_count(page);
+	p->length = found->length;
+	memcpy(p->data, found->data, found->length);
+	return 1;
+}
+
+/* ---- EPG ---- */
+
+uint8_t EngineStub_PutEpgEvent(const void *event)
+{
+	int32_t size;
+	if (!event)
+		return 0;
+	memcpy(&size, event, sizeof size);
+	if (size != EPG_EVENT_SIZE || !BACK(EpgEvent))
+		return 0;
+	e.back.EpgEvent(e.backApi, event);
+	return 1;
+}
+
+/* ---- mosaic: no picture, so the bitmap handle is always 0 ---- */
+
+uint8_t Mosaic_RequestImages(const SMosaicRequestParams *p)
+{
+	if (!e.started || !p || p->count < 0 || p->count > 64)
+		return 0;
+	for (int i = 0; i < p->count; i++) {
+		SMosaicImage image = { MOSAIC_IMPOSSIBLE, { 0 }, 0 };
+		memcpy(image.channelId, p->channelIds[i], CHANNEL_ID_SIZE);
+		if (graph_with_channel(p->channelIds[i]))
+			image.result = MOSAIC_OK;
+		if (BACK(MosaicImageReceive))
+			e.back.MosaicImageReceive(e.backApi, &image);
+	}
+	return 1;
+}
+
+/* ---- device ---- */
+
+/* In: size (at least 80) and a device id at 36 (all zero: the tuned device). Out: the state,
+ * also reported through UpdateTunerState. A tuned device is locked. */
+uint8_t Device_GetSignalState(TDeviceTunerState *r)
+{
+	static const uint8_t none[DEVICE_ID_SIZE];
+	uint8_t device[DEVICE_ID_SIZE];
+	int32_t size;
+	int tuned = 0;
+	if (!r || r->size < (int32_t)sizeof *r)
+		return 0;
+	for (int i = 0; i < MAX_GRAPHS; i++)
+		tuned |= e.graphs[i].id && e.graphs[i].tuned;
+	memcpy(device, r->deviceId, DEVICE_ID_SIZE);
+	if (!memcmp(device, none, DEVICE_ID_SIZE))
+		memcpy(device, e.device, DEVICE_ID_SIZE);
+	else if (memcmp(device, e.device, DEVICE_ID_SIZE))
+		tuned = 0;
+	size = r->size;
+	memset(r, 0, sizeof *r);
+	r->size = size;
+	memcpy(r->deviceId, device, DEVICE_ID_SIZE);
+	r->present = r->locked = tuned;
+	r->levelPercent = r->quality = tuned ? 100 : 0;
+	if (BACK(UpdateTunerState))
+		e.back.UpdateTunerState(e.backApi, r);
+	return 1;
+}
+
+/* The stand-in's CAM has an empty menu. */
+uint8_t Device_CI_OpenMenu(int slot)
+{
+	SCIMenu *menu;
+	if (!e.started || slot < 0 || slot >= MAX_CI_SLOTS || !(menu = calloc(1, sizeof *menu)))
+		return 0;
+	e.ciOpen[slot] = 1;
+	menu->isMenu = 1;
+	if (BACK(CIUpdateMenu))
+		e.back.CIUpdateMenu(e.backApi, menu);
+	free(menu);
+	return 1;
+}
+
+uint8_t Device_CI_CloseMenu(int slot)
+{
+	uint8_t wasOpen;
+	if (slot < 0 || slot >= MAX_CI_SLOTS)
+		return 0;
+	wasOpen = e.ciOpen[slot];
+	e.ciOpen[slot] = 0;
+	return wasOpen;
+}
+
+uint8_t Device_CI_Answer(const SCIAnswer *a)
+{
+	if (!a || a->slot < 0 || a->slot >= MAX_CI_SLOTS || !e.ciOpen[a->slot])
+		return 0;
+	if (a->kind == CI_ANSWER_CLOSE)
+		e.ciOpen[a->slot] = 0;
+	return 1;
+}
+
+/* ---- scanner: the stand-in creates no scanner environment ---- */
+
+uint8_t Scanner_Terminated(void *environment)
+{
+	(void)environment;
+	return 0;
+}
+
+uint8_t Scanner_DestroyEnvironment(void *environment)
+{
+	(void)environment;
+	return 0;
+}
+
+/* Reports the graph's channel as read again from the stream: unchanged. */
+uint8_t Scanner_PlayTimePmtParser_UpdateCurrentChannel(int graph)
+{
+	SPmtParserUpdateChannelParams p;
+	Graph *g = graph_find(graph);
+	if (!g || !g->hasRecord)
+		return 0;
+	memset(&p, 0, sizeof p);
+	p.graph = g->id;
+	memcpy(p.channel, g->channel, CHANNEL_SIZE);
+	memcpy(p.channelId, g->channelId, CHANNEL_ID_SIZE);
+	if (BACK(PmtParserChannelUpdate))
+		e.back.PmtParserChannelUpdate(e.backApi, &p);
+	return 1;
+}
