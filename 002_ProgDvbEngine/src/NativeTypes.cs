@@ -68,8 +68,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TBlindScannerStepParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TAboutEngine { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct STransportPossibility { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct STeletextSettings { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct STeletextPage { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct STeletextSettings { }
+[StructLayout(LayoutKind.Sequential, Size = 1044)] internal struct STeletextPage { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SSpectrumParameters { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SMosaicRequestParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SDiseqCommand { }

@@ -68,7 +68,7 @@ typedef struct Page {
 
 static struct {
 	uint8_t preinitialized, started, syncRecord, multiChannel, mute;
-	int appState, volume, parallax, selected, teletextForm;
+	int appState, volume, parallax, selected;
 	int nextGraph, nextRecord, nextOsd, nextPage;
 	void *backApi, *mainWindow;
 	EngineBackCalls back;
@@ -76,6 +76,7 @@ static struct {
 	Record records[MAX_RECORDS];
 	OsdWindow osd[MAX_OSD];
 	Page pages[MAX_PAGES];
+	STeletextSettings teletext;
 	uint8_t device[DEVICE_ID_SIZE]; /* device of the last tuning */
 	uint8_t ciOpen[MAX_CI_SLOTS];
 	SAudioProcessorSettings ap;
@@ -734,6 +735,8 @@ uint8_t OSD_SetBitmap(void *window, int width, int height, const uint8_t *data)
 
 /* ---- teletext ---- */
 
+_Static_assert(offsetof(STeletextPage, update) == 1040 && sizeof(STeletextPage) == 1044, "page");
+
 static int page_count(int page)
 {
 	int n = 0;
@@ -766,10 +769,14 @@ uint8_t EngineStub_PutTeletextPage(int page, int subpage, const uint8_t *data, i
 	return 1;
 }
 
-uint8_t Teletext_SetSettings(int dataForm, const void *settings)
+uint8_t Teletext_SetSettings(int dataForm, STeletextSettings *settings)
 {
-	(void)settings;
-	e.teletextForm = dataForm;
+	if (!settings || (dataForm != TELETEXT_GET && dataForm != TELETEXT_SET))
+		return 0;
+	if (dataForm == TELETEXT_SET)
+		e.teletext = *settings;
+	else
+		*settings = e.teletext;
 	return 1;
 }
 
@@ -791,6 +798,7 @@ uint8_t Teletext_GetData(int page, STeletextPage *p)
 	p->subpage = found->subpage;
 	p->subpageCount = page_count(page);
 	p->length = found->length;
+	p->update = found->order;
 	memcpy(p->data, found->data, found->length);
 	return 1;
 }

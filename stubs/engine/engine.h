@@ -170,7 +170,14 @@ typedef struct SSpectrumParameters {
 	int32_t values[64];        /* 8 */
 } SSpectrumParameters;       /* 264 */
 
-/* Teletext_GetData(page, p): in subpage (-1 = the last one stored), out the rest. */
+/* Teletext_GetData(page, p): in subpage (-1 = the last one stored), out the rest.
+ * A page address is the page number's digits read as hex (page 100 = 0x100); subpages count
+ * from 0. The data are the page's rows, 40 bytes each, row 0 the header, at most 25 rows, as
+ * teletext 7-bit characters (bit 7 clear): 0x00-0x07 alphanumeric colour, 0x10-0x17 mosaic
+ * colour, other codes below 0x20 further attributes; 0x20-0x7F the basic character set, whose
+ * 13 national positions (# $ @ [ \ ] ^ _ ` { | } ~) the reader fills from the code page it set;
+ * after a mosaic colour, 0x20-0x3F and 0x60-0x7F are 2x3 block mosaics.
+ * update numbers the arrivals, 1, 2, ... in the order pages arrive (stand-in field). */
 #define TELETEXT_DATA 1024
 typedef struct STeletextPage {
 	int32_t page;              /* 0 */
@@ -178,7 +185,16 @@ typedef struct STeletextPage {
 	int32_t subpageCount;      /* 8: subpages stored for the page */
 	int32_t length;            /* 12: bytes in data */
 	uint8_t data[TELETEXT_DATA]; /* 16 */
-} STeletextPage;             /* 1040 */
+	uint32_t update;           /* 1040: the page's arrival number */
+} STeletextPage;             /* 1044 */
+
+/* Teletext_SetSettings(form, s), stand-in layout: TELETEXT_SET keeps *s, TELETEXT_GET fills it
+ * with what was kept. */
+enum { TELETEXT_GET = 0, TELETEXT_SET = 1 };
+typedef struct STeletextSettings {
+	int32_t enabled;           /* 0: the parser runs (1) or not (0) */
+	int32_t codePage;          /* 4: ProgDvbEngine.Teletext.ECodePage */
+} STeletextSettings;         /* 8 */
 
 /* Mosaic_RequestImages: one image back-call per channel id. */
 typedef struct SMosaicRequestParams {
@@ -232,9 +248,17 @@ typedef struct EngineBackCalls {
 	uint8_t (*UpdateDynamicUrl)(void *backApi, int graph, const uint8_t *channel);
 } EngineBackCalls;
 
+/* The Reminder back-call's parameters (ProgScheduler.SReminderParams). */
+typedef struct SReminderParams {
+	uint8_t channelId[CHANNEL_ID_SIZE]; /*    0 */
+	wchar16 text[2000];                 /*   32 */
+	TDateTime start;                    /* 4032: UTC */
+	int64_t duration;                   /* 4040: 100 ns units */
+} SReminderParams;                    /* 4048 */
+
 typedef struct SchedulerBackCalls {
 	int (*Command)(void *backApi, int itemId, int command, const wchar16 *param);
-	uint8_t (*Reminder)(void *backApi, int itemId, const void *reminderParams);
+	uint8_t (*Reminder)(void *backApi, int itemId, const SReminderParams *p);
 	int (*StartRecord)(void *backApi, int itemId, const uint8_t *channelId, const SRecordStartParams *p);
 	int (*SetChannel)(void *backApi, int itemId, const TSetChannelParams *p);
 	uint8_t (*ListUpdate)(void *backApi);
@@ -256,7 +280,18 @@ typedef struct SCreateInstanceParams {
 	const SchedulerBackCalls *table;  /* 16 */
 } SCreateInstanceParams;            /* 24 */
 
+/* The scheduler instance is a C++-style interface: its first member points to this method
+ * table, which the host calls through (ProgScheduler.IProgScheduler). An item is an SItem of
+ * SCHED_ITEM_SIZE bytes. */
 typedef struct IProgScheduler IProgScheduler;
+typedef struct IProgSchedulerVtbl {
+	/* Adds the item, or replaces the one with its id; an id of 0 gets a new id. Returns the id,
+	 * 0 on failure. An item whose start has come is run at once (see scheduler.c). */
+	int (*AddItem)(IProgScheduler *s, const uint8_t *item);
+	uint8_t (*DeleteItem)(IProgScheduler *s, int id);
+	/* Copies up to max items; returns the item count. With no buffer, returns the count only. */
+	int (*GetItems)(IProgScheduler *s, uint8_t *items, int max);
+} IProgSchedulerVtbl;
 
 /* ---- engine exports ---- */
 
@@ -320,7 +355,7 @@ uint8_t OSD_SetWindowVisible(void *window, uint8_t visible) ORDINAL(711);
 uint8_t OSD_DeleteWindow(void *window) ORDINAL(672);
 uint8_t OSD_SetBitmap(void *window, int width, int height, const uint8_t *data) ORDINAL(208);
 
-uint8_t Teletext_SetSettings(int dataForm, const void *settings) ORDINAL(278);
+uint8_t Teletext_SetSettings(int dataForm, STeletextSettings *settings) ORDINAL(278);
 uint8_t Teletext_GetData(int page, STeletextPage *p) ORDINAL(295);
 uint8_t Mosaic_RequestImages(const SMosaicRequestParams *p) ORDINAL(345);
 uint8_t Device_GetSignalState(TDeviceTunerState *r) ORDINAL(300);
@@ -341,10 +376,6 @@ uint8_t IProgScheduler_CreateInstance(const SCreateInstanceParams *p, IProgSched
 void IProgScheduler_DestroyInstance(IProgScheduler *s) ORDINAL(8);
 int IProgScheduler_TryTakeControl(uint8_t reconnection, void *status, int waitSeconds, int64_t lifeTime) ORDINAL(6);
 void IProgScheduler_LeaveControl(void) ORDINAL(5);
-/* Item methods (the interface's own methods, exported by name): an SItem of 6944 bytes. */
-int IProgScheduler_AddItem(IProgScheduler *s, const uint8_t *item);
-uint8_t IProgScheduler_DeleteItem(IProgScheduler *s, int id);
-int IProgScheduler_GetItems(IProgScheduler *s, uint8_t *items, int max);
 
 /* ---- Win32 and CRT, by name ---- */
 

@@ -33,7 +33,26 @@ namespace ProgDvbEngine
             Estonian = 3,
             Danish = 2,
             Czech = 1,
-            Unknow = 0
+            Unknow = 0,
+
+            // The teletext screen's names for the same code pages. Its menu shows Swedish for
+            // Finnish/Hungarian and Slovak for Serbian/Croatian/Slovenian.
+            ArabicEnc = Arabic,
+            CzechSlovakEnc = Czech,
+            DanishNorwegianEnc = Danish,
+            EstonianEnc = Estonian,
+            FinnishHungarianEnc = Swedish,
+            FrenchEnc = French,
+            GermanEnc = German,
+            ItalianEnc = Italian,
+            LithuanianEnc = Lithuanian,
+            PolishEnc = Polish,
+            PortugueseEnc = Portuguese,
+            RomanianEnc = Romaian,
+            RussianBulgarianEnc = Russian,
+            SerbianCroatianSlovenianEnc = Slovak,
+            TurkishEnc = Turkish,
+            UnknownEnc = Unknow
         }
     }
 }

@@ -312,6 +312,61 @@ namespace Win.Scheduler
 			{
 			}
 		}
+
+		//----------------------------------------
+
+		/// <summary>
+		/// The reverse of FromUnmanaged: writes every field it reads into it, which the caller
+		/// zeroes. Times go to the engine's UTC; strings and lists are cut to their buffers.
+		/// </summary>
+		unsafe internal void ToUnmanaged( SItem *it )
+		{
+			it->m_ID = m_ID;
+			it->m_Type = (int)m_Type;
+			it->m_Stage = (int)m_Stage;
+			it->m_UtcStartTime = ToEngineFormat( m_UtcStartTime );
+			it->m_Duration = m_Duration.Ticks;
+			WriteText( it->m_Name, 2000, m_Name );
+
+			m_ChannelID.ToEngineFormat( it->m_ChannelID );
+
+			TProviderParams* items = (TProviderParams*)it->m_DiseqTreeItems;
+			it->m_DiseqTreeItemsCount = Math.Min( m_DiseqTreeItems.Count, 5 );
+			for ( int n = 0; n < it->m_DiseqTreeItemsCount; n++ )
+				m_DiseqTreeItems[n].ToEngineFormat( &items[n] );
+
+			WriteText( it->m_MsSchedulerID, 100, m_MsSchedulerID );
+			WriteText( it->m_FileName, 1000, m_FileName );
+			it->m_FinishCommand = (int)m_FinishCommand;
+			it->m_SetChannelType = (int)m_SetChannelType;
+			it->m_Period = (int)m_Period;
+
+			int days = m_PeriodDays == null ? 0 : Math.Min( m_PeriodDays.Length, 31 );
+			for ( int n = 0; n < days; n++ ) it->m_PeriodDays[n] = (char)('a' + m_PeriodDays[n]);
+			it->m_PeriodDays[days] = '\0';
+
+			it->m_UtcEndPeriodDateTime = ToEngineFormat( m_UtcEndPeriodDateTime );
+			it->m_UtcLastExecute = ToEngineFormat( m_UtcLastExecute );
+			it->m_UtcNextExecute = ToEngineFormat( m_UtcNextExecute );
+			it->m_LastExecuteResult = (int)m_LastExecuteResult;
+			it->m_bDisabled = m_bDisabled ? (byte)1 : (byte)0;
+		}
+
+		/// <summary>
+		/// The reverse of Module1.GetLocalTimeFromEngineFormat: a local (or unspecified) time goes
+		/// to UTC, a UTC time stays, then to the engine's day count.
+		/// </summary>
+		static TDateTime ToEngineFormat( DateTime t )
+		{
+			return new TDateTime { m_Value = t.ToUniversalTime().ToOADate() };
+		}
+
+		static unsafe void WriteText( char* to, int size, string s )
+		{
+			int n = s == null ? 0 : Math.Min( s.Length, size - 1 );
+			for ( int i = 0; i < n; i++ ) to[i] = s[i];
+			to[n] = '\0';
+		}
 	}
 
 }

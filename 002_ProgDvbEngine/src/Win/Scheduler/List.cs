@@ -286,6 +286,68 @@ namespace Win.Scheduler
 		/// </summary>
 		public static void LeaveControl() { Module1.IProgScheduler_LeaveControl(); }
 
+		//- the items, through the scheduler instance's methods (ProgScheduler.IProgScheduler) ---
+
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)] unsafe delegate int DAddItem( ProgScheduler.IProgScheduler* s, SItem* item );
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)] [return: MarshalAs(UnmanagedType.U1)] unsafe delegate bool DDeleteItem( ProgScheduler.IProgScheduler* s, int id );
+		[UnmanagedFunctionPointer(CallingConvention.Cdecl)] unsafe delegate int DGetItems( ProgScheduler.IProgScheduler* s, SItem* items, int max );
+
+		static unsafe T Method<T>( int slot ) { return Marshal.GetDelegateForFunctionPointer<T>( Module1.dn->vtbl[slot] ); }
+
+		/// <summary>
+		/// Hands a new item to the scheduler, which gives it its id (set in item). False when the
+		/// scheduler refuses it or is not running. The owner is the window a message would belong to.
+		/// </summary>
+		public static bool Add( System.Windows.Forms.IWin32Window owner, Item item )
+		{
+			int id = Put( item );
+			if ( id != 0 ) item.m_ID = id;
+			return id != 0;
+		}
+
+		/// <summary>
+		/// Writes an edited item over the scheduler's item with its id.
+		/// </summary>
+		public static void SetItemAfterEdit( Item item ) { Put( item ); }
+
+		static unsafe int Put( Item item )
+		{
+			if ( Module1.dn == null ) return 0;
+			SItem it = default(SItem);
+			item.ToUnmanaged( &it );
+			return Method<DAddItem>( ProgScheduler.IProgScheduler.AddItem )( Module1.dn, &it );
+		}
+
+		/// <summary>
+		/// Deletes the scheduler's item with the item's id.
+		/// </summary>
+		public static unsafe void Remove( Item item )
+		{
+			if ( Module1.dn != null ) Method<DDeleteItem>( ProgScheduler.IProgScheduler.DeleteItem )( Module1.dn, item.m_ID );
+		}
+
+		/// <summary>
+		/// The scheduler's items, read afresh; empty when the scheduler is not running.
+		/// </summary>
+		public static unsafe List<Item> GetList()
+		{
+			List<Item> list = new List<Item>();
+			if ( Module1.dn == null ) return list;
+			DGetItems getItems = Method<DGetItems>( ProgScheduler.IProgScheduler.GetItems );
+			SItem[] items = new SItem[getItems( Module1.dn, null, 0 )];
+			fixed ( SItem* p = items )
+			{
+				int count = Math.Min( items.Length, getItems( Module1.dn, p, items.Length ) );
+				for ( int n = 0; n < count; n++ )
+				{
+					bool ok;
+					Item it = new Item( &p[n], &ok );
+					if ( ok ) list.Add( it );
+				}
+			}
+			return list;
+		}
+
 
 	}
 

@@ -1,0 +1,147 @@
+using System;
+using System.Linq;
+using BaseTypes;
+using ProgDvbEngine;
+using Win.Scheduler;
+using Xunit;
+
+namespace ZenveMex.Tests
+{
+	// The scheduler's jobs, through Win.Scheduler.List and Item against the native stand-in.
+	public class SchedulerTests : IClassFixture<StartedEngine>
+	{
+		public SchedulerTests(StartedEngine e) { Assert.True(e.Started); }
+
+		static readonly ChannelID Channel = new ChannelID
+		{
+			m_DevID = new DeviceID { m_DllID = 0x55, m_SubID = 2, m_Type = ETunerTypes.ett_Satellite },
+			m_SID = 1201, m_TID = 1051, m_NID = 1, m_Frequency = 11494000,
+		};
+
+		// Whole seconds: the engine's day count keeps milliseconds only.
+		static DateTime UtcIn(TimeSpan t)
+		{
+			DateTime now = DateTime.UtcNow;
+			return new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, now.Second, DateTimeKind.Utc) + t;
+		}
+
+		static Item Read(int id) { return List.GetList().SingleOrDefault(i => i.m_ID == id); }
+
+		static Item Recording(DateTime start)
+		{
+			return new Item(start, TimeSpan.FromMinutes(95), Channel, "Film", "film.ts")
+			{
+				m_Period = EPeriod.EveryWeek, m_PeriodDays = new[] { 1, 3, 5 },
+				m_UtcEndPeriodDateTime = start.AddDays(28), m_FinishCommand = ECommand.StandBy,
+			};
+		}
+
+		[Fact]
+		public void Recording_IsReadBackThroughTheList()
+		{
+			DateTime start = UtcIn(TimeSpan.FromDays(2));
+			Item item = Recording(start);
+			int updates = 0;
+			List.OnUpdateSchedulerList = (s, e) => updates++;
+			try { Assert.True(List.Add(null, item)); }
+			finally { List.OnUpdateSchedulerList = null; }
+
+			Item back = Read(item.m_ID);
+			Assert.Equal(1, updates);
+			Assert.Equal(EType.Record, back.m_Type);
+			Assert.Equal(EStage.NotYetStarted, back.m_Stage);
+			Assert.Equal(start, back.m_UtcStartTime.ToUniversalTime());
+			Assert.Equal(TimeSpan.FromMinutes(95), back.m_Duration);
+			Assert.Equal(Channel, back.m_ChannelID);
+			Assert.Equal("Film", back.m_Name);
+			Assert.Equal("film.ts", back.m_FileName);
+			Assert.Equal(ECommand.StandBy, back.m_FinishCommand);
+			Assert.Equal(EPeriod.EveryWeek, back.m_Period);
+			Assert.Equal(new[] { 1, 3, 5 }, back.m_PeriodDays);
+			Assert.Equal(start.AddDays(28), back.m_UtcEndPeriodDateTime.ToUniversalTime());
+			List.Remove(back);
+		}
+
+		[Fact]
+		public void Recording_EditIsWrittenOverTheItem()
+		{
+			Item item = Recording(UtcIn(TimeSpan.FromDays(3)));
+			Assert.True(List.Add(null, item));
+			int count = List.GetList().Count;
+
+			Item edit = Read(item.m_ID);
+			DateTime start = UtcIn(TimeSpan.FromDays(4));
+			edit.Assing(new Item(start, TimeSpan.FromMinutes(30), Channel, "News", "news.ts") { m_Period = EPeriod.EveryDay });
+			List.SetItemAfterEdit(edit);
+
+			Item back = Read(item.m_ID);
+			Assert.Equal(count, List.GetList().Count);
+			Assert.Equal(start, back.m_UtcStartTime.ToUniversalTime());
+			Assert.Equal(TimeSpan.FromMinutes(30), back.m_Duration);
+			Assert.Equal("News", back.m_Name);
+			Assert.Equal(EPeriod.EveryDay, back.m_Period);
+			Assert.Null(back.m_PeriodDays);
+			List.Remove(back);
+		}
+
+		[Fact]
+		public void Recording_DeletedLeavesTheList()
+		{
+			Item item = Recording(UtcIn(TimeSpan.FromDays(1)));
+			Assert.True(List.Add(null, item));
+			List.Remove(item);
+			Assert.Null(Read(item.m_ID));
+		}
+
+		[Fact]
+		public void Reminder_DueNowFiresWithItsTextAndChannel()
+		{
+			DateTime start = UtcIn(TimeSpan.FromMinutes(-1));
+			Item item = new Item(EType.Reminder, start) { m_Duration = TimeSpan.FromMinutes(45), m_ChannelID = Channel, m_Name = "Match" };
+			SReminderParams fired = null;
+			int firedId = 0;
+			List.OnDoRemainder = (id, p) => { firedId = id; fired = p; return true; };
+			try { Assert.True(List.Add(null, item)); }
+			finally { List.OnDoRemainder = null; }
+
+			Assert.Equal(item.m_ID, firedId);
+			Assert.Equal("Match", fired.m_Text);
+			Assert.Equal(Channel, fired.m_ChannelID);
+			Assert.Equal(start, fired.m_UtcStartTime.ToUniversalTime());
+			Assert.Equal(TimeSpan.FromMinutes(45), fired.m_Duration);
+			Assert.Equal(EStage.Completed, Read(item.m_ID).m_Stage);
+			List.Remove(item);
+		}
+
+		[Fact]
+		public void Recording_DueNowStartsAtOnceUntilItsEnd()
+		{
+			DateTime start = UtcIn(TimeSpan.FromMinutes(-5));
+			Item item = Recording(start);
+			List.CStartRecordParameters started = null;
+			List.OnStartRecord = p => { started = p; return 1UL; };
+			try { Assert.True(List.Add(null, item)); }
+			finally { List.OnStartRecord = null; }
+
+			Assert.Equal(item.m_ID, started.m_SchedulerID);
+			Assert.Equal(Channel, started.m_ChannelID);
+			Assert.Equal("film.ts", started.m_FileName);
+			Assert.Equal(ECommand.StandBy, started.m_ActionAfterFinish);
+			Assert.True(Math.Abs((start.AddMinutes(95) - started.m_UtcEndOfClip).TotalMilliseconds) < 1);
+			Assert.Equal(EStage.Completed, Read(item.m_ID).m_Stage);
+			List.Remove(item);
+		}
+
+		[Fact]
+		public void Add_WithoutTheScheduler_IsRefused()
+		{
+			List.Done();
+			try
+			{
+				Assert.False(List.Add(null, Recording(UtcIn(TimeSpan.FromDays(1)))));
+				Assert.Empty(List.GetList());
+			}
+			finally { Assert.True(Engine.Start(new DirectSync(), IntPtr.Zero)); }
+		}
+	}
+}
