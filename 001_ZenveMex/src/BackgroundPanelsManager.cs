@@ -1,4 +1,4 @@
-using BaseEngine;
+using ProgDvbEngine;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
@@ -42,14 +42,14 @@ namespace ZenveMex
             }
         }
 
-        public void AddGraph(BaseEngine.GraphDescription descr)
+        public void AddGraph(CGraphDescription descr)
         {
-            Views.BackGroundChannelStatePanel bgItem = new Views.BackGroundChannelStatePanel(descr.m_GraphID, descr.m_Caption, this);
+            Views.BackGroundChannelStatePanel bgItem = new Views.BackGroundChannelStatePanel(descr.m_ID, descr.m_Caption, this);
             BackGroundPanels.Add(bgItem);
-            SetFocus(descr.m_GraphID);
+            SetFocus(descr.m_ID);
         }
 
-        public Views.BackGroundChannelStatePanel FindBgChannelPanel(GraphID graph)
+        public Views.BackGroundChannelStatePanel FindBgChannelPanel(CGraph graph)
         {
             foreach (var bgpanel in BackGroundPanels)
                 if (bgpanel.graph.Equals(graph))
@@ -61,7 +61,7 @@ namespace ZenveMex
         /// Unknown graph IDs are ignored. Removing the last panel drops the shared background
         /// panel, so the next request creates a new one.
         /// </summary>
-        public void RemoveGraph(BaseEngine.GraphID graphID)
+        public void RemoveGraph(CGraph graphID)
         {
             Views.BackGroundChannelStatePanel bgp = FindBgChannelPanel(graphID);
             if (bgp == null)
@@ -80,21 +80,21 @@ namespace ZenveMex
         /// Exactly the panel whose graph matches gets focus; all others lose it, and no panel has
         /// focus if none matches.
         /// </summary>
-        public void SetFocus(GraphID graph)
+        public void SetFocus(CGraph graph)
         {
             foreach (var bgpanel in BackGroundPanels)
                 bgpanel.SetFocus(bgpanel.graph.Equals(graph));
         }
 
         /// <summary>
-        /// Returns GraphID.Invalid() when no panel has focus.
+        /// Returns CGraph.GetInvalid() when no panel has focus.
         /// </summary>
-        public GraphID GetFocused()
+        public CGraph GetFocused()
         {
             foreach (var bgpanel in BackGroundPanels)
                 if (bgpanel.IsPanelFocused())
                     return bgpanel.graph;
-            return GraphID.Invalid();
+            return CGraph.GetInvalid();
         }
 
         public void Timer_PerSecond()

@@ -240,7 +240,7 @@ namespace ZenveMex
             if (msg == WM_USER)
             {
                 handled = true;
-                return EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_SendWmMessage(msg, wParam, lParam);
+                return ProgDvbEngine.Engine.SendWmUser(wParam, lParam);
             }
 
 
@@ -282,17 +282,17 @@ namespace ZenveMex
             ProgDvbNet.UIApi._m = ScreenFormsManager._m._videoViewer.ViewModel;
             ProgDvbNet.UIApi.m_pOsdManager = PopupWindowManager.manager;
 
-            BaseEngineCP.StaticProgEngineEvents.OnRemoteControl += ProgDvbNet.Actions.CActionList._m.RemoteControlKey;
-            EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.OnPlaybackFinished_AddEvent(ScreenFormsManager._m._videoViewer.Engine_OnPlaybackClipFinish);
+            ProgDvbEngine.Engine.SetActionListInfo(ProgDvbNet.Actions.CActionList._m);
+            ProgDvbEngine.Engine.OnFilePlaybackFinish += ScreenFormsManager._m._videoViewer.Engine_OnPlaybackClipFinish;
 
-            BaseEngineCP.StaticProgEngineEvents.UpdateRecordState_AddEvent(ScreenFormsManager._m._videoViewer.Engine_OnUpdateRecordControlsStateProc);
+            ProgDvbEngine.Engine.OnRecordStatusUpdate += ScreenFormsManager._m._videoViewer.Engine_OnUpdateRecordControlsStateProc;
 
             CPC.CpcEnginesOptions.AudioLevelChanged += ScreenFormsManager._m._videoViewer.Engine_OnUpdateMuteAndVolume;
 
-            EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_AddEvent(ScreenFormsManager._m._videoViewer.Engine_OnAfterChangeCurrentGraph);
-            BaseEngineCP.StaticProgEngineEvents.OnChannelChange += ScreenFormsManager._m._videoViewer.NoChildChangeChannelByID;
+            ProgDvbEngine.Engine.OnAfterChangeCurrentGraph += ScreenFormsManager._m._videoViewer.Engine_OnAfterChangeCurrentGraph;
+            ProgDvbEngine.Engine.OnChannelChange += ScreenFormsManager._m._videoViewer.NoChildChangeChannelByID;
 
-            BaseEngineCP.StaticProgEngineEvents.TunerStatusChanged_AddEvent(ProgTvSignalManager._m.OnNetworkStatusChanged);
+            ProgDvbEngine.Engine.OnUpdateTunerState += ProgTvSignalManager._m.OnNetworkStatusChanged;
 
             ParentControlBC._m.Init(EPG.EpgInstance.MainStorage, ParentControlPasswordDialog.AskPassword);
 
@@ -351,7 +351,7 @@ namespace ZenveMex
                     if ((CheckNoRecordForOptions()) && (ProgDvbNet.Customization._m.IsAccessToOptions()))
                     {
                         ProgDvbCommon.DiseqTreeComparer DiseqTree = new ProgDvbCommon.DiseqTreeComparer();
-                        BaseTypes.DeviceID DevID = ChList.InfoFunctions.GetCurrentDeviceOrDeviceFromCurrentList(BaseEngine.CurrentGraph.GetCurrentChannel());
+                        BaseTypes.DeviceID DevID = ChList.InfoFunctions.GetCurrentDeviceOrDeviceFromCurrentList(ProgDvbEngine.Engine.GetCurrentChannel());
                         Providers.Provider SuspectProvider = Providers.ProvidersManager._m.FindProviderForDeviceID(DevID);
                         if (SuspectProvider != null)
                         {
@@ -466,7 +466,7 @@ namespace ZenveMex
         /// </summary>
         private static bool CheckNoRecordForOptions()
         {
-            if (BaseEngine.RecordProcessID.IsAnyRecording())
+            if (CRecord.IsAnyRecording())
             {
                 MessageBox.Show(ProgDvbNet.Loc.GetWpfString("Msg_Impossible any changing in recording time"), ProgDvbNet.Loc.GetWpfString("Msg_Information"), MessageBoxType.Information);
                 return false;
@@ -569,7 +569,7 @@ namespace ZenveMex
 
             // Activation is asked for when the key is invalid or the app is not activated, unless
             // an online key update succeeds first.
-            if ((ProgDvbNet.GlobalResources.m_AboutEngine.m_RegistrationState == BaseEngine.ERegistrationState.Key_isInvalid)
+            if ((ProgDvbNet.GlobalResources.m_AboutEngine.m_RegistrationState == ProgDvbEngine.ERegistrationState.InvalidKey)
                 || (!ProgDvbNet.GlobalResources.m_AboutEngine.m_bProgTvActived))
             {
                 if (!ProgDvbNet.CD.Registration.UIOnlineActivation.TryAutoupdateKey(this))
@@ -590,7 +590,7 @@ namespace ZenveMex
 
             // The engine static part must be finalized before the channel images and start
             // parameters are set up and MainCDManager is started.
-            BaseEngine.StaticEngine.Finalization();
+            ProgDvbEngine.Engine.Finalization();
 
             InitChannelTypesImages();
 
@@ -610,7 +610,7 @@ namespace ZenveMex
             // and EPG are filled only after a successful start.
             if (!ProgDvbNet.MainCDManager._m.Start(param))
             {
-                string msgText = BaseEngine.CurrentGraph.Debug_GetCriticalMessageText();
+                string msgText = ProgDvbEngine.Engine.GetLastErrorText();
                 if (msgText != null)
                 {
                     ZenveMex.UserControls.MessageBox.Show(msgText, ProgDvbNet.Loc.GetString("MessageBoxCaption_Error"), MessageBoxType.Error);
@@ -691,7 +691,7 @@ namespace ZenveMex
         /// </summary>
         private void AspectWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (BaseEngine.RecordProcessID.IsAnyRecording())
+            if (CRecord.IsAnyRecording())
             {
                 bool? ExitAndCancelRecordingRunningRecords = MessageBox.Show(ProgDvbNet.Loc.GetWpfString("Msg_One or more recordings"), ProgDvbNet.Loc.GetWpfString("Msg_Confirmation"), ProgDvbNet.Loc.GetWpfString("Msg_Yes"), ProgDvbNet.Loc.GetWpfString("Msg_No"), MessageBoxType.Confirmation);
                 if (ExitAndCancelRecordingRunningRecords == false)

@@ -3,6 +3,7 @@ using ProgDvbNet;
 using ProgDvbNet.Actions;
 using ZenveMex.Common;
 using System;
+using ProgDvbEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -521,14 +522,14 @@ namespace ZenveMex
     /// <summary>
     /// Defers to GraphID's own Equals and GetHashCode.
     /// </summary>
-    class GraphEqualityComparer : IEqualityComparer<BaseEngine.GraphID>
+    class GraphEqualityComparer : IEqualityComparer<CGraph>
     {
-        public bool Equals(BaseEngine.GraphID x, BaseEngine.GraphID y)
+        public bool Equals(CGraph x, CGraph y)
         {
             return x.Equals(y);
         }
 
-        public int GetHashCode(BaseEngine.GraphID obj)
+        public int GetHashCode(CGraph obj)
         {
             return obj.GetHashCode();
         }

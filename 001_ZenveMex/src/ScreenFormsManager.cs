@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using ZenveMex.ViewModels;
 using ProgDvbNet;
-using BaseEngine;
+using ProgDvbEngine;
 using ZenveMex.Common;
 
 namespace ZenveMex

@@ -6,9 +6,8 @@ using ZenveMex.UserControls;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Media;
-using BaseEngine;
+using ProgDvbEngine;
 using System.Windows.Threading;
-using EngineWrapper;
 using ProgDvbNet;
 using BaseTypes;
 using System.Windows.Forms;
@@ -32,19 +31,19 @@ namespace ZenveMex
         /// Holds the IDs of every graph already given a panel or background entry, so each refresh
         /// only adds new graphs and removes vanished ones.
         /// </summary>
-        public List<GraphID> PlaybackGraphs = new List<GraphID>();
+        public List<CGraph> PlaybackGraphs = new List<CGraph>();
         private List<PiPWindow> _pipWindows = new List<PiPWindow>();
 
         private int _MaxCount = 0;
 
 
-        GraphID _currentGraph;
+        CGraph _currentGraph;
 
 
 
         VideoPanelControl _selectedVideoPanel;
 
-        protected GraphDescription[] Graphs;
+        protected CGraphDescription[] Graphs;
         public BackgroundPanelsManager Backgrounds;
         public MultiVideoControlViewModel MVC;
 
@@ -74,7 +73,7 @@ namespace ZenveMex
         private VideoWindowList()
         {
             _MaxCount = 0;
-            _currentGraph = GraphID.Invalid();
+            _currentGraph = CGraph.GetInvalid();
             Backgrounds = new BackgroundPanelsManager();
         }
 
@@ -88,25 +87,25 @@ namespace ZenveMex
         {
             try
             {
-                List<GraphID> lDel = new List<GraphID>();
+                List<CGraph> lDel = new List<CGraph>();
                 lDel.AddRange(PlaybackGraphs);
 
                 bool bForceShowMultiChannel = false;
                 int oldCount = PlaybackGraphs.Count;
 
-                foreach (GraphDescription gd in Graphs)
+                foreach (CGraphDescription gd in Graphs)
                 {
                     // Linear search; -1 means this graph has no panel yet.
                     int i = -1;
                     for (int j = 0; j < PlaybackGraphs.Count && i == -1; j++)
                     {
-                        if (PlaybackGraphs[j].Equals(gd.m_GraphID))
+                        if (PlaybackGraphs[j].Equals(gd.m_ID))
                             i = j;
                     }
                     if (i == -1)
                     {
-                        if (gd.m_Type == GraphDescription.EType.Background ||
-                             gd.m_Type == GraphDescription.EType.InformationPanel)
+                        if (gd.m_Type == CGraphDescription.EType.BackgroundRecord ||
+                             gd.m_Type == CGraphDescription.EType.Background2)
                         {
                             Backgrounds.AddGraph(gd);
                         }
@@ -115,7 +114,7 @@ namespace ZenveMex
                             VideoPanelControl videoPanel = new VideoPanelControl(gd);
                             VideoPanels.Add(videoPanel);
                         }
-                        this.PlaybackGraphs.Add(gd.m_GraphID);
+                        this.PlaybackGraphs.Add(gd.m_ID);
                     }
                     else
                     {
@@ -145,12 +144,12 @@ namespace ZenveMex
                 {
                     if ((oldCount != playbackCount || bForceShowMultiChannel) && oldCount < 2)
                     {
-                        BaseEngine.AllGraphs.MultiChannelRendering(true);
+                        CVideoWindow.MultiChannelRendering(true);
                     }
                 }
                 else if (oldCount > 1)
                 {
-                    BaseEngine.AllGraphs.MultiChannelRendering(false);
+                    CVideoWindow.MultiChannelRendering(false);
                 }
             }
             catch (Exception e)
@@ -164,9 +163,9 @@ namespace ZenveMex
         /// </summary>
         public void CloseAllGraphs()
         {
-            foreach (GraphID gd in PlaybackGraphs)
+            foreach (CGraph gd in PlaybackGraphs)
             {
-                Graph g = ProgEngineWrapper.Owner.FindGraphByID(gd);
+                CGraph g = gd;
                 if (g != null) g.Close();
             }
             if (_pipWindows.Count > 0)
@@ -180,15 +179,15 @@ namespace ZenveMex
         /// Returns the graphs that currently have any recording; graphs the engine no longer knows
         /// are skipped.
         /// </summary>
-        public List<GraphID> GetRecordings()
+        public List<CGraph> GetRecordings()
         {
-            List<GraphID> list = new List<GraphID>();
-            foreach (GraphDescription gd in Graphs)
+            List<CGraph> list = new List<CGraph>();
+            foreach (CGraphDescription gd in Graphs)
             {
-                Graph g = ProgEngineWrapper.Owner.FindGraphByID(gd.m_GraphID);
+                CGraph g = gd.m_ID;
                 if (g != null && g.IsAnyRecordingInGraph() != null)
                 {
-                    list.Add(gd.m_GraphID);
+                    list.Add(gd.m_ID);
                 }
             }
 
@@ -198,13 +197,13 @@ namespace ZenveMex
         /// <summary>
         /// Returns null for an invalid ID or one not in Graphs.
         /// </summary>
-        public GraphDescription GetDescription(GraphID graph)
+        public CGraphDescription GetDescription(CGraph graph)
         {
-            if (graph.IsInvalid)
+            if (graph.IsInvalid())
                 return null;
-            foreach (GraphDescription gd in Graphs)
+            foreach (CGraphDescription gd in Graphs)
             {
-                if (gd.m_GraphID.Equals(graph))
+                if (gd.m_ID.Equals(graph))
                     return gd;
             }
             return null;
@@ -221,23 +220,21 @@ namespace ZenveMex
 
             if (mode == ProgDvbCommon.MultiChannel.EPipToggleMode.CloseAll)
             {
-                CPC.Engines.Main.Engine.Engine_SetChannel(GraphID.Current(), null, null, DateTime.MinValue,
-                                                ESetChildChannelMode.Normal, EChannelPlaybackModeTag.TV);
+                ProgDvbEngine.Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
                 return;
             }
 
             if ((PlaybackGraphs.Count == 1)
-                && (EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(PlaybackGraphs[0]).GetCurrentChannel() != null))
+                && (PlaybackGraphs[0].GetCurrentChannel() != null))
             {
                 if (mode != ProgDvbCommon.MultiChannel.EPipToggleMode.CloseCurrent)
                 {
-                    CPC.Engines.Main.Engine.Engine_SetChannel(GraphID.Current(), null, null, DateTime.MinValue,
-                                                    ESetChildChannelMode.Normal, EChannelPlaybackModeTag.TV);
+                    ProgDvbEngine.Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
                 }
                 return;
             }
 
-            GraphID _selectedGraphID = GetCurrrentGraphID();
+            CGraph _selectedGraphID = GetCurrrentGraphID();
             switch (mode)
             {
                 case ProgDvbCommon.MultiChannel.EPipToggleMode.Next:
@@ -256,7 +253,7 @@ namespace ZenveMex
                         // index 0.
                         i = (i + 1) % PlaybackGraphs.Count;
 
-                        EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(PlaybackGraphs[i]).Select();
+                        PlaybackGraphs[i].Select();
                         break;
                     }
 
@@ -266,27 +263,27 @@ namespace ZenveMex
                         // If the selected graph is NonMosaic, the last graph in Graphs that is not
                         // NonMosaic becomes the one kept open; all other playback graphs are
                         // closed.
-                        if (this.GetDescription(_selectedGraphID).m_Type == GraphDescription.EType.NonMosaic)
+                        if (this.GetDescription(_selectedGraphID).m_Type == CGraphDescription.EType.DsChannel)
                         {
                             for (int i = 0; i < Graphs.Length; i++)
                             {
-                                if (Graphs[i].m_Type != GraphDescription.EType.NonMosaic)
+                                if (Graphs[i].m_Type != CGraphDescription.EType.DsChannel)
                                 {
-                                    _selectedGraphID = Graphs[i].m_GraphID;
+                                    _selectedGraphID = Graphs[i].m_ID;
                                 }
                             }
                         }
 
-                        List<GraphID> list = new List<GraphID>();
+                        List<CGraph> list = new List<CGraph>();
                         for (int i = 0; i < PlaybackGraphs.Count; i++)
                         {
                             if (!PlaybackGraphs[i].Equals(_selectedGraphID))
                                 list.Add(PlaybackGraphs[i]);
                         }
 
-                        foreach (GraphID graph in list)
+                        foreach (CGraph graph in list)
                         {
-                            EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(graph).Close();
+                            graph.Close();
                         }
                         break;
                     }
@@ -298,15 +295,15 @@ namespace ZenveMex
         /// panel in its own PiP window and moves each native video window to its panel's client
         /// rectangle. A null list clears PlaybackGraphs and Graphs and stops there.
         /// </summary>
-        public void RefreshGraphList(GraphID currentGr)
+        public void RefreshGraphList(CGraph currentGr)
         {
-            GraphID currentGraphId_OnMyChannels = GraphID.Current();
+            CGraph currentGraphId_OnMyChannels = CGraph.GetCurrentValue();
 
-            GraphDescriptionList mainGraphInfo = CPC.Engines.Main.Engine.Engine_GetGraphDescriptionList();
+            CGraphDescriptionList mainGraphInfo = ProgDvbEngine.Engine.GetGraphDescriptionList();
 
             this._MaxCount = mainGraphInfo.m_MaxGraphsCount;
             currentGraphId_OnMyChannels = mainGraphInfo.m_CurrentGraph;
-            GraphDescription[] graphs = mainGraphInfo.m_List;
+            CGraphDescription[] graphs = mainGraphInfo.m_List;
 
             ProgDvbCommon.MultiChannel.ParentControlBC._m.UpdatePlaybackChannelsList(mainGraphInfo);
             if (graphs != null)
@@ -324,7 +321,7 @@ namespace ZenveMex
 
 
             int panelsCounter = 0;
-            _currentGraph = GraphID.Invalid();
+            _currentGraph = CGraph.GetInvalid();
 
             // PiP windows start as delete candidates; each one still showing a panel is struck
             // off, and the rest are closed at the end.
@@ -402,7 +399,7 @@ namespace ZenveMex
                 }
 
                 System.Drawing.Rectangle rr = (currentVideoPanel).videoPanel.ClientRectangle;
-                EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(currentVideoPanel.GraphID).Video_MoveWindow(rr.Left, rr.Top, rr.Width, rr.Height, false);
+                currentVideoPanel.GraphID.Video_MoveWindow(rr.Left, rr.Top, rr.Width, rr.Height, false);
             }
 
             for (int i = 0; i < lPipDel.Count; i++)
@@ -425,7 +422,7 @@ namespace ZenveMex
         /// <summary>
         /// Invalid until RefreshGraphList finds the engine's current graph among the panels.
         /// </summary>
-        public GraphID GetCurrrentGraphID()
+        public CGraph GetCurrrentGraphID()
         {
             return _currentGraph;
         }
@@ -445,7 +442,7 @@ namespace ZenveMex
             this.Backgrounds.Timer_PerSecond();
         }
 
-        public void UpdateRecordStatusOfCurrentGraph(GraphID graph, bool isRecording)
+        public void UpdateRecordStatusOfCurrentGraph(CGraph graph, bool isRecording)
         {
             var bChannel = Backgrounds.FindBgChannelPanel(graph);
             if (bChannel != null)
@@ -465,7 +462,7 @@ namespace ZenveMex
             }
             return MVC;
         }
-        public VideoPanelControl FindGraphViewModelById(BaseEngine.GraphID graphId)
+        public VideoPanelControl FindGraphViewModelById(CGraph graphId)
         {
             return _videoPanels.Where(videoPanel => videoPanel.GraphID.Equals(graphId)).FirstOrDefault();
         }
@@ -473,14 +470,14 @@ namespace ZenveMex
         /// <summary>
         /// Unknown graphs count as NonMosaic.
         /// </summary>
-        public GraphDescription.EType GetGraphType(GraphID graph)
+        public CGraphDescription.EType GetGraphType(CGraph graph)
         {
-            foreach (GraphDescription gd in Graphs)
+            foreach (CGraphDescription gd in Graphs)
             {
-                if (gd.m_GraphID.Equals(graph))
+                if (gd.m_ID.Equals(graph))
                     return gd.m_Type;
             }
-            return GraphDescription.EType.NonMosaic;
+            return CGraphDescription.EType.DsChannel;
         }
 
         /// <summary>
@@ -489,14 +486,14 @@ namespace ZenveMex
         /// </summary>
         public bool IsPressentGraphForChannel(BaseTypes.ChannelID id, bool bSetFocusIfFound)
         {
-            if (this.GetCurrrentGraphID().IsInvalid)
+            if (this.GetCurrrentGraphID().IsInvalid())
             {
                 return false;
             }
 
-            foreach (GraphID g in PlaybackGraphs)
+            foreach (CGraph g in PlaybackGraphs)
             {
-                Graph graph = ProgEngineWrapper.Owner.FindGraphByID(g);
+                CGraph graph = g;
                 Channel ch = graph.GetCurrentChannel();
                 if ((ch != null) && (ch.m_ID.CompareIDes(id)) == 0)
                 {
@@ -515,7 +512,7 @@ namespace ZenveMex
         /// new channel right away, with the file name taken from the record format and the EPG item
         /// two seconds ahead; on a video panel it only updates the caption.
         /// </summary>
-        public void OnAfterChangeChannelProc(GraphID graphID, Channel ch, string fname, bool isFile)
+        public void OnAfterChangeChannelProc(CGraph graphID, Channel ch, string fname, bool isFile)
         {
             StateManager.TestErrorMessageText();
             if (ch != null)
@@ -536,10 +533,10 @@ namespace ZenveMex
                 bChannel.AfterChannelChange(ch);
                 Backgrounds.SetFocus(graphID);
 
-                GraphDescription gd = GetDescription(graphID);
-                if (gd != null && gd.m_Type == GraphDescription.EType.Background)
+                CGraphDescription gd = GetDescription(graphID);
+                if (gd != null && gd.m_Type == CGraphDescription.EType.BackgroundRecord)
                 {
-                    Graph g = ProgEngineWrapper.Owner.FindGraphByID(gd.m_GraphID);
+                    CGraph g = gd.m_ID;
 
                     string sRecordFileName = "";
                     Channel currCh = g.GetCurrentChannel();
@@ -554,9 +551,8 @@ namespace ZenveMex
                     }
                     ProgDvbNet.UIApi._m.ActionList_ShowStartRecordOSD(false, g.GetCurrentChannel(), sRecordFileName);
 
-                    BaseEngine.ERecordResult rr = default(ERecordResult);
                     String errMsg = "";
-                    g.StartRecord(sRecordFileName, out errMsg, ref rr, true, new DateTime(), 0);
+                    g.StartRecord(sRecordFileName, out errMsg, new DateTime(), 0);
                 }
             }
             else
@@ -572,7 +568,7 @@ namespace ZenveMex
                 }
                 else if (ch == null)
                 {
-                    if (!ProgEngineWrapper.Owner.FindGraphByID(graphID).IsVideoWindowPressent())
+                    if (!graphID.IsVideoWindowPressent())
                     {
                         name = "no channe";
                     }
@@ -620,19 +616,19 @@ namespace ZenveMex
             if (Graphs.Length == 2)
                 return true;
 
-            foreach (GraphDescription gd in Graphs)
+            foreach (CGraphDescription gd in Graphs)
             {
-                if (gd.m_Type != GraphDescription.EType.InformationPanel && gd.m_Type != GraphDescription.EType.Background)
+                if (gd.m_Type != CGraphDescription.EType.Background2 && gd.m_Type != CGraphDescription.EType.BackgroundRecord)
                 {
                     MenuItemModel it = new MenuItemModel();
-                    it.Tag = gd.m_GraphID;
+                    it.Tag = gd.m_ID;
                     it.Header = gd.m_Caption;
-                    it.IsRadio = gd.m_GraphID.Equals(GetCurrrentGraphID());
+                    it.IsRadio = gd.m_ID.Equals(GetCurrrentGraphID());
                     it.Action = () =>
                     {
                         // Reads the ID from the item's Tag when the item is clicked, so each item
                         // selects its own graph.
-                        Graph g = ProgEngineWrapper.Owner.FindGraphByID((GraphID)it.Tag);
+                        CGraph g = (CGraph)it.Tag;
                         if (g != null)
                         {
                             g.Select();
@@ -663,7 +659,7 @@ namespace ZenveMex
             if (this.Graphs.Length > 1)
                 return true;
 
-            if (this.Graphs[0].m_Type != BaseEngine.GraphDescription.EType.NonMosaic)
+            if (this.Graphs[0].m_Type != CGraphDescription.EType.DsChannel)
                 return true;
 
             return false;

@@ -45,7 +45,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SUsalsSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SRemoteControlSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SEqualizerParameters { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SAudioProcessorSettings { }
+/// <summary>AV.IsAudioProcessorPressent gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 4)] internal struct SAudioProcessorSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TTransponderInfo4 { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TTimeShiftStatus { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TStringItem { }
@@ -54,8 +55,10 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TShowDevDialogParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TShowFilterPropertyDlgParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TSetTransponderParams { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TSetChannelParams { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TRecordStatus { }
+/// <summary>Engine_SetChannel's parameters; Engine.SetChannel gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 608)] internal struct TSetChannelParams { }
+/// <summary>Record_GetStatus's record; CRecord.GetStatus gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 2048)] internal struct TRecordStatus { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TRFScan { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TPreinitializationParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TPictureColorParams { }
@@ -63,7 +66,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TMediaChannelStatus { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TGraphRecordPossibility { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TEnumDsFilter { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TCreateVideoWindowParams { }
+/// <summary>VideoWindow_Create's parameters; CVideoWindow.Create gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 32)] internal struct TCreateVideoWindowParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TCreateOSDWindowParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TBlindScannerStepParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TAboutEngine { }
@@ -96,7 +100,8 @@ using System.Runtime.InteropServices;
 	[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 404)] public struct ID { }
 }
 
-internal struct TEnumGraphDesctiptions
+/// <summary>VideoWindow_EnumGraphs's list; Engine.GetGraphDescriptionList gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 32656)] internal struct TEnumGraphDesctiptions
 {
 	[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 2040)] internal struct TItem { }
 }
@@ -111,7 +116,8 @@ internal struct TCreateScannerEnvironmentParams
 	[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 13)] internal struct TChannelsBuffer { }
 }
 
-internal struct TBuffersStatus
+/// <summary>AV_GetBufferInfo's status head; AV.IsSyncRecording gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 16)] internal struct TBuffersStatus
 {
 	internal struct TTransponder
 	{

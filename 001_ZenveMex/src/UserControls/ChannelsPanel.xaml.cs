@@ -8,7 +8,7 @@ using ZenveMex.ViewModels;
 using ZenveMex.Misc;
 using ProgDvbNet;
 using CPC.Engines.Main;
-using BaseEngine;
+using ProgDvbEngine;
 using BaseTypes;
 using Providers;
 using System.Windows.Media.Animation;
@@ -347,7 +347,7 @@ namespace ZenveMex.UserControls
 						// Enabling "new window" and "background record" depends on whether this
 						// Engine_SetChannel call reports IsGood. The call is made just to build
 						// the menu.
-						open = CPC.Engines.Main.Engine.Engine_SetChannel(GraphID.Current(), ch, childProviders, DateTime.MinValue, ESetChildChannelMode.DoAll, default(EChannelPlaybackModeTag)).IsGood;
+						open = ProgDvbEngine.Engine.SetChannel(ch, childProviders, ESetChildChannelMode.OnlyTestForChild).IsGood();
 						}
 				}
 			crmvm.Items.Add(new ChannelsContextMenuItemViewModel(

@@ -1,4 +1,5 @@
 using System;
+using ProgDvbEngine;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
@@ -31,7 +32,7 @@ namespace ZenveMex.UserControls
 		/// Once a recording stops, the selection moves up one item when it is at or after the
 		/// removed entry, so it stays on the same recording; index 0 is left as is.
 		/// </summary>
-		public void IMyLocalMenu_AfterStopRecord(BaseEngine.GraphID gr)
+		public void IMyLocalMenu_AfterStopRecord(CGraph gr)
 		{
 			int n = -1;
 			for (int i = 0; i < RecordItemsListBox.Items.Count; i++)

@@ -94,10 +94,10 @@ namespace ZenveMex.UserControls
                 {
                     var ctrl = new MultiVideoItemControl(this, panel);
                     _items.Add(ctrl);
-                    BaseEngine.GraphID gid = panel.GetGraphID();
+                    CGraph gid = panel.GetGraphID();
                     // The panel whose graph is the current one becomes selected, which also makes
                     // it the current item.
-                    if (gid.IsGood && gid.IsCurrent)
+                    if (gid.IsGood() && gid.IsCurrent())
                     {
                         SelectedItem = ctrl;
                     }
@@ -114,15 +114,15 @@ namespace ZenveMex.UserControls
         {
             var Panels = new List<VideoPanelControl>();
 
-            foreach (BaseEngine.GraphID gid in VideoWindowList.Instance().PlaybackGraphs)
+            foreach (CGraph gid in VideoWindowList.Instance().PlaybackGraphs)
             {
                 // The panel is found through the tag stored on the engine graph; graphs without a
                 // tag are skipped.
-                object tag = EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(gid).GetTag();
+                object tag = gid.GetTag();
                 if (tag != null)
                 {
                     var panel = (VideoPanelControl)tag;
-                    if (!panel.GetGraphID().IsInvalid)
+                    if (!panel.GetGraphID().IsInvalid())
                     {
                         Panels.Add(panel);
                     }
@@ -244,10 +244,10 @@ namespace ZenveMex.UserControls
                 if (value != _currentItem)
                 {
                     if (_currentItem != null)
-                        _currentItem.IsCurrent = false;
+                        _currentItem.IsCurrent() = false;
                     _currentItem = value;
                     if (_currentItem != null)
-                        _currentItem.IsCurrent = true;
+                        _currentItem.IsCurrent() = true;
                     OnPropertyChanged("CurrentItem");
                 }
             }

@@ -99,10 +99,10 @@ namespace ZenveMex.UserControls
                 // Если эта панель выделяется, то надо, чтобы проигрывание началось
                 if (Panel != null && value)
                 {
-                    BaseEngine.GraphID gid = Panel.GetGraphID();
-                    if (!gid.IsInvalid && !gid.IsCurrent)
+                    CGraph gid = Panel.GetGraphID();
+                    if (!gid.IsInvalid() && !gid.IsCurrent())
                     {
-                        EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(gid).Select();
+                        gid.Select();
                     }
                 }
             }

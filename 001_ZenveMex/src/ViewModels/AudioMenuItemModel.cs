@@ -38,7 +38,7 @@ namespace ZenveMex.ViewModels
             if (channel != null && channel.m_LngStreams != null)
             {
                 int nCurrentIndex;
-                var subChannelUrlCollection = SubChannelsManager.GetSubChannelUrlCollecttion(channel, BaseEngine.GraphID.Current());
+                var subChannelUrlCollection = SubChannelsManager.GetSubChannelUrlCollecttion(channel, CGraph.GetCurrentValue());
                 // The fourth argument is false here, unlike the subtitle menu, which selects a
                 // different stream list.
                 var streams = ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(channel, subChannelUrlCollection, out nCurrentIndex, false, false);
@@ -87,7 +87,7 @@ namespace ZenveMex.ViewModels
             }
 
             ChildItems.Add(_agcMenuItem);
-            _agcMenuItem.IsEnabled = BaseEngine.CurrentGraph.AP_IsPressent() == BaseEngineCP.IEnginePlatformApi.EAPState.Yes;
+            _agcMenuItem.IsEnabled = ProgDvbEngine.AV.IsAudioProcessorPressent();
             // Shown checked only while the option is on and the audio processor is present.
             _agcMenuItem.IsChecked = CMyOptions._m.m_APSettings.bAgcEnabled && _agcMenuItem.IsEnabled;
             _agcMenuItem.IsCheckable = true;

@@ -184,12 +184,12 @@ namespace ZenveMex.ViewModels
         /// Needs a non-null Model. Returns the engine's result for channels, true for URLs without
         /// checking playback, and false for folders and roots.
         /// </summary>
-        public bool Do(BaseEngine.ESetChildChannelMode mode)
+        public bool Do(ESetChildChannelMode mode)
         {
             switch (Model.Type)
             {
                 case ChList.Node.EType.Channel:
-                    return ProgDvbNet.UIApi._m.ActionList_SetChannel(new ProgDvbNet.UIApi.CSetChannelParams(Model.Channel.m_ID, mode)).IsGood;
+                    return ProgDvbNet.UIApi._m.ActionList_SetChannel(new ProgDvbNet.UIApi.CSetChannelParams(Model.Channel.m_ID, mode)).IsGood();
                 case ChList.Node.EType.Url:
                     ProgDvbNet.UIApi._m.ActionList_PlaybackFileName(Model.Url);
                     return true;

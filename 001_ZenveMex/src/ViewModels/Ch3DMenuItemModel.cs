@@ -16,10 +16,9 @@ namespace ZenveMex.ViewModels
 
         public void RefreshItems(BaseTypes.Channel channel)
         {
-            // Enabled only when the renderer reports every bit of MPCap_EVR_CP; one missing bit
-            // leaves the item disabled.
-            IsEnabled = (EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.EnAPI_Video_GetRenderSupportedCaps(null)
-                & CommonWin32.ProgDvbExtAPI.EVideoRenderedCaps.MPCap_EVR_CP) == CommonWin32.ProgDvbExtAPI.EVideoRenderedCaps.MPCap_EVR_CP;
+            // Enabled only when the renderer reports the super zoom capability, which 3D needs too.
+            IsEnabled = (ProgDvbEngine.AV.GetRenderSupportedCaps(ProgDvbEngine.AV.ERenderType.VRT_Current)
+                & ProgDvbEngine.AV.EVideoRenderCaps.VRC_SupperZoom) == ProgDvbEngine.AV.EVideoRenderCaps.VRC_SupperZoom;
             SetChecked();
         }
 
@@ -27,10 +26,10 @@ namespace ZenveMex.ViewModels
         {
             // Reset first so an invalid current graph shows unchecked rather than a stale state.
             IsChecked = false;
-            BaseEngine.GraphID gid = VideoWindowList.Instance().GetCurrrentGraphID();
-            if (gid.IsGood)
+            CGraph gid = VideoWindowList.Instance().GetCurrrentGraphID();
+            if (gid.IsGood())
             {
-                IsChecked = (EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(gid).VideoWindow_Get3DFormat() == BaseTypes.E3DFormat.SBS_HalfWidth);
+                IsChecked = (gid.VideoWindow_Get3DFormat() == BaseTypes.E3DFormat.SBS_HalfWidth);
             }
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using BaseEngine;
+using ProgDvbEngine;
 using EKeys = ProgDvbNet.COSDManager.EKeys;
 
 namespace ZenveMex.ViewModels
@@ -560,19 +560,19 @@ namespace ZenveMex.ViewModels
         public void UpdateRecordingItems()
         {
             //получаем список всех существующих отложенных записей
-            List<GraphID> graphIDs = Owner.ILocalMenuViewModelOwner_GetRecordings();
+            List<CGraph> graphIDs = Owner.ILocalMenuViewModelOwner_GetRecordings();
             // Null from the owner leaves the list as it is; an empty list removes every item.
             if (graphIDs == null) return;
             
-            List<GraphID> needAddList = new List<GraphID>(); //список элементов для добавления
-            List<GraphID> mayBeDelList = new List<GraphID>();//список кандидатов для удаления
+            List<CGraph> needAddList = new List<CGraph>(); //список элементов для добавления
+            List<CGraph> mayBeDelList = new List<CGraph>();//список кандидатов для удаления
 
             //формируем список кандидатов для удаления
             for (int i = 0; i < RecordingItems.Count; i++)
             {
-                GraphID gid = GraphID.Invalid();
+                CGraph gid = CGraph.GetInvalid();
                 //ищем элемент меню среди существующих записей
-                foreach (GraphID g in graphIDs)
+                foreach (CGraph g in graphIDs)
                 {
                     if (g.Equals(RecordingItems[i].GraphID))//был ли такой элемент
                     {
@@ -582,7 +582,7 @@ namespace ZenveMex.ViewModels
                 }
                 
                 // An item counts as ended when no current recording matches its GraphID.
-                if (!gid.IsGood) //записи больше нет - кандидат
+                if (!gid.IsGood()) //записи больше нет - кандидат
                     mayBeDelList.Add(RecordingItems[i].GraphID);
             }
 
@@ -598,7 +598,7 @@ namespace ZenveMex.ViewModels
             }
 
             //удаляем элементы из меню
-            foreach (GraphID g in mayBeDelList)
+            foreach (CGraph g in mayBeDelList)
             {
                 for (int i = 0; i < RecordingItems.Count; i++)
                 {
@@ -615,7 +615,7 @@ namespace ZenveMex.ViewModels
             }
             
             //Добавляем элементы в меню
-            foreach (GraphID g in needAddList)
+            foreach (CGraph g in needAddList)
                 RecordingItems.Add(new RecordingItemViewModel(this, g, _focusManager));
 
             //обновление элементов/статуса записи

@@ -34,7 +34,7 @@ namespace ZenveMex.ViewModels
                 Header = Loc.GetWpfString("TvLocal.PIP.Close"),
                 Hotkey = 3,
                 Hint = Loc.GetWpfString("TvLocal.PIP.Close.Hint"),
-                Action = () => (EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(BaseEngine.GraphID.Current())).Close()
+                Action = () => (CGraph.GetCurrentValue()).Close()
             };
 
             _CloseAllMenuItem = new MenuItemModel

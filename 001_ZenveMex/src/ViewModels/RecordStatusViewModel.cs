@@ -1,4 +1,5 @@
 using System;
+using ProgDvbEngine;
 using ProgDvbNet;
 using ZenveMex.Common;
 
@@ -10,7 +11,7 @@ namespace ZenveMex.ViewModels
     /// </summary>
     public class RecordStatusViewModel : BaseViewModel
     {
-        private BaseEngine.GraphID _graph;
+        private CGraph _graph;
         private string _elapsed;
         private string _freeOnDisk;
         private string _fileSize;
@@ -23,7 +24,7 @@ namespace ZenveMex.ViewModels
         {
         }
 
-        public RecordStatusViewModel(BaseEngine.GraphID graph)
+        public RecordStatusViewModel(CGraph graph)
         {
             _graph = graph;
             UpdateStatus();
@@ -31,7 +32,7 @@ namespace ZenveMex.ViewModels
 
         public void UpdateStatus()
         {
-            var recordProcessID = EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(_graph).IsAnyRecordingInGraph();
+            var recordProcessID = _graph.IsAnyRecordingInGraph();
             var StatusData = recordProcessID == null ? null : recordProcessID.GetStatus();
             // With no recording or status, only FileName is cleared; the other fields keep their
             // last text.

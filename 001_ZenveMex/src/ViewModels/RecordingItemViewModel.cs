@@ -1,4 +1,5 @@
 using System;
+using ProgDvbEngine;
 using System.ComponentModel;
 using System.Windows.Threading;
 using BaseTypes;
@@ -14,7 +15,7 @@ namespace ZenveMex.ViewModels
     /// </summary>
     public class RecordingItemViewModel : BaseViewModel, IPreviewContentItem
     {
-        private BaseEngine.GraphID _graph;
+        private CGraph _graph;
         private EChannelType _channelType;
         private string _caption;
         private int _channelNumber;
@@ -75,13 +76,13 @@ namespace ZenveMex.ViewModels
         /// <summary>
         /// Caption, number and type are read once here; later changes to the channel are not shown.
         /// </summary>
-        public RecordingItemViewModel(LocalMenuViewModel owner, BaseEngine.GraphID graphID, LocalMenuFocusManager focusManager)
+        public RecordingItemViewModel(LocalMenuViewModel owner, CGraph graphID, LocalMenuFocusManager focusManager)
         {
             _owner = owner;
             _graph = graphID;
             _focusManager = focusManager;
             // The graph must exist, since its current channel is read at once.
-            var graph = EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(graphID);
+            var graph = graphID;
             _recordStatus = new RecordStatusViewModel(_graph);
             _channelType = graph.GetCurrentChannel().GetChannelType();
             _caption = graph.GetCurrentChannel().m_Caption;
@@ -103,10 +104,10 @@ namespace ZenveMex.ViewModels
         internal void Action()
         {
             // Items without a valid graph do nothing when activated.
-            if (_graph.IsInvalid)
+            if (_graph.IsInvalid())
                 return;
 
-            var recordProcessID = EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(_graph).IsAnyRecordingInGraph();
+            var recordProcessID = _graph.IsAnyRecordingInGraph();
             // The user must confirm before recording stops; declining leaves it running.
             if (recordProcessID != null)
             {
@@ -123,7 +124,7 @@ namespace ZenveMex.ViewModels
         #endregion
 
 
-        public BaseEngine.GraphID GraphID { get { return _graph; } }
+        public CGraph GraphID { get { return _graph; } }
 
         public string Caption { get { return _caption; } }
 

@@ -45,7 +45,7 @@ namespace ZenveMex.ViewModels
             if (channel != null && channel.m_LngStreams != null)
             {
                 int nCurrentIndex;
-                var subChannelUrlCollection = SubChannelsManager.GetSubChannelUrlCollecttion(channel, BaseEngine.GraphID.Current());
+                var subChannelUrlCollection = SubChannelsManager.GetSubChannelUrlCollecttion(channel, CGraph.GetCurrentValue());
                 // Same call as the audio menu but with the fourth argument true, which gives this
                 // menu its own stream list.
                 var streams = ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(channel, subChannelUrlCollection, out nCurrentIndex, true, false);

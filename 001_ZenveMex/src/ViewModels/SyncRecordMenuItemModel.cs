@@ -18,7 +18,7 @@ namespace ZenveMex.ViewModels
         {
             // The checked state is the negation of IsSyncRecording, so checked means async
             // recording.
-            IsChecked = !BaseEngine.StaticEngine.IsSyncRecording();
+            IsChecked = !ProgDvbEngine.AV.IsSyncRecording();
         }
 
         public void RefreshItems()
@@ -30,7 +30,7 @@ namespace ZenveMex.ViewModels
         {
             // Passes IsChecked as the engine's current state maps it, since Do runs before any
             // refresh.
-            BaseEngine.AllGraphs.SetSyncRecordMode(IsChecked);
+            ProgDvbEngine.AV.SetSyncRecordMode(IsChecked);
         }
     }
 }

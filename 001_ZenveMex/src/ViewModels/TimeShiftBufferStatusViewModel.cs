@@ -1,7 +1,7 @@
 using System;
 using CPC.Controls;
 using CPC.Controls.WPF;
-using BaseEngine;
+using ProgDvbEngine;
 using CPC.Engines;
 using ProgDvbNet;
 using ProgDvbCommon;
@@ -57,7 +57,7 @@ namespace ZenveMex.ViewModels
 				model.IsEnabledViewTime = (ProgDvbNet.HybridTimeShift._m.UtcViewTime != DateTime.MinValue);
 			}
 
-			BaseEngine.Graph graph = ZenveMex.EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(ZenveMex.ViewModels.VideoWindowList.Instance().GetCurrrentGraphID());
+			CGraph graph = ZenveMex.ViewModels.VideoWindowList.Instance().GetCurrrentGraphID();
 			// Record time is enabled only when the current video window's graph exists and reports
 			// a recording.
 			model.IsEnabledRecordTime = (graph != null) && (graph.IsAnyRecordingInGraph() != null);
@@ -67,7 +67,7 @@ namespace ZenveMex.ViewModels
 		{
 			UpdateStatus();
 			// The buffer size stays blank and disabled while the time-shift mode is Off.
-			if (CPC.Engines.EnginesSettings.TimeShift.m_TsMode == BaseEngine.ETimeShiftMode.Off)
+			if (CPC.Engines.EnginesSettings.TimeShift.m_TsMode == ETimeShiftMode.NoBuffer)
 			{
 				Model.BufferSize = "";
 				Model.IsEnabledBuffer = false;

@@ -108,10 +108,10 @@ namespace ZenveMex.ViewModels
 
         public void RefreshItems(BaseTypes.Channel channel)
         {
-            // Super zoom needs every MPCap_EVR_CP capability bit; the radio mark is still updated
+            // Super zoom needs the renderer's super zoom capability; the radio mark is still updated
             // when it is disabled.
-            _lbSupperZoomItem.IsEnabled = (EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper.
-                EnAPI_Video_GetRenderSupportedCaps(null) & CommonWin32.ProgDvbExtAPI.EVideoRenderedCaps.MPCap_EVR_CP) == CommonWin32.ProgDvbExtAPI.EVideoRenderedCaps.MPCap_EVR_CP;
+            _lbSupperZoomItem.IsEnabled = (ProgDvbEngine.AV.
+                GetRenderSupportedCaps(ProgDvbEngine.AV.ERenderType.VRT_Current) & ProgDvbEngine.AV.EVideoRenderCaps.VRC_SupperZoom) == ProgDvbEngine.AV.EVideoRenderCaps.VRC_SupperZoom;
             var lb = GetLetterBox();
             _lbNoneItem.IsRadio = lb == BaseTypes.ELetterBox.None;
             _lb43Item.IsRadio = lb == BaseTypes.ELetterBox.r_4x3;

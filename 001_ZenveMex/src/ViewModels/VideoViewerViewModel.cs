@@ -7,14 +7,12 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using BaseEngine;
+using ProgDvbEngine;
 using BaseTypes;
 using ChList;
 using Common.MultiChannel;
 using CPC.Engines.Main;
 using EPG;
-using EngineWrapper;
-using EngineWrapper.ProgEngine;
 using ProgDvbCommon;
 using ProgDvbCommon.MultiChannel;
 using ProgDvbNet;
@@ -87,32 +85,32 @@ namespace ZenveMex.ViewModels
 
         #region ILocalMenuViewModelOwner Members
 
-        void ILocalMenuViewModelOwner.HideLocalMenu()
+        public void ILocalMenuViewModelOwner_HideLocalMenu()
         {
             HideLocalMenu();
         }
 
-        bool ILocalMenuViewModelOwner.IsSearchVisible()
+        public bool ILocalMenuViewModelOwner_IsSearchVisible()
         {
             return IsSearchVisible;
         }
 
-        void ILocalMenuViewModelOwner.DoSwitchToSearchMode()
+        public void ILocalMenuViewModelOwner_DoSwitchToSearchMode()
         {
             Channels.ChannelsMode = ChannelsViewMode.Search;
         }
 
-        void ILocalMenuViewModelOwner.DoSwitchFromSearchMode()
+        public void ILocalMenuViewModelOwner_DoSwitchFromSearchMode()
         {
             Channels.ChannelsMode = ChannelsViewMode.Browse;
         }
 
-        List<GraphID> ILocalMenuViewModelOwner.GetRecordings()
+        public List<CGraph> ILocalMenuViewModelOwner_GetRecordings()
         {
             return VideoWindowList.Instance().GetRecordings();
         }
 
-        void ILocalMenuViewModelOwner.DoSearch(string line, bool bNext)
+        public void ILocalMenuViewModelOwner_DoSearch(string line, bool bNext)
         {
         }
 
@@ -583,16 +581,16 @@ namespace ZenveMex.ViewModels
             try
             {
                 PopupWindowManager.manager.OnTimer();
-                GraphID graphID = VideoWindowList.Instance().GetCurrrentGraphID();
+                CGraph graphID = VideoWindowList.Instance().GetCurrrentGraphID();
 
                 ProgTvSignalManager._m.UpdateSignalState();
 
                 // Per-second list work and the recording indicator run only when a current graph
                 // exists.
-                if (!graphID.IsInvalid)
+                if (!graphID.IsInvalid())
                 {
                     VideoWindowList.Instance().Timer_PerSecond();
-                    Graph theGraph = ProgEngineWrapper.Owner.FindGraphByID(graphID);
+                    CGraph theGraph = graphID;
 
                     if (theGraph.IsAnyRecordingInGraph() != null)
                     {
@@ -610,7 +608,7 @@ namespace ZenveMex.ViewModels
 
                 // In limited or not-activated registration state, the activation dialog opens on
                 // every tick once the process has been running for more than four minutes.
-                if (GlobalResources.m_AboutEngine.m_RegistrationState == ERegistrationState.eRegistrationState_Limited ||
+                if (GlobalResources.m_AboutEngine.m_RegistrationState == ProgDvbEngine.ERegistrationState.Limited ||
                     !GlobalResources.m_AboutEngine.m_bProgDVBActived)
                 {
                     //show activation form after 4 minutes of working of application
@@ -655,7 +653,7 @@ namespace ZenveMex.ViewModels
             ActionList_SetChannel(new UIApi.CSetChannelParams(ch));
         }
 
-        private void OnAfterRenderInit(GraphID gr)
+        private void OnAfterRenderInit(CGraph gr)
         {
             // The caption is refreshed after render init only for the current graph and only when
             // no side panel hides full-screen video.
@@ -715,10 +713,10 @@ namespace ZenveMex.ViewModels
                 // Every handler added here has a matching removal in the hidden branch; adding one
                 // without the other would leave duplicate engine callbacks after the screen is
                 // shown again.
-                EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.InitRender_AddEvent(OnAfterRenderInit);
+                ProgDvbEngine.Engine.OnAfterRenderInit += OnAfterRenderInit;
 
-                ProgDvbEngine.OnAfterChannelOrFileChange += Engine_OnAfterChannelChange;
-                EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_AddEvent(ScreenFormsManager._m._videoViewer.Engine_OnAfterChangeCurrentGraph);
+                ProgDvbEngine.Engine.OnAfterChannelChange += Engine_OnAfterChannelChange;
+                ProgDvbEngine.Engine.OnAfterChangeCurrentGraph += ScreenFormsManager._m._videoViewer.Engine_OnAfterChangeCurrentGraph;
                 SetCurrentVideoControl(MainVideoPanel);
                 SubscribeToVideoWindowListEvents();
                 SignalStatesManager._m.ShowErrorDialog = ShowTestErrorMessageText;
@@ -744,9 +742,9 @@ namespace ZenveMex.ViewModels
 
                     UnSubscribeFromVideoWindowListEvents();
 
-                    EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.InitRender_RemoveEvent(OnAfterRenderInit);
-                    ProgDvbEngine.OnAfterChannelOrFileChange -= Engine_OnAfterChannelChange;
-                    EngineWrapper.ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi._BackApi.AfterChangeGraph_RemoveEvent(ScreenFormsManager._m._videoViewer.Engine_OnAfterChangeCurrentGraph);
+                    ProgDvbEngine.Engine.OnAfterRenderInit -= OnAfterRenderInit;
+                    ProgDvbEngine.Engine.OnAfterChannelChange -= Engine_OnAfterChannelChange;
+                    ProgDvbEngine.Engine.OnAfterChangeCurrentGraph -= ScreenFormsManager._m._videoViewer.Engine_OnAfterChangeCurrentGraph;
 
                     PopupWindowManager.manager.CloseAllWindows(true, null);
                 }
@@ -757,13 +755,13 @@ namespace ZenveMex.ViewModels
             }
         }
 
-        private void Engine_OnAfterChangeCurrentGraph(GraphID currentGr)
+        private void Engine_OnAfterChangeCurrentGraph(CGraph currentGr)
         {
-            var ch = CurrentGraph.GetCurrentChannel();
+            var ch = ProgDvbEngine.Engine.GetCurrentChannel();
             ((HybridTimeShiftCommon)HybridTimeShift._m).OnChannelChange(ch);
         }
 
-        private void Engine_OnAfterChannelChange(GraphID graph, Channel ch, string fname, bool isFile)
+        private void Engine_OnAfterChannelChange(CGraph graph, Channel ch, string fname, bool isFile)
         {
             StateManager.TestErrorMessageText();
             HideChannels();
@@ -786,12 +784,12 @@ namespace ZenveMex.ViewModels
 
         public void EpgLineUpdateProc2Next(global::EPG.Data.EpgDataStorage storage, global::EPG.Data.EpgDataChangedEventArgs e)
         {
-            GraphID graphID = VideoWindowList.Instance().GetCurrrentGraphID();
-            Graph theGraph = ProgEngineWrapper.Owner.FindGraphByID(graphID);
+            CGraph graphID = VideoWindowList.Instance().GetCurrrentGraphID();
+            CGraph theGraph = graphID;
 
             // The caption is updated from EPG only when no recording is active in the current
             // graph.
-            if (!graphID.IsInvalid)
+            if (!graphID.IsInvalid())
             {
                 if (theGraph.IsAnyRecordingInGraph() == null)
                 {
@@ -805,7 +803,7 @@ namespace ZenveMex.ViewModels
 
         public void EpgLineUpdateProc2(global::EPG.Data.EpgDataStorage storage, global::EPG.Data.EpgDataChangedEventArgs e)
         {
-            if (VideoWindowList.Instance().GetCurrrentGraphID().IsInvalid)
+            if (VideoWindowList.Instance().GetCurrrentGraphID().IsInvalid())
                 return;
             if (PopupWindowManager.manager.popupCaption.IsVisible())
             {
@@ -819,7 +817,7 @@ namespace ZenveMex.ViewModels
             {
                 ScreenFormsManager._m.SwitchToScreenForm(EMainMenuActionsID.TV);
             }
-            Channel ch = CurrentGraph.GetCurrentChannel();
+            Channel ch = ProgDvbEngine.Engine.GetCurrentChannel();
             if (!param.m_ChannelID.IsEmpty())
             {
                 // A reminder for the channel already playing is treated as handled without showing
@@ -837,9 +835,9 @@ namespace ZenveMex.ViewModels
             return true;
         }
 
-        public Graph ActionList_GetCurrentGraph()
+        public CGraph ActionList_GetCurrentGraph()
         {
-            return ProgEngineWrapper.Owner.FindGraphByID(VideoWindowList.Instance().GetCurrrentGraphID());
+            return VideoWindowList.Instance().GetCurrrentGraphID();
         }
 
         /// <summary>
@@ -950,7 +948,7 @@ namespace ZenveMex.ViewModels
         {
         }
 
-        public GraphID ActionList_SetChannel(UIApi.CSetChannelParams chParams)
+        public CGraph ActionList_SetChannel(UIApi.CSetChannelParams chParams)
         {
             Channel ch;
             // Without a custom channel the parental check runs first and can reject the change
@@ -960,7 +958,7 @@ namespace ZenveMex.ViewModels
             {
                 if (!ParentControlBC._m.PCCheckChannel(chParams.m_ChannelID, chParams))
                 {
-                    return GraphID.Invalid();
+                    return CGraph.GetInvalid();
                 }
 
                 ch = ((ChList.Storage.ChannelsStorage)ChannelList._m).FindChannel(chParams.m_ChannelID);
@@ -977,7 +975,7 @@ namespace ZenveMex.ViewModels
             ChannelTreeViewModel channelTree = Channels.CurrentTree;
             ChannelTree sourceTree = channelTree == null ? null : channelTree.SourceTree;
 
-            List<BaseEngine.ProviderParams> diseqTreeItems = new List<ProviderParams>();
+            List<CProviderParams> diseqTreeItems = new List<CProviderParams>();
             Provider prov = null;
             // A null channel, for example from ResetCurrentChannel with SID 0, leaves prov null
             // and the DiSEqC list empty, and EPG then falls back to the terrestrial tuner type.
@@ -993,10 +991,9 @@ namespace ZenveMex.ViewModels
             // per its name, may set the parent of a smart-HD channel; if that fails, the method
             // stops here and returns the current graph's ID, or Invalid when there is no current
             // graph.
-            if (chParams.m_Mode != ESetChildChannelMode.escm_JustChild)
+            if (chParams.m_Mode != ESetChildChannelMode.Child)
             {
-                if (Engine.Engine_SetChannel(GraphID.Current(), ch, diseqTreeItems,
-                        chParams.m_UtcStartTime, ESetChildChannelMode.escm_If_SmartHd_SetChlParent,EChannelPlaybackModeTag.eAnalog).IsInvalid)
+                if (ProgDvbEngine.Engine.SetChannel(ch, diseqTreeItems, ESetChildChannelMode.OnlyTestForChild).IsInvalid())
                 {
                     // bFirstChannelOpened is set even on failure, so Loaded does not keep opening
                     // the channel list on start.
@@ -1005,9 +1002,9 @@ namespace ZenveMex.ViewModels
                     var fromGr = ActionList_GetCurrentGraph();
                     if (fromGr != null)
                     {
-                        return fromGr.ID;
+                        return fromGr;
                     }
-                    return GraphID.Invalid();
+                    return CGraph.GetInvalid();
                 }
             }
 
@@ -1043,20 +1040,19 @@ namespace ZenveMex.ViewModels
             }
 
             EpgInstance.OnChannelChange(chParams.m_ChannelID, prov == null ? ETunerTypes.ett_Terrestrial : prov.GetTunerType());
-            GraphID res2 = GraphID.Invalid();
+            CGraph res2 = CGraph.GetInvalid();
             // The engine opens the copy with the unpacked URL, while the provider gets both the
             // copy and the original so it can refresh a dynamic URL before opening.
             Channel ch2 = Tools.PackedUrlInfo.CopyOfChannelWithUnpackedUrl2(ch, diseqTreeItems);
             if (prov!=null)
             {
-                prov.UpdateDynamicUrlBeforeOpenChannel(new GetUrlBaseParams(GraphID.Current(), ch2, ch, chParams.m_UtcStartTime, 0),MainCDManager._m, false);
+                prov.UpdateDynamicUrlBeforeOpenChannel(new GetUrlBaseParams(CGraph.GetCurrentValue(), ch2, ch, chParams.m_UtcStartTime, 0),MainCDManager._m, false);
             }
-            if (chParams.m_Mode != ESetChildChannelMode.escm_JustChild)
+            if (chParams.m_Mode != ESetChildChannelMode.Child)
             {
-                res2 = Engine.Engine_SetChannel(GraphID.Current(), ch2, diseqTreeItems,
-                        chParams.m_UtcStartTime, chParams.m_Mode,EChannelPlaybackModeTag.eAnalog);
+                res2 = ProgDvbEngine.Engine.SetChannel(ch2, diseqTreeItems, chParams.m_Mode);
 
-                if (res2.IsInvalid)
+                if (res2.IsInvalid())
                 {
                     StateManager.TestErrorMessageText();
                 }
@@ -1066,9 +1062,8 @@ namespace ZenveMex.ViewModels
                 // In child-only mode an engine exception is swallowed and res2 stays Invalid.
                 try
                 {
-                    res2 = Engine.Engine_SetChannel(GraphID.Current(), ch2, diseqTreeItems,
-                        chParams.m_UtcStartTime, ESetChildChannelMode.escm_JustChild, EChannelPlaybackModeTag.eAnalog);
-                    if (!res2.IsInvalid)
+                    res2 = ProgDvbEngine.Engine.SetChannel(ch2, diseqTreeItems, ESetChildChannelMode.Child);
+                    if (!res2.IsInvalid())
                     {
                         StateManager.bFirstChannelOpened = true;
                     }
@@ -1154,7 +1149,7 @@ namespace ZenveMex.ViewModels
         public bool ActionList_StopEngineBeforePowerOff()
 
             {
-                if (RecordProcessID.IsAnyRecording())
+                if (CRecord.IsAnyRecording())
                 {
                     StartupLog.stWriteLine("Cancel closing");
                     return false;
@@ -1185,7 +1180,7 @@ namespace ZenveMex.ViewModels
             // false.
             if (GlobalResources.m_AboutEngine.m_LicenceType != default(ELicenceType) &&
                 GlobalResources.m_AboutEngine.m_bProgTvActived &&
-                GlobalResources.m_AboutEngine.m_RegistrationState != ERegistrationState.eRegistrationState_Limited)
+                GlobalResources.m_AboutEngine.m_RegistrationState != ProgDvbEngine.ERegistrationState.Limited)
             {
                 return true;
             }
@@ -1514,7 +1509,7 @@ namespace ZenveMex.ViewModels
 
         private void RefreshMenuItems()
         {
-            Channel ch = CurrentGraph.GetCurrentChannel();
+            Channel ch = ProgDvbEngine.Engine.GetCurrentChannel();
             _SyncRecordMenuItemModel.RefreshItems();
             _audioMenuItemModel.RefreshItems(ch);
             _subtitlesMenuItemModel.RefreshItems(ch);

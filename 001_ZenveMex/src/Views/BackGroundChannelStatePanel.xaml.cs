@@ -1,9 +1,8 @@
 using LogWrapper;
 using System;
 using System.Linq;
-using BaseEngine;
+using ProgDvbEngine;
 using System.Windows.Controls;
-using EngineWrapper;
 using System.Windows.Media;
 using EngineApiBase;
 using BaseTypes;
@@ -18,9 +17,9 @@ namespace ZenveMex.Views
     {
         BackgroundPanelsManager manager;
         string defaultCaption = "";
-        public GraphID graph = GraphID.Error;
+        public CGraph graph = CGraph.GetInvalid();
 
-        public BackGroundChannelStatePanel(GraphID gr, string caption, object manag)
+        public BackGroundChannelStatePanel(CGraph gr, string caption, object manag)
         {
             InitializeComponent();
 
@@ -69,7 +68,7 @@ namespace ZenveMex.Views
         private void pmsButton_Click(object sender, RoutedEventArgs e)
         {
             // The panel's graph is selected first so the settings dialog applies to this tuner.
-            ProgEngineWrapper.Owner.FindGraphByID(graph).Select();
+            graph.Select();
             // The media server is checked again at click time because it may have been removed
             // since the button was shown.
             if (CMyOptions._m.m_MediaServer != null)
@@ -99,7 +98,7 @@ namespace ZenveMex.Views
 
         private void BackGroundChannelStatePanel_Click(object sender, RoutedEventArgs e)
         {
-            ProgEngineWrapper.Owner.FindGraphByID(graph).Select();
+            graph.Select();
         }
     }
 }

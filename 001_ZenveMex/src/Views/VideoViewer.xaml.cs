@@ -12,11 +12,10 @@ using ZenveMex.Misc;
 using ZenveMex.UserControls;
 using ZenveMex.ViewModels;
 using ProgDvbNet;
-using BaseEngine;
+using ProgDvbEngine;
 using ProgDvbNet.Scheduler;
 using PopupWindows;
 using BaseTypes;
-using EngineWrapper;
 
 namespace ZenveMex.Views
 {
@@ -98,7 +97,7 @@ namespace ZenveMex.Views
         }
         
         //Событие от движка графа. Изменение текущего графа
-        public void Engine_OnAfterChangeCurrentGraph(GraphID currentGr)
+        public void Engine_OnAfterChangeCurrentGraph(CGraph currentGr)
         {
             //обновляем активнный видео-граф
             VideoWindowList.Instance().RefreshGraphList(currentGr);
@@ -108,7 +107,7 @@ namespace ZenveMex.Views
             if (currrentVidPanel != null) currrentVidPanel.IsVideoPanelVisible = true;
 
             //обновляем состояние в менеджере сигнала
-            BaseTypes.Channel currrentChannel = CurrentGraph.GetCurrentChannel();
+            BaseTypes.Channel currrentChannel = ProgDvbEngine.Engine.GetCurrentChannel();
             ProgTvSignalManager._m.SetTvChannel(currentGr, currrentChannel);
             HybridTimeShift._m.OnChannelChange(currrentChannel);
 
@@ -129,26 +128,26 @@ namespace ZenveMex.Views
         /// </summary>
         public bool NoChildChangeChannelByID(ChannelID id)
         {
-            return UIApi._m.ActionList_SetChannel(new UIApi.CSetChannelParams(id)).IsInvalid != true;
+            return UIApi._m.ActionList_SetChannel(new UIApi.CSetChannelParams(id)).IsInvalid() != true;
         }
 
         public VideoPanelControl GetCurrentVideoPanel()
         {
-            GraphID id = VideoWindowList.Instance().GetCurrrentGraphID();
+            CGraph id = VideoWindowList.Instance().GetCurrrentGraphID();
 
             // An invalid graph id means there is no video, so callers must handle null.
-            if (id.IsInvalid) { return null;}
+            if (id.IsInvalid()) { return null;}
 
-            return (VideoPanelControl)ProgEngineWrapper.Owner.FindGraphByID(id).GetTag();
+            return (VideoPanelControl)id.GetTag();
         }
 
         //событие окончания проигрывания клипа
-        public void Engine_OnPlaybackClipFinish(GraphID graph, int framesOrMinus, int durationMS, int scale100ms)
+        public void Engine_OnPlaybackClipFinish(CGraph graph)
         {
-            GraphDescription.EType type = VideoWindowList.Instance().GetGraphType(graph);
+            CGraphDescription.EType type = VideoWindowList.Instance().GetGraphType(graph);
             // Only live-pause and local playback clips react: with a playlist the next item plays,
             // otherwise timeshift stops.
-            if (type == GraphDescription.EType.LivePause || type == GraphDescription.EType.LocalPlayback)
+            if (type == CGraphDescription.EType.FileTs || type == CGraphDescription.EType.File)
             {
                 //Обработать пользовательский плэйлист
                 if (ChList.InfoFunctions.GetPlayList() != null)
@@ -163,23 +162,21 @@ namespace ZenveMex.Views
         }
 
         //событие обновления состояния записи
-        public void Engine_OnUpdateRecordControlsStateProc(RecordProcessID recID,
-            BaseEngineCP.ERecordUpdateType updateType,
-            String fname, BaseEngineCP.ESchedulerCommand finalAction)
+        public void Engine_OnUpdateRecordControlsStateProc(CGraph graph, CRecord.CRecordProcessID recID,
+            int finalAction, bool started)
         {
             // This is true when the graph has no recording left after the update; this single
             // value drives the scheduler call, the graph status and both indicators.
-            bool bNoFurtherRecord = EngineWrapper.ProgEngineWrapper.Owner.FindGraphByID(recID.GetGraphID()).
-                IsAnyRecordingInGraph() == null;
+            bool bNoFurtherRecord = graph.IsAnyRecordingInGraph() == null;
 
             //остановка записи в другом модуле
-            if (recID != null && bNoFurtherRecord) CSchedulerClass._m.AfterStopRecording2(recID, updateType, finalAction);
+            if (recID != null && bNoFurtherRecord) CSchedulerClass._m.AfterStopRecording2(recID, started, finalAction);
 
             VideoWindowList.Instance().UpdateRecordStatusOfCurrentGraph(VideoWindowList.Instance().GetCurrrentGraphID(), bNoFurtherRecord == false);
             ViewModel.LocalMenu.UpdateRecordingItems();
 
             //установка индикаторов текущего графа
-            if (VideoWindowList.Instance().GetCurrrentGraphID().Equals(recID.GetGraphID()))
+            if (VideoWindowList.Instance().GetCurrrentGraphID().Equals(graph))
             {
                 if (bNoFurtherRecord == false)
                     PopupWindowManager.manager.popupFlashRecordInd.Show(null);

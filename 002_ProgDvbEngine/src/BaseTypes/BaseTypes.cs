@@ -128,6 +128,20 @@ namespace BaseTypes
 		}
 
 		/// <summary>
+		/// 0 when both name the same service on the same device, transport and network; otherwise
+		/// the sign of the first difference.
+		/// </summary>
+		public int CompareIDes(ChannelID id)
+		{
+			int r = m_DevID.m_DllID.CompareTo(id.m_DevID.m_DllID);
+			if (r == 0) r = m_DevID.m_SubID.CompareTo(id.m_DevID.m_SubID);
+			if (r == 0) r = m_SID.CompareTo(id.m_SID);
+			if (r == 0) r = m_TID.CompareTo(id.m_TID);
+			if (r == 0) r = m_NID.CompareTo(id.m_NID);
+			return r;
+		}
+
+		/// <summary>
 		/// Takes the device, service and frequency from the channel and the transport and network
 		/// IDs from the values given.
 		/// </summary>
@@ -207,6 +221,19 @@ namespace BaseTypes
 		}
 
 		public EChannelType GetChannelType() { return m_ChannelType; }
+
+		/// <summary>
+		/// Whether the channel is in the favourites; kept on the channel.
+		/// </summary>
+		public bool QuickIsFavorites;
+
+		/// <summary>
+		/// The index in m_LngStreams of the channel's first audio stream, or -1.
+		/// </summary>
+		public int slowGetAudioIndex()
+		{
+			return m_LngStreams.FindIndex(s => s.m_StreamType == EStreamTypes.Audio);
+		}
 
 		public unsafe void ToEngineFormat(void* p)
 		{

@@ -9,7 +9,7 @@ namespace ProgDvbEngine
 		/// <summary>
 		/// Identifies one recording job by an integer ID kept as text by callers.
 		/// </summary>
-		public class CRecordProcessID
+		public partial class CRecordProcessID
 		{
 			internal int m_ID;
 

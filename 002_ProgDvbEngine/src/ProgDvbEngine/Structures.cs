@@ -139,7 +139,12 @@ namespace ProgDvbEngine
 		/// <summary>
 		/// A different enum from Dialogs.ERegistrationState, so be careful which one is meant.
 		/// </summary>
-		InvalidKey		= 2
+		InvalidKey		= 2,
+
+		/// <summary>
+		/// Registered with a limited licence; the UI keeps asking for activation.
+		/// </summary>
+		Limited			= 3
 	}
 //- информация о типе сигнала -------------------------------------
 
