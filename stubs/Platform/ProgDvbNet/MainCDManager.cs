@@ -1,0 +1,112 @@
+// Stand-in for the platform's start-up manager: starts and stops 002's engine with the UI's
+// main window (the ISyncController), runs the UI's start-up steps (IStartupProgress) and sets up
+// the action list.
+using System;
+using System.Windows.Forms;
+using BaseTypes;
+using ProgDvbEngine;
+using ProgDvbNet.Actions;
+
+namespace ProgDvbNet
+{
+	public class MainCDManager
+	{
+		/// <summary>
+		/// The UI's side of the start (the main window).
+		/// </summary>
+		public interface IStartupProgress
+		{
+			void IStartupProgress_AfterStep();
+			void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool is_start_errror);
+			void IStartupProgress_FirstAfterEngineStart(out bool is_start_errror);
+		}
+
+		public class StartParams
+		{
+			public ChList.ChannelList ChannelList;
+			public IWin32Window Parent;
+			public IStartupProgress Progress;
+			public EPG.Data.EpgDataStorage.ITimeshiftEpgApi pTimeshiftEpgApi;
+			public bool bNeedOSD;
+			public string LastVersionOnSiteCfgPrefix1;
+			public string HistoryUrl;
+		}
+
+		public static readonly MainCDManager _m = new MainCDManager();
+
+		bool m_bStarted;
+		public Channel m_LastChannel;
+
+		/// <summary>
+		/// Nothing to prepare before the start: the engine starts in Start, where the UI's main
+		/// window is known.
+		/// </summary>
+		public bool EnginePreinitialization(bool inNewProcess, bool noGraphMode)
+		{
+			return true;
+		}
+
+		public void PreinitCPC()
+		{
+		}
+
+		/// <summary>
+		/// Starts the engine, its events handed to the UI through the main window, then runs the
+		/// UI's first step; a start error asks the UI to set up the TV sources.
+		/// </summary>
+		public bool Start(StartParams p)
+		{
+			ISyncController sync = (p.Parent as ISyncController) ?? (p.Progress as ISyncController);
+			m_bStarted = Engine.Start(sync, p.Parent == null ? IntPtr.Zero : p.Parent.Handle);
+			if (!m_bStarted)
+				return false;
+			EPG.EpgInstance.MainStorage.m_TimeshiftEpgApi = p.pTimeshiftEpgApi;
+			if (p.Progress != null)
+			{
+				bool error;
+				p.Progress.IStartupProgress_FirstAfterEngineStart(out error);
+				if (error)
+					p.Progress.IStartupProgress_RequestTvSourcesSetup(null, true);
+				p.Progress.IStartupProgress_AfterStep();
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Stops the engine, then starts the program the UI switched to, if any.
+		/// </summary>
+		public void Stop()
+		{
+			if (m_bStarted)
+				Engine.Stop();
+			m_bStarted = false;
+			bc.MyCrashManager.StartPending();
+		}
+
+		/// <summary>
+		/// Stops listening for command lines from later copies of the program.
+		/// </summary>
+		public void StopAsyncProcesses()
+		{
+			CommonCPC.CommandLineSender.StopListening();
+		}
+
+		public void InitActions()
+		{
+			CActionList._m.Init();
+		}
+
+		/// <summary>
+		/// Hands this program's own command line to the action list.
+		/// </summary>
+		public void DoCommandLint()
+		{
+			CActionList._m.ExecuteCommandLine(Environment.CommandLine, false);
+		}
+
+		public void SaveLastChannelID(Channel ch)
+		{
+			m_LastChannel = ch;
+		}
+	}
+}
