@@ -12,6 +12,9 @@
  */
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
+#include <sys/stat.h>
+#include <sys/statvfs.h>
 #include "engine.h"
 
 _Static_assert(offsetof(SCIMenu, count) == 0x6A14, "SCIMenu");
@@ -22,6 +25,11 @@ _Static_assert(offsetof(TMediaProperties2, videoFormat) == 888, "TMediaPropertie
 _Static_assert(offsetof(TSetChannelParams, mode) == 596, "TSetChannelParams");
 _Static_assert(offsetof(SRecordStartParams, actionAfterFinish) == 2012, "SRecordStartParams");
 _Static_assert(sizeof(TStartParams) == 32, "TStartParams");
+_Static_assert(offsetof(TRecordStatus, start) == 2024 && sizeof(TRecordStatus) == 2048, "TRecordStatus");
+_Static_assert(offsetof(TCreateVideoWindowParams, rect) == 16 && sizeof(TCreateVideoWindowParams) == 32, "TCreateVideoWindowParams");
+_Static_assert(offsetof(TGraphItem, channelId) == 2008 && sizeof(TGraphItem) == 2040, "TGraphItem");
+_Static_assert(offsetof(TEnumGraphDesctiptions, items) == 16, "TEnumGraphDesctiptions");
+_Static_assert(offsetof(TBuffersStatus, isSyncRecord) == 5 && sizeof(TBuffersStatus) == 16, "TBuffersStatus");
 
 #define MAX_GRAPHS 16
 #define MAX_RECORDS 32
@@ -30,7 +38,12 @@ _Static_assert(sizeof(TStartParams) == 32, "TStartParams");
 #define MAX_CI_SLOTS 4
 #define FILE_CHARS 1000
 
-enum { MODE_BACKGROUND_RECORD = 3, MODE_ADD_BLANK_GRAPH = 5, MODE_BACKGROUND2 = 6 };
+/* ProgDvbEngine.ESetChildChannelMode */
+enum { MODE_NORMAL = 0, MODE_ONLY_TEST_FOR_CHILD = 1, MODE_CHILD = 2, MODE_BACKGROUND_RECORD = 3,
+       MODE_ADD_BLANK_GRAPH = 5, MODE_BACKGROUND2 = 6 };
+#define CAPTION_OFFSET 44 /* w[200] caption in the channel record */
+#define CAPTION_CHARS 200
+#define ERROR_CHARS 200
 enum { MOSAIC_OK = 0, MOSAIC_IMPOSSIBLE = 3 };
 enum { CI_ANSWER_CLOSE = 2 };
 enum { EPG_EVENT_SIZE = 8984 };
@@ -38,6 +51,7 @@ enum { EPG_EVENT_SIZE = 8984 };
 typedef struct Graph {
 	int id;                       /* 0: free slot */
 	uint8_t tuned;                /* a channel id is set */
+	uint8_t type;                 /* GRAPH_DS_CHANNEL or a background type, while tuned */
 	uint8_t hasRecord;            /* the channel record below is set */
 	uint8_t channelId[CHANNEL_ID_SIZE];
 	uint8_t channel[CHANNEL_SIZE];
@@ -45,6 +59,7 @@ typedef struct Graph {
 	uint8_t paused, modal, format3d;
 	int8_t ratio, letterBox, subStream;
 	int zoom;
+	void *window;                 /* host window given to VideoWindow_Create */
 	tagRECT rect;
 } Graph;
 
@@ -52,6 +67,7 @@ typedef struct Record {
 	int id;                       /* 0: free slot */
 	int graph, action;
 	uint8_t end[8];
+	TDateTime start;
 	wchar16 file[FILE_CHARS];
 } Record;
 
@@ -81,6 +97,7 @@ static struct {
 	uint8_t ciOpen[MAX_CI_SLOTS];
 	SAudioProcessorSettings ap;
 	SEqualizerParameters eq;
+	char error[ERROR_CHARS];      /* text of the last refusal, empty when none */
 } e;
 
 /* A back-call is made only while the engine is started and the host gave that entry. */
@@ -96,6 +113,15 @@ static void u16copy(wchar16 *dst, int cap, const wchar16 *src)
 	dst[n] = 0;
 }
 
+/* The last refusal's text, for Debug_GetLastErrorText. Calls that open, select, close, play or
+ * record clear it when they begin, so after their success there is none; any call that refuses
+ * sets it. */
+static void set_error(const char *text)
+{
+	strncpy(e.error, text, ERROR_CHARS - 1);
+	e.error[ERROR_CHARS - 1] = 0;
+}
+
 /* ---- graphs ---- */
 
 static Graph *graph_find(int id)
@@ -106,6 +132,15 @@ static Graph *graph_find(int id)
 		if (e.graphs[i].id == id)
 			return &e.graphs[i];
 	return NULL;
+}
+
+/* A graph named by the caller; a missing one is a refusal. */
+static Graph *graph_arg(int id)
+{
+	Graph *g = graph_find(id);
+	if (!g)
+		set_error("no such graph");
+	return g;
 }
 
 static void graph_select(int id)
@@ -208,8 +243,11 @@ uint8_t Engine_Preinitialization(const void *par)
 
 uint8_t Engine_Start(const TStartParams *par)
 {
-	if (!par || par->size < (int32_t)sizeof(TStartParams))
+	e.error[0] = 0;
+	if (!par || par->size < (int32_t)sizeof(TStartParams)) {
+		set_error("engine start: bad parameters");
 		return 0;
+	}
 	e.backApi = par->backApi;
 	e.mainWindow = par->mainWindow;
 	if (par->table)
@@ -256,22 +294,62 @@ uint8_t Engine_About(TAboutEngine *about)
 	return 1;
 }
 
-/* Sets the channel on the selected graph, or on a new graph for the background modes; returns
- * the graph id, or -1. Reports the new graph, the tuner state and the channel change. The
- * ChannelChange back-call is not made here: it asks the host to change the channel, and the
- * host answers by calling this function. */
+/* Engine_SetChannel's modes (ProgDvbEngine.ESetChildChannelMode):
+ * - Normal (0): sets the channel on the selected graph, or on a new graph when none is selected.
+ * - OnlyTestForChild (1): a probe that changes nothing and reports nothing: returns the graph a
+ *   Normal set would use (the selected graph, or the id a new graph would get), -1 when none
+ *   could be had.
+ * - Child (2), BackgroundRecord (3), AddBlankGraph (5), Background2 (6): open a new graph beside
+ *   the selected one (the first graph becomes the selected one) and set the channel there.
+ * - Any other mode (None, ApplyDynamicUrlValue, ...) is refused.
+ * A channel is given by its id and, optionally, its record; with neither (all-zero id, no record)
+ * the graph is left blank. The graph's type for VideoWindow_EnumGraphs follows the mode:
+ * BackgroundRecord and Background2 their own types, the rest DsChannel.
+ * Returns the graph id, or -1. Reports the new graph, the tuner state and the channel change. The
+ * ChannelChange back-call is not made here: it asks the host to change the channel, and the host
+ * answers by calling this function. */
 int Engine_SetChannel(const TSetChannelParams *p)
 {
+	static const uint8_t noId[CHANNEL_ID_SIZE];
 	Graph *g = NULL;
-	if (!e.started || !p)
+	int newGraph;
+	e.error[0] = 0;
+	if (!e.started || !p) {
+		set_error(e.started ? "set channel: no parameters" : "set channel: engine not started");
 		return -1;
-	if (p->mode != MODE_BACKGROUND_RECORD && p->mode != MODE_ADD_BLANK_GRAPH &&
-	    p->mode != MODE_BACKGROUND2)
-		g = graph_find(0);
-	if (!g && !(g = graph_new()))
+	}
+	switch (p->mode) {
+	case MODE_NORMAL:
+	case MODE_ONLY_TEST_FOR_CHILD:
+		newGraph = !(g = graph_find(0));
+		break;
+	case MODE_CHILD:
+	case MODE_BACKGROUND_RECORD:
+	case MODE_ADD_BLANK_GRAPH:
+	case MODE_BACKGROUND2:
+		newGraph = 1;
+		break;
+	default:
+		set_error("set channel: unknown mode");
 		return -1;
+	}
+	if (p->mode == MODE_ONLY_TEST_FOR_CHILD) {
+		if (g)
+			return g->id;
+		for (int i = 0; i < MAX_GRAPHS; i++)
+			if (!e.graphs[i].id)
+				return e.nextGraph + 1; /* graph_new's next id */
+		set_error("set channel: no free graph");
+		return -1;
+	}
+	if (newGraph && !(g = graph_new())) {
+		set_error("set channel: no free graph");
+		return -1;
+	}
 	memcpy(g->channelId, p->channelId, CHANNEL_ID_SIZE);
-	g->tuned = 1;
+	g->tuned = p->channel != NULL || memcmp(p->channelId, noId, CHANNEL_ID_SIZE);
+	g->type = p->mode == MODE_BACKGROUND_RECORD ? GRAPH_BACKGROUND_RECORD :
+		p->mode == MODE_BACKGROUND2 ? GRAPH_BACKGROUND2 : GRAPH_DS_CHANNEL;
 	g->hasRecord = p->channel != NULL;
 	if (p->channel)
 		memcpy(g->channel, p->channel, CHANNEL_SIZE);
@@ -290,7 +368,7 @@ int Engine_SetChannel(const TSetChannelParams *p)
 
 const uint8_t *Engine_GetCurrentChannel(int graph)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	return g && g->hasRecord ? g->channel : NULL;
 }
 
@@ -311,16 +389,72 @@ uint8_t Debug_ShowFilerManagerTree(int graph, void *parent)
 	return 0; /* no filter graph to show */
 }
 
+/* Copies the last refusal's text (see set_error), cut to size - 1 chars; false and an empty
+ * buffer when there is none. */
+uint8_t Debug_GetLastErrorText(wchar16 *buffer, int size)
+{
+	int n = 0;
+	if (!buffer || size <= 0)
+		return 0;
+	for (; e.error[n] && n < size - 1; n++)
+		buffer[n] = (uint8_t)e.error[n];
+	buffer[n] = 0;
+	return n > 0;
+}
+
 /* ---- video window ---- */
 
-uint8_t VideoWindow_Create(const void *p)
+/* Keeps the host window and the rectangle with the graph (0 = the selected graph). */
+uint8_t VideoWindow_Create(const TCreateVideoWindowParams *p)
 {
-	return e.started && p;
+	Graph *g;
+	e.error[0] = 0;
+	if (!e.started || !p || p->size < (int32_t)sizeof *p) {
+		set_error(e.started ? "video window: bad parameters" : "video window: engine not started");
+		return 0;
+	}
+	if (!(g = graph_arg(p->graph)))
+		return 0;
+	g->window = p->window;
+	g->rect = p->rect;
+	return 1;
+}
+
+/* Lists the open graphs in slot order, at most capacity of them: type (a file played = File, a
+ * channel = the type its Engine_SetChannel mode gave, else Blank), id, caption (the channel
+ * record's caption, the file name, or empty) and channel id (zero when none). */
+uint8_t VideoWindow_EnumGraphs(TEnumGraphDesctiptions *p)
+{
+	int n = 0;
+	if (!p || p->capacity < 0)
+		return 0;
+	for (int i = 0; i < MAX_GRAPHS && n < p->capacity; i++) {
+		Graph *g = &e.graphs[i];
+		TGraphItem *it;
+		if (!g->id)
+			continue;
+		it = &p->items[n++];
+		memset(it, 0, sizeof *it);
+		it->graph = g->id;
+		if (g->file[0]) {
+			it->type = GRAPH_FILE;
+			u16copy(it->caption, FILE_CHARS, g->file);
+		} else if (g->tuned) {
+			it->type = g->type;
+			memcpy(it->channelId, g->channelId, CHANNEL_ID_SIZE);
+			if (g->hasRecord) /* packed record: copy the bytes; the zeroed rest ends the text */
+				memcpy(it->caption, g->channel + CAPTION_OFFSET, CAPTION_CHARS * sizeof(wchar16));
+		}
+	}
+	p->count = n;
+	p->currentGraph = e.selected ? e.selected : -1;
+	p->maxGraphsCount = MAX_GRAPHS;
+	return 1;
 }
 
 uint8_t VideoWindow_MoveWindow(int graph, const tagRECT *rect)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	if (!g || !rect)
 		return 0;
 	g->rect = *rect;
@@ -329,8 +463,9 @@ uint8_t VideoWindow_MoveWindow(int graph, const tagRECT *rect)
 
 uint8_t VideoWindow_SelectGraph(int graph)
 {
-	Graph *g = graph_find(graph);
-	if (!g)
+	Graph *g;
+	e.error[0] = 0;
+	if (!(g = graph_arg(graph)))
 		return 0;
 	graph_select(g->id);
 	return 1;
@@ -339,13 +474,14 @@ uint8_t VideoWindow_SelectGraph(int graph)
 uint8_t VideoWindow_CloseGraph(int graph)
 {
 	Graph *g;
+	e.error[0] = 0;
 	if (graph == -2) {
 		for (int i = 0; i < MAX_GRAPHS; i++)
 			if (e.graphs[i].id)
 				graph_close(&e.graphs[i]);
 		return 1;
 	}
-	if (!(g = graph_find(graph)))
+	if (!(g = graph_arg(graph)))
 		return 0;
 	graph_close(g);
 	return 1;
@@ -359,7 +495,7 @@ uint8_t VideoWindow_ParentControlDialogMode(int graph, uint8_t modal)
 			e.graphs[i].modal = modal;
 		return 1;
 	}
-	if (!(g = graph_find(graph)))
+	if (!(g = graph_arg(graph)))
 		return 0;
 	g->modal = modal;
 	return 1;
@@ -367,13 +503,13 @@ uint8_t VideoWindow_ParentControlDialogMode(int graph, uint8_t modal)
 
 int VideoWindow_GetVideoZoom(int graph)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	return g ? g->zoom : 0;
 }
 
 uint8_t VideoWindow_SetVideoZoom(int graph, int zoom)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	if (!g)
 		return 0;
 	g->zoom = zoom;
@@ -382,13 +518,13 @@ uint8_t VideoWindow_SetVideoZoom(int graph, int zoom)
 
 int8_t VideoWindow_GetVideoRatio(int graph)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	return g ? g->ratio : 0;
 }
 
 uint8_t VideoWindow_SetVideoRatio(int graph, int8_t ratio)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	if (!g)
 		return 0;
 	g->ratio = ratio;
@@ -397,13 +533,13 @@ uint8_t VideoWindow_SetVideoRatio(int graph, int8_t ratio)
 
 int8_t VideoWindow_GetLetterBox(int graph)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	return g ? g->letterBox : 0;
 }
 
 uint8_t VideoWindow_SetLetterBox(int graph, int8_t letterBox)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	if (!g)
 		return 0;
 	g->letterBox = letterBox;
@@ -412,13 +548,13 @@ uint8_t VideoWindow_SetLetterBox(int graph, int8_t letterBox)
 
 uint8_t VideoWindow_Get3DFormat(int graph)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	return g ? g->format3d : 0;
 }
 
 uint8_t VideoWindow_Set3DFormat(int graph, uint8_t format)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	if (!g)
 		return 0;
 	g->format3d = format;
@@ -444,10 +580,15 @@ uint8_t VideoWindow_MultiChannelRendering(uint8_t all)
 uint8_t Playback_Play(const wchar16 *fileName)
 {
 	Graph *g;
-	if (!e.started || !fileName || !fileName[0])
+	e.error[0] = 0;
+	if (!e.started || !fileName || !fileName[0]) {
+		set_error(e.started ? "play: no file name" : "play: engine not started");
 		return 0;
-	if (!(g = graph_find(0)) && !(g = graph_new()))
+	}
+	if (!(g = graph_find(0)) && !(g = graph_new())) {
+		set_error("play: no free graph");
 		return 0;
+	}
 	g->tuned = g->hasRecord = g->paused = 0;
 	u16copy(g->file, FILE_CHARS, fileName);
 	if (BACK(AfterFileChannelChange))
@@ -492,7 +633,7 @@ uint8_t Playback_Last(void)
 
 uint8_t Playback_IsPaused(int graph)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	return g ? g->paused : 0;
 }
 
@@ -524,6 +665,16 @@ uint8_t AV_GetVolume(int *volume, uint8_t *mute)
 uint8_t AV_SetSyncRecordMode(uint8_t sync)
 {
 	e.syncRecord = sync;
+	return 1;
+}
+
+/* Fills the 16-byte head: isSyncRecord as set by AV_SetSyncRecordMode, the rest 0. */
+uint8_t AV_GetBufferInfo(TBuffersStatus *s)
+{
+	if (!s)
+		return 0;
+	memset(s, 0, sizeof *s);
+	s->isSyncRecord = e.syncRecord != 0;
 	return 1;
 }
 
@@ -606,11 +757,35 @@ uint8_t AV_AudioProcessor_Spectrum_Get(SSpectrumParameters *p)
 
 /* ---- recording ---- */
 
+/* The C library's current time as a TDateTime: days since 1899-12-30 (25569 days before the
+ * Unix epoch), UTC. */
+static TDateTime now_utc(void)
+{
+	struct timespec t;
+	TDateTime d = { 0 };
+	if (clock_gettime(CLOCK_REALTIME, &t) == 0)
+		d.value = 25569.0 + (t.tv_sec + t.tv_nsec / 1e9) / 86400.0;
+	return d;
+}
+
+/* Starts a record of the graph (0 = the selected one), which must play a channel or a file.
+ * Returns the record id, 0 when refused. */
 int Record_Start(const SRecordStartParams *p)
 {
 	Graph *g;
-	if (!e.started || !p || !(g = graph_find(p->graph)) || !(g->tuned || g->file[0]))
+	e.error[0] = 0;
+	if (!e.started || !p) {
+		set_error(e.started ? "record start: no parameters" : "record start: engine not started");
 		return 0;
+	}
+	if (!(g = graph_find(p->graph))) {
+		set_error("record start: no graph");
+		return 0;
+	}
+	if (!g->tuned && !g->file[0]) {
+		set_error("record start: the graph plays nothing");
+		return 0;
+	}
 	for (int i = 0; i < MAX_RECORDS; i++) {
 		Record *r = &e.records[i];
 		if (r->id)
@@ -619,10 +794,12 @@ int Record_Start(const SRecordStartParams *p)
 		r->graph = g->id;
 		r->action = p->actionAfterFinish;
 		memcpy(r->end, p->end, sizeof r->end);
+		r->start = now_utc();
 		u16copy(r->file, FILE_CHARS, p->fileName);
 		record_report(r, 1);
 		return r->id;
 	}
+	set_error("record start: too many records");
 	return 0;
 }
 
@@ -631,20 +808,68 @@ static int graph_or_all(int graph)
 	Graph *g;
 	if (graph == -1)
 		return -1;
-	g = graph_find(graph);
+	g = graph_arg(graph);
 	return g ? g->id : -2;
 }
 
 uint8_t Record_Stop(int graph, int recProcId)
 {
-	int id = graph_or_all(graph);
-	return id != -2 && records_stop(id, recProcId) > 0;
+	int id;
+	e.error[0] = 0;
+	if ((id = graph_or_all(graph)) == -2)
+		return 0;
+	if (records_stop(id, recProcId) > 0)
+		return 1;
+	set_error("record stop: no such record");
+	return 0;
 }
 
 uint8_t Record_IsRecording(int graph)
 {
 	int id = graph_or_all(graph);
 	return id != -2 && record_latest(id) != NULL;
+}
+
+/* UTF-16 to UTF-8, for the C library's file calls; cut to fit cap bytes with the end 0. */
+static void u16_to_utf8(char *dst, int cap, const wchar16 *src)
+{
+	static const uint8_t lead[5] = { 0, 0, 0xC0, 0xE0, 0xF0 };
+	int n = 0;
+	for (; src && *src; src++) {
+		uint32_t c = *src;
+		int len;
+		if (c >= 0xD800 && c < 0xDC00 && src[1] >= 0xDC00 && src[1] < 0xE000)
+			c = 0x10000 + ((c - 0xD800) << 10) + (*++src - 0xDC00);
+		len = c < 0x80 ? 1 : c < 0x800 ? 2 : c < 0x10000 ? 3 : 4;
+		if (n + len >= cap)
+			break;
+		dst[n] = (char)(lead[len] | c >> 6 * (len - 1));
+		for (int k = 1; k < len; k++)
+			dst[n + k] = (char)(0x80 | (c >> 6 * (len - 1 - k) & 0x3F));
+		n += len;
+	}
+	dst[n] = 0;
+}
+
+/* The file's size (0 when it is not on disk) and the bytes free for users in its folder (0 when
+ * unknown; a name without a folder is in the current one). */
+static void file_sizes(const wchar16 *name, int64_t *size, int64_t *freeBytes)
+{
+	char path[FILE_CHARS * 3 + 1], *slash;
+	struct stat st;
+	struct statvfs vfs;
+	u16_to_utf8(path, sizeof path, name);
+	*size = *freeBytes = 0;
+	if (!path[0])
+		return;
+	if (stat(path, &st) == 0 && S_ISREG(st.st_mode))
+		*size = st.st_size;
+	if (!(slash = strrchr(path, '/')))
+		strcpy(path, ".");
+	else
+		slash[slash == path] = 0; /* "/name" keeps "/" */
+	if (statvfs(path, &vfs) == 0)
+		*freeBytes = (int64_t)vfs.f_bavail * (int64_t)vfs.f_frsize;
 }
 
 uint8_t Record_GetStatus(TRecordStatus *s)
@@ -666,6 +891,8 @@ uint8_t Record_GetStatus(TRecordStatus *s)
 	s->finishCommand = r->action;
 	memcpy(s->end, r->end, sizeof s->end);
 	u16copy(s->fileName, FILE_CHARS, r->file);
+	s->start = r->start;
+	file_sizes(r->file, &s->fileSize, &s->freeOnDisk);
 	return 1;
 }
 
@@ -688,7 +915,7 @@ int OSD_GetMaxWindowCount(int graph)
 
 void *OSD_AddWindow(int graph, const void *p)
 {
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	(void)p;
 	if (!e.started || !g)
 		return NULL;
@@ -838,6 +1065,29 @@ uint8_t Mosaic_RequestImages(const SMosaicRequestParams *p)
 
 /* In: size (at least 80) and a device id at 36 (all zero: the tuned device). Out: the state,
  * also reported through UpdateTunerState. A tuned device is locked. */
+/* Device_GetAttribute: DeviceType gives the device's tuner type; of the flags, IsStarted is set
+ * while a graph plays a channel of the device, and IsNetwork for an IPTV tuner. */
+enum { ATTR_IS_NETWORK = 0x20, ATTR_IS_STARTED = 0x40, ATTR_DEVICE_TYPE = 100000, TUNER_IPTV = 6 };
+
+int Device_GetAttribute(const uint8_t *device, int attribute)
+{
+	int used = 0;
+	if (!device)
+		return 0;
+	for (int i = 0; i < MAX_GRAPHS; i++)
+		used |= e.graphs[i].id && e.graphs[i].tuned && !memcmp(e.graphs[i].channelId, device, DEVICE_ID_SIZE);
+	switch (attribute) {
+	case ATTR_DEVICE_TYPE:
+		return device[DEVICE_ID_SIZE - 1];
+	case ATTR_IS_STARTED:
+		return used;
+	case ATTR_IS_NETWORK:
+		return device[DEVICE_ID_SIZE - 1] == TUNER_IPTV;
+	default:
+		return 0;
+	}
+}
+
 uint8_t Device_GetSignalState(TDeviceTunerState *r)
 {
 	static const uint8_t none[DEVICE_ID_SIZE];
@@ -915,7 +1165,7 @@ uint8_t Scanner_DestroyEnvironment(void *environment)
 uint8_t Scanner_PlayTimePmtParser_UpdateCurrentChannel(int graph)
 {
 	SPmtParserUpdateChannelParams p;
-	Graph *g = graph_find(graph);
+	Graph *g = graph_arg(graph);
 	if (!g || !g->hasRecord)
 		return 0;
 	memset(&p, 0, sizeof p);

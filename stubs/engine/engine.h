@@ -113,9 +113,56 @@ typedef struct TSetChannelParams {
 	uint8_t channelId[CHANNEL_ID_SIZE];      /*   0 */
 	int32_t nProviders;                      /*  32: at most 5 */
 	uint8_t providers[5][PROVIDER_SIZE];     /*  36: TDeviceID at +24 of each */
-	int32_t mode;                            /* 596: ESetChannelMode */
+	int32_t mode;                            /* 596: ESetChildChannelMode (engine.c) */
 	const uint8_t *channel;                  /* 600: stand-in extension, 1926 bytes or NULL */
 } TSetChannelParams;                       /* 608 */
+
+/* Record_GetStatus: in graph and recProcId (0 = the graph's latest record), out the rest. */
+typedef struct TRecordStatus {
+	int32_t graph;             /*    0 */
+	int32_t recProcId;         /*    4 */
+	uint8_t recording;         /*    8 */
+	int32_t finishCommand;     /*   12 */
+	uint8_t end[8];            /*   16: TDateTime, as given to Record_Start */
+	wchar16 fileName[1000];    /*   24 */
+	TDateTime start;           /* 2024: when Record_Start was called, UTC */
+	int64_t fileSize;          /* 2032: size of the file on disk, 0 when it is not there */
+	int64_t freeOnDisk;        /* 2040: free bytes in the file's folder, 0 when unknown */
+} TRecordStatus;             /* 2048 */
+
+/* VideoWindow_Create. */
+typedef struct TCreateVideoWindowParams {
+	int32_t size;              /*  0: at least 32 */
+	int32_t graph;             /*  4: 0 = the selected graph */
+	void *window;              /*  8: HWND of the host window */
+	tagRECT rect;              /* 16: in the host window's client coordinates */
+} TCreateVideoWindowParams;  /* 32 */
+
+/* VideoWindow_EnumGraphs: in capacity, out the rest. Types are CGraphDescription.EType. */
+enum { GRAPH_BLANK = 0, GRAPH_FILE = 1, GRAPH_DS_CHANNEL = 4, GRAPH_BACKGROUND_RECORD = 5,
+       GRAPH_BACKGROUND2 = 6 };
+typedef struct TGraphItem {
+	int32_t type;                       /*    0 */
+	int32_t graph;                      /*    4 */
+	wchar16 caption[1000];              /*    8: channel caption, or the file played */
+	uint8_t channelId[CHANNEL_ID_SIZE]; /* 2008: zero when no channel is set */
+} TGraphItem;                         /* 2040 */
+typedef struct TEnumGraphDesctiptions {
+	int32_t capacity;          /*  0: items the caller made room for */
+	int32_t count;             /*  4: items written, at most capacity */
+	int32_t currentGraph;      /*  8: the selected graph, -1 when none */
+	int32_t maxGraphsCount;    /* 12 */
+	TGraphItem items[];        /* 16, stride 2040 */
+} TEnumGraphDesctiptions;
+
+/* AV_GetBufferInfo: only the 16-byte head is written; no transponders follow. */
+typedef struct TBuffersStatus {
+	int32_t processIdOfEngine; /*  0: 0 */
+	uint8_t perChannelMode;    /*  4: 0 */
+	uint8_t isSyncRecord;      /*  5: as set by AV_SetSyncRecordMode */
+	int32_t currentTransponder;/*  8: 0 */
+	int32_t transponderCount;  /* 12: 0 */
+} TBuffersStatus;            /* 16 */
 
 /* ---- stand-in layouts (opaque in the managed code) ---- */
 
@@ -140,16 +187,6 @@ typedef struct TAboutEngine {
 	wchar16 curDevice[100];    /* 238 */
 	wchar16 curDeviceFile[260];/* 438 */
 } TAboutEngine;              /* 960 with end padding */
-
-/* Record_GetStatus: in graph and recProcId (0 = the graph's latest record), out the rest. */
-typedef struct TRecordStatus {
-	int32_t graph;             /*  0 */
-	int32_t recProcId;         /*  4 */
-	uint8_t recording;         /*  8 */
-	int32_t finishCommand;     /* 12 */
-	uint8_t end[8];            /* 16: TDateTime, as given to Record_Start */
-	wchar16 fileName[1000];    /* 24 */
-} TRecordStatus;             /* 2024 */
 
 typedef struct SAudioProcessorSettings {
 	uint8_t present;           /* 0 */
@@ -307,8 +344,10 @@ const uint8_t *Engine_GetCurrentChannel(int graph);
 void *Engine_GetPluginsMenu(void);
 uint32_t Engine_SendModuleMessage(uint32_t message, uint32_t wParam, uint32_t lParam) ORDINAL(595);
 uint8_t Debug_ShowFilerManagerTree(int graph, void *parent);
+uint8_t Debug_GetLastErrorText(wchar16 *buffer, int size) ORDINAL(206);
 
-uint8_t VideoWindow_Create(const void *p) ORDINAL(63);
+uint8_t VideoWindow_Create(const TCreateVideoWindowParams *p) ORDINAL(63);
+uint8_t VideoWindow_EnumGraphs(TEnumGraphDesctiptions *p) ORDINAL(99);
 uint8_t VideoWindow_MoveWindow(int graph, const tagRECT *rect) ORDINAL(732);
 uint8_t VideoWindow_SelectGraph(int graph) ORDINAL(95);
 uint8_t VideoWindow_CloseGraph(int graph) ORDINAL(78);
@@ -335,6 +374,7 @@ const uint8_t *Playback_GetChannelFromTsFile(void) ORDINAL(68);
 uint8_t AV_SetVolume(int volume, uint8_t mute) ORDINAL(490);
 uint8_t AV_GetVolume(int *volume, uint8_t *mute);
 uint8_t AV_SetSyncRecordMode(uint8_t sync) ORDINAL(600);
+uint8_t AV_GetBufferInfo(TBuffersStatus *s) ORDINAL(572);
 uint8_t AV_SetChannelSubStream(int8_t stream, const uint8_t *channel, int param) ORDINAL(594);
 int AV_GetRenderSupportedCaps(int renderer) ORDINAL(123);
 uint8_t AV_GetMediaProperties(uint8_t realTimeOnly, TMediaProperties2 *r) ORDINAL(378);
@@ -358,6 +398,7 @@ uint8_t OSD_SetBitmap(void *window, int width, int height, const uint8_t *data) 
 uint8_t Teletext_SetSettings(int dataForm, STeletextSettings *settings) ORDINAL(278);
 uint8_t Teletext_GetData(int page, STeletextPage *p) ORDINAL(295);
 uint8_t Mosaic_RequestImages(const SMosaicRequestParams *p) ORDINAL(345);
+int Device_GetAttribute(const uint8_t *device, int attribute) ORDINAL(129);
 uint8_t Device_GetSignalState(TDeviceTunerState *r) ORDINAL(300);
 uint8_t Device_CI_OpenMenu(int slot) ORDINAL(141);
 uint8_t Device_CI_CloseMenu(int slot) ORDINAL(355);

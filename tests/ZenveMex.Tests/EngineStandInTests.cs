@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Runtime.InteropServices;
 using BaseTypes;
 using ProgDvbEngine;
@@ -40,6 +42,164 @@ namespace ZenveMex.Tests
 		{
 			Assert.True(m_Engine.Started);
 			Assert.True(Engine.IsStarted());
+		}
+
+		static Channel NewChannel(string caption, int sid)
+		{
+			var ch = new Channel { m_Caption = caption, m_SID = sid, m_ChannelType = EChannelType.TV };
+			ch.m_ID.SetFromChannel(ch, 1, 1);
+			return ch;
+		}
+
+		[Fact]
+		public void SetChannel_MakesItTheCurrentChannelAndReportsIt()
+		{
+			Channel reported = null;
+			Engine.OnAfterChannelChange = (g, ch, file, isFile) => reported = ch;
+			try
+			{
+				CGraph graph = Engine.SetChannel(NewChannel("Channel One", 11), null, ESetChildChannelMode.Normal);
+				Assert.False(graph.IsInvalid());
+				Assert.Equal("Channel One", reported.m_Caption);
+				Assert.Equal(11, Engine.GetCurrentChannel().m_SID);
+				Assert.Equal("Channel One", graph.GetCurrentChannel().m_Caption);
+			}
+			finally { Engine.OnAfterChannelChange = null; }
+		}
+
+		[Fact]
+		public void SetChannel_WithNoChannelLeavesTheGraphEmpty()
+		{
+			CGraph graph = Engine.SetChannel(NewChannel("Before", 12), null, ESetChildChannelMode.Normal);
+			Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
+			Assert.Null(graph.GetCurrentChannel());
+		}
+
+		[Fact]
+		public void Graph_AddedSelectedAndClosed()
+		{
+			CGraph first = Engine.SetChannel(NewChannel("Main", 13), null, ESetChildChannelMode.Normal);
+			int before = Engine.GetGraphDescriptionList().m_List.Length;
+			CGraph second = Engine.SetChannel(NewChannel("Second", 14), null, ESetChildChannelMode.AddBlankGraph);
+			Assert.Equal(before + 1, Engine.GetGraphDescriptionList().m_List.Length);
+			Assert.True(second.Select());
+			Assert.Equal("Second", Engine.GetCurrentChannel().m_Caption);
+			Assert.True(second.Close());
+			Assert.Equal(before, Engine.GetGraphDescriptionList().m_List.Length);
+			Assert.False(second.Select());
+			first.Select();
+		}
+
+		[Fact]
+		public void VideoWindow_SettingsAreReadBack()
+		{
+			CGraph graph = Engine.SetChannel(NewChannel("Video", 15), null, ESetChildChannelMode.Normal);
+			var vw = new CVideoWindow(graph);
+			Assert.True(vw.SetZoom2(130));
+			Assert.True(vw.SetRatio(ERatio.r_16x10));
+			Assert.True(vw.SetLetterBox(ELetterBox.SuperZoom));
+			Assert.True(vw.Set3DFormat(E3DFormat.TopBottom_HalfHeight));
+			Assert.Equal(130, vw.GetZoom());
+			Assert.Equal(ERatio.r_16x10, vw.GetRatio());
+			Assert.Equal(ELetterBox.SuperZoom, vw.GetLetterBox());
+			Assert.Equal(E3DFormat.TopBottom_HalfHeight, vw.Get3DFormat());
+			Assert.Equal(-7, CVideoWindow.SetParallax(-7));
+			Assert.Equal(-7, CVideoWindow.GetParallax());
+		}
+
+		[Fact]
+		public void Volume_ChangeIsReportedBack()
+		{
+			int reports = 0;
+			Engine.OnUpdateMuteAndVolume = (s, e) => reports++;
+			try
+			{
+				AV.SetVolume2(40, true);
+				Assert.Equal(1, reports);
+			}
+			finally { Engine.OnUpdateMuteAndVolume = null; }
+		}
+
+		[Fact]
+		public void Playback_PausesAndResumes()
+		{
+			CGraph graph = Engine.SetChannel(NewChannel("Paused", 16), null, ESetChildChannelMode.Normal);
+			var vw = new CVideoWindow(graph);
+			bool was = vw.IsPaused();
+			Playback.Pause();
+			Assert.NotEqual(was, vw.IsPaused());
+			Playback.Pause();
+			Assert.Equal(was, vw.IsPaused());
+			Assert.True(Playback.NavToBegin());
+			Assert.True(Playback.NavToEnd());
+		}
+
+		[Fact]
+		public void Recording_StartsReportsItsStateAndStops()
+		{
+			var states = new List<bool>();
+			Engine.OnRecordStatusUpdate = (g, id, action, started) => states.Add(started);
+			try
+			{
+				CGraph graph = Engine.SetChannel(NewChannel("Rec", 17), null, ESetChildChannelMode.Normal);
+				string file = Path.Combine(Path.GetTempPath(), "zenvemex-test.ts");
+				File.WriteAllBytes(file, new byte[321]);
+				string error;
+				CRecord.CRecordProcessID rec = graph.StartRecord(file, out error, DateTime.MinValue, 0);
+				Assert.NotNull(rec);
+				Assert.True(CRecord.IsAnyRecording());
+				CRecord.CRecordStatus st = rec.GetStatus();
+				Assert.Equal(file, st.m_FileName);
+				Assert.Equal(321, st.m_FileSize);
+				Assert.True(rec.Stop());
+				Assert.False(CRecord.IsAnyRecording());
+				Assert.Equal(new[] { true, false }, states);
+				File.Delete(file);
+			}
+			finally { Engine.OnRecordStatusUpdate = null; }
+		}
+
+		[Fact]
+		public void Recording_OnNoGraphIsRefusedWithTheEnginesText()
+		{
+			string error;
+			Assert.Null(CGraph.GetInvalid().StartRecord("x.ts", out error, DateTime.MinValue, 0));
+			Assert.False(string.IsNullOrEmpty(Engine.GetLastErrorText()));
+		}
+
+		[Fact]
+		public void Signal_OfTheTunedDevice()
+		{
+			Channel ch = NewChannel("Signal", 18);
+			CGraph graph = Engine.SetChannel(ch, null, ESetChildChannelMode.Normal);
+			CSignalInfo info = CDeviceInfo.GetSignalState(graph);
+			Assert.True(info.m_bSignalLocked);
+			Assert.Equal(100, info.m_LevelPercent);
+			Assert.True(CDeviceInfo.StaticCheckAttributes(ch.m_ID.m_DevID, CDeviceInfo.EAttributes.IsStarted));
+			Assert.False(CDeviceInfo.StaticCheckAttributes(ch.m_ID.m_DevID, CDeviceInfo.EAttributes.IsNetwork));
+		}
+
+		[Fact]
+		public unsafe void BackCalls_DropAnEmptyListAndAShortRecord()
+		{
+			List<Channel> received = null;
+			int tunerReports = 0;
+			Engine.OnReceiveChannelList = l => received = l;
+			Engine.OnUpdateTunerState = (d, s) => tunerReports++;
+			try
+			{
+				Module1.HandleReceiveChannelList(null, null, 0);
+				Assert.Empty(received);
+				byte* state = stackalloc byte[80];
+				for (int i = 0; i < 80; i++) state[i] = 0;
+				*(int*)state = 40;
+				Module1.HandleUpdateTunerState(null, (TDeviceTunerState*)state);
+				Assert.Equal(0, tunerReports);
+				*(int*)state = 80;
+				Module1.HandleUpdateTunerState(null, (TDeviceTunerState*)state);
+				Assert.Equal(1, tunerReports);
+			}
+			finally { Engine.OnReceiveChannelList = null; Engine.OnUpdateTunerState = null; }
 		}
 
 		[Fact]
