@@ -8,18 +8,12 @@ using System.Windows.Markup;
 using CommonCPC;
 using CommonWin32;
 using CommonWin32.ProgService;
-using MultiXaml;
-using NoPCL;
 using NoPCLImp;
 using ProgDvbCommon;
-using ProgDvbDataWrapper;
-using ProgDVBNet;
 using ProgDvbNet;
-using ProgDvbNet.CPC;
-using ProgDvbNet.SourceBroadcast;
-using ProgDvbNet.Teletext;
 using ZenveMex.Common;
 using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 using Tools;
 using StartupLog = Tools.StartupLog;
 using Application = System.Windows.Application;
@@ -63,7 +57,7 @@ namespace ZenveMex
 			NoPCLImp.NoPLCImpementation.Init(null);
 
             ProgDvbCommon.LogsManager.Init(ProgDvbNet.MyDebug.GetLogsDirectory(), ProgDvbNet.MyDebug.IsLogsEnabled());
-            ProgDvbNet.StartupLog.Start();
+            StartupLog.Start();
             StartupLog.stWriteLine("App.OnStartup");
 
 			System.Windows.Forms.Application.EnableVisualStyles();
@@ -116,7 +110,7 @@ namespace ZenveMex
 
 			StartupLog.stWriteLine("App.Check service");
 
-			List<RecordServiceStatus> daemonAction = new List<RecordServiceStatus>();
+			List<CRecordServiceStatus> daemonAction = new List<CRecordServiceStatus>();
 			if (CommonWin32.ProgService.ProgSchedulerWrapper.TakeControl(false, daemonAction, TimeSpan.FromMilliseconds(1000) , SchedulerProcessor.g_Log)
 			        > 0)
 			{

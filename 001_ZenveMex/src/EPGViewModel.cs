@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using Tools = ProgDvbCommon.Tools;
 using ProgDvbNet;
-using BaseEngine = BaseEngineCP;
-using BaseEngineCP;
 using BaseTypes;
-using ProvidersEngine;
 using ChList;
-using WinFormsHost;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 using EPG;
 using EPG.Data;
 using EPG.UI;
@@ -17,7 +12,6 @@ using MessageBox = ZenveMex.UserControls.MessageBox;
 using ZenveMex.Common;
 using System.Collections.ObjectModel;
 using CrossPlatformCpp;
-using ProgDvbNet.EpgCD;
 
 namespace ZenveMex
 {
@@ -250,12 +244,12 @@ namespace ZenveMex
 
             if (!record)
             {
-                var item = new SchedulerItem(ProvidersEngine.Scheduler.EType.Reminding, selectedEvent.UtcTime);
+                var item = new Item(EType.Reminder, selectedEvent.UtcTime);
                 item.m_Duration = selectedEvent.Duration;
                 item.m_ChannelID = ch.OrigenalChannel.m_ID;
                 EpgEventText desc = selectedEvent.GetDefaultEpgText(EpgInstance.MainStorage.MainBaseDefaultLanguage);
                 item.m_Name = desc.Caption + " " + desc.Description;
-                return CSchedulerClass._m.Add(System.Windows.Application.Current.MainWindow as System.Windows.Forms.IWin32Window, item);
+                return List.Add(System.Windows.Application.Current.MainWindow as System.Windows.Forms.IWin32Window, item);
             }
             else
             {
@@ -273,22 +267,22 @@ namespace ZenveMex
                 // The extra time is applied once before the start and once after the end. For
                 // example, a 60-minute programme at 20:00 with 5 minutes of extra time records
                 // from 19:55 for 70 minutes.
-                var item = new SchedulerItem(selectedEvent.UtcTime - CMyOptions._m.m_SchedulerAdditionTime, selectedEvent.Duration 
+                var item = new Item(selectedEvent.UtcTime - CMyOptions._m.m_SchedulerAdditionTime, selectedEvent.Duration 
                     + CMyOptions._m.m_SchedulerAdditionTime + CMyOptions._m.m_SchedulerAdditionTime, 
                      BaseCh.m_ID, selectedEvent.GetDefaultCaption(EpgInstance.MainStorage.MainBaseDefaultLanguage), fileName);
-                return CSchedulerClass._m.Add(System.Windows.Application.Current.MainWindow as System.Windows.Forms.IWin32Window, item);
+                return List.Add(System.Windows.Application.Current.MainWindow as System.Windows.Forms.IWin32Window, item);
             }
         }
 
         #endregion
 
         #region Local methods
-        private void DoRecord(object obj)
+        internal void DoRecord(object obj)
         {
             OnMarkForScheduler(true);
         }
 
-        private void DoReminder(object obj)
+        internal void DoReminder(object obj)
         {
             OnMarkForScheduler(false);
         }
@@ -433,7 +427,7 @@ namespace ZenveMex
             }
         }
 
-        public SchedulerItem EvScheduler
+        public Item EvScheduler
         {
             get { return _evScheduler; }
             set
@@ -678,7 +672,7 @@ namespace ZenveMex
         private bool _bNoRecordsViewMode;
         private bool _fromScheduler;
         private bool _toScheduler;
-        private SchedulerItem _evScheduler;
+        private Item _evScheduler;
         private string _statusInfo;
         private bool _canExecuteFindNext; 
         private bool _isGridViewMode;

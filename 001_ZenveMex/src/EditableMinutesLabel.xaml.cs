@@ -2,10 +2,8 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ProgDvbNet.Misc;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ProgDvbNet;
-using EngineCore.helpers;
 using ZenveMex.Misc;
 
 namespace ZenveMex

@@ -11,7 +11,6 @@ using ZenveMex.Common;
 using ZenveMex.UserControls;
 using ZenveMex.ViewModels;
 using ZenveMex.Misc;
-using ZenveMex.BL;
 
 namespace ZenveMex
 {

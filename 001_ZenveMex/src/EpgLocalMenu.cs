@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ProgDvbNet;
+using ZenveMex.Common;
 using ZenveMex.ViewModels;
 using ZenveMex.UserControls;
 using System.Windows.Threading;

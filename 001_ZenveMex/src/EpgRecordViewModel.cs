@@ -1,6 +1,6 @@
 using System;
 using ZenveMex.Common;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 
 namespace ZenveMex
 {
@@ -17,7 +17,7 @@ namespace ZenveMex
 
         public bool IsRecord
         {
-            get { return RecordType == EType.Recording; }
+            get { return RecordType == EType.Record; }
         }
 
         public bool IsActive {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Input;
 using ProgDvbCommon;
 using ZenveMex.Common;
-using ZenveMex.Request;
 using BaseTypes;
 using EPG.Data;
 
@@ -103,17 +102,12 @@ namespace ZenveMex
         {
             get
             {
-                switch (Model.OrigenalChannel.GetImageIndex())
+                switch (Model.OrigenalChannel.GetChannelType())
                 {
-                    case EImageIndex.Tv:
-                    case EImageIndex.TvCrypted:
+                    case EChannelType.Tv:
                         return EChannelType.Tv;
-                    case EImageIndex.Radio:
-                    case EImageIndex.RadioCrypted:
+                    case EChannelType.Radio:
                         return EChannelType.Radio;
-                    case EImageIndex.Unknown:
-                    case EImageIndex.Data:
-                    case EImageIndex.DataCrypted:
                     default:
                         return EChannelType.Other;
                 }

@@ -10,7 +10,7 @@ using ZenveMex.CustomControls;
 using ZenveMex.UserControls;
 using ZenveMex.Services;
 using PushBindingExtension;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 
 
 namespace ZenveMex

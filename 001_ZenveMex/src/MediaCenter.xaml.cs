@@ -466,7 +466,7 @@ namespace ZenveMex
         /// </summary>
         private static bool CheckNoRecordForOptions()
         {
-            if (CRecord.IsAnyRecording())
+            if (ProgDvbEngine.CRecord.IsAnyRecording())
             {
                 MessageBox.Show(ProgDvbNet.Loc.GetWpfString("Msg_Impossible any changing in recording time"), ProgDvbNet.Loc.GetWpfString("Msg_Information"), MessageBoxType.Information);
                 return false;
@@ -691,7 +691,7 @@ namespace ZenveMex
         /// </summary>
         private void AspectWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (CRecord.IsAnyRecording())
+            if (ProgDvbEngine.CRecord.IsAnyRecording())
             {
                 bool? ExitAndCancelRecordingRunningRecords = MessageBox.Show(ProgDvbNet.Loc.GetWpfString("Msg_One or more recordings"), ProgDvbNet.Loc.GetWpfString("Msg_Confirmation"), ProgDvbNet.Loc.GetWpfString("Msg_Yes"), ProgDvbNet.Loc.GetWpfString("Msg_No"), MessageBoxType.Confirmation);
                 if (ExitAndCancelRecordingRunningRecords == false)

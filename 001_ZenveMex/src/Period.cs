@@ -1,5 +1,4 @@
-using ProvidersEngine;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 
 namespace ZenveMex
 {

@@ -7,10 +7,6 @@ namespace ZenveMex
   using System.Windows.Data;
   using System.Windows.Media;
   using ZenveMex.Common;
-  using ProgTV;
-  using ProgTV.Common;
-  using ProgTV.ViewModels;
-  using ProgTV.Views.UserControls;
   using ZenveMex.ViewModels;
 
   /// <summary>

@@ -2,10 +2,14 @@
 
 namespace ZenveMex
 {
+  using System;
   using System.Collections.Generic;
+  using System.Linq;
   using System.Windows;
   using System.Windows.Media;
   using ZenveMex.Common;
+  using ProgDvbEngine;
+  using ProgDvbNet;
 
   /// <summary>
   /// Interaktionslogik für PopupVolumeWindow.xaml
@@ -41,6 +45,40 @@ namespace ZenveMex
       // Detaching first keeps UpdateInformation to a single call per window instance.
       this.Loaded -= this.OnLoaded;
       this.UpdateInformation();
+    }
+
+    /// <summary>
+    /// The engine's volume runs from 0 to MaxVolume; one bar stands for one volume step.
+    /// </summary>
+    private const int MaxVolume = 100;
+
+    /// <summary>
+    /// Shows the engine's volume as bars; muted, no bar is lit.
+    /// </summary>
+    public override void UpdateInformation()
+    {
+      int volume;
+      bool mute;
+      AV.GetVolume(out volume, out mute);
+      int step = Math.Max(1, CMyOptions._m.UI.m_VolumeStep);
+      this.Items = Enumerable.Range(0, MaxVolume / step).Select(i => new VolumeItem { IsActive = !mute && i < volume / step }).ToList();
+      this.Bars.ItemsSource = this.Items;
+    }
+
+    /// <summary>
+    /// Left and right change the engine's volume by one step; other keys go the common way.
+    /// </summary>
+    public override bool SendRcKey(COSDManager.EKeys key)
+    {
+      if (key != COSDManager.EKeys.Left && key != COSDManager.EKeys.Right)
+        return base.SendRcKey(key);
+      int volume;
+      bool mute;
+      AV.GetVolume(out volume, out mute);
+      int step = key == COSDManager.EKeys.Right ? CMyOptions._m.UI.m_VolumeStep : -CMyOptions._m.UI.m_VolumeStep;
+      AV.SetVolume2(Math.Max(0, Math.Min(MaxVolume, volume + step)), mute);
+      this.UpdateInformation();
+      return true;
     }
 
     /// <summary>

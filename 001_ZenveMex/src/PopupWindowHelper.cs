@@ -17,6 +17,32 @@ namespace ZenveMex
     }
   }
 
+  /// <summary>
+  /// The channel caption is shown on every channel change; its auto-hide waits until the video of
+  /// the new channel has started (OnAfterRenderInit).
+  /// </summary>
+  internal class PopupWindowHelper_ChannelCaption : PopupWindowHelper<PopupChannelCaptionWindow>
+  {
+    public override string GetName()
+    {
+      return "PopupCaption";
+    }
+
+    public void OnChangeChannel()
+    {
+      Show(null);
+    }
+
+    public void OnAfterRenderInit()
+    {
+      if (null != window)
+      {
+        window.PossibleToHide();
+        window.UpdateInformation();
+      }
+    }
+  }
+
   internal class PopupWindowHelper_PopupTimeshiftWindow : PopupWindowHelper<PopupTimeshiftWindow>
   {
     public override string GetName()

@@ -7,7 +7,6 @@ using ProgDvbEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using ProgDvbNet.Misc;
 using System.Windows.Forms;
 using ZenveMex.ViewModels;
 using ZenveMex.Misc;

@@ -7,8 +7,7 @@ using ProgDvbCommon;
 using ProgDvbNet.Actions;
 using ProgDvbNet;
 using ZenveMex.UserControls;
-using ProgDvbNet.COSDManager;
-using ProgDBLite;
+using static ProgDvbNet.COSDManager;
 
 namespace ZenveMex
 {

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using ZenveMex.Misc;
 
 using ProgDvbNet;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 
 namespace ZenveMex
 {

@@ -4,17 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using BaseEngineCP;
-using CrossPlatformCpp;
 using ProgDvbNet;
 using ProgDvbNet.Actions;
 using ProgDvbCommon;
-using ProvidersEngine;
-
-using Tools = ProgDvbCommon.Tools;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 using Loc = ProgDvbNet.Loc;
-using ESetChildChannelMode = BaseEngine.ESetChildChannelMode;
 
 namespace ZenveMex
 {
@@ -36,8 +30,8 @@ namespace ZenveMex
         /// The keys are sorted, so the empty key for ESchedulerCommand.None always comes first and
         /// sits at index 0 in FinalActions.
         /// </summary>
-        private SortedDictionary<string, ESchedulerCommand> m_FinalCommands =
-            new SortedDictionary<string, ESchedulerCommand>();
+        private SortedDictionary<string, ECommand> m_FinalCommands =
+            new SortedDictionary<string, ECommand>();
 
         private DateTime _untilDate;
         #endregion
@@ -218,7 +212,7 @@ namespace ZenveMex
         }
         #endregion
 
-        public SchedulerRecordViewModel(SchedulerItem model)
+        public SchedulerRecordViewModel(Item model)
             : base(model)
         {
         }
@@ -231,13 +225,13 @@ namespace ZenveMex
         {
             DateTime dt = new DateTime(StartDate.Year, StartDate.Month, StartDate.Day, StartTime.Hours,
                                        StartTime.Minutes, StartTime.Seconds).ToUniversalTime();
-            SchedulerItem sch = new SchedulerItem(
-                ProvidersEngine.Scheduler.EType.Recording, dt)
+            Item sch = new Item(
+                EType.Record, dt)
                 {
                     m_Duration = new TimeSpan(DurationDays, DurationTime.Hours, DurationTime.Minutes,
                                               DurationTime.Seconds, DurationTime.Milliseconds),
                     m_FinishCommand =
-                        SelectedFinalAction == null ? ESchedulerCommand.None : m_FinalCommands[SelectedFinalAction]
+                        SelectedFinalAction == null ? ECommand.None : m_FinalCommands[SelectedFinalAction]
                 };
             // The channel name is looked up again only when it differs from the initial name,
             // ignoring case and surrounding spaces. Otherwise the original channel ID is kept.
@@ -271,16 +265,16 @@ namespace ZenveMex
             switch (SelectedChannelTypeIndex)
             {
                 case 0:
-                    sch.m_SetChannelType = ESchedulerSetChannelMode.None;
+                    sch.m_SetChannelType = ESetChannelMode.Normal;
                     break;
                 case 1:
-                    sch.m_SetChannelType = ESchedulerSetChannelMode.ChangeChannelAndMute;
+                    sch.m_SetChannelType = ESetChannelMode.NormalAndMute;
                     break;
                 case 2:
-                    sch.m_SetChannelType = ESchedulerSetChannelMode.SwitchChannel;
+                    sch.m_SetChannelType = ESetChannelMode.BackgroundRecord;
                     break;
                 case 3:
-                    sch.m_SetChannelType = ESchedulerSetChannelMode.CreateChildChannel;
+                    sch.m_SetChannelType = ESetChannelMode.Child;
                     break;
             }
 
@@ -308,7 +302,7 @@ namespace ZenveMex
                     arr.Add(i);
                 }
             }
-            sch.m_PeriodDays = arr.Count > 0 ? arr : null;
+            sch.m_PeriodDays = arr.Count > 0 ? arr.ToArray() : null;
             
             sch.m_UtcEndPeriodDateTime = DateTime.MinValue;
             if (IsPeriodicityEndTime)
@@ -321,32 +315,22 @@ namespace ZenveMex
             }
 
             //  check the conflicts. 
-            SchedulerItem schIntersect;
+            Item schIntersect;
             Boolean intersected;
             // The loop repeats because merging makes the record longer, which can make it overlap
             // further records. It stops when no overlap is left or the user declines a merge.
             do
             {
-                schIntersect = SchedulerProcessor.FindRecordIntersection(sch, _model);
+                schIntersect = List.FindRecordIntersection(sch, _model);
                 intersected = (schIntersect != null);
                 if (intersected)
                 {
                     // check for the conflicting records.
                     Boolean bDifferentChannels = schIntersect.m_ChannelID.CompareIDes(sch.m_ChannelID) != 0;
-                    Boolean bDifferentDevices = bDifferentChannels;
-                    // Only when both the channels and the devices differ, more than one tuner
-                    // exists and a tuner is free is the overlap accepted. Any other overlap on a
-                    // different channel ends the dialog with an error.
+                    // An overlap on a different channel ends the dialog with an error: nothing
+                    // tells of a second tuner free for it.
                     if (bDifferentChannels)
                     {
-                        bDifferentDevices = sch.m_ChannelID.m_DevID.Compare(schIntersect.m_ChannelID.m_DevID) != 0;
-                    }
-                    // check if intersection acceptable
-                    if (bDifferentChannels)
-                    {
-                        // different device with a free tuner
-                        if ((CSchedulerClass.m_TunerCount2 > 1) & (bDifferentDevices))
-                            intersected = !(CSchedulerClass._m.GetFreeTunerCount() > 0);
                         if (intersected)
                         {
                             ZenveMex.UserControls.MessageBox.Show(
@@ -380,7 +364,7 @@ namespace ZenveMex
                         {
                             sch.m_Duration = schIntersect.m_UtcStartTime + schIntersect.m_Duration - sch.m_UtcStartTime;
                         }
-                        SchedulerProcessor.Remove(schIntersect);
+                        List.Remove(schIntersect);
                     }
                 }
             }
@@ -405,14 +389,14 @@ namespace ZenveMex
 
             // The order of these four entries must match the index switches in DoOk and below.
             _ChannelTypes.Clear();
-            _ChannelTypes.Add(ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.ChangeChannel, ESetChildChannelMode.NoChange));
+            _ChannelTypes.Add(ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ECommand.ChangeChannel, ESetChannelMode.Normal));
             _ChannelTypes.Add(ProgDvbNet.Loc.GetString("Scheduler_ChangeChannelAndMute"));
-            _ChannelTypes.Add(ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.ChangeChannel, ESetChildChannelMode.SwitchChannel));
-            _ChannelTypes.Add(ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.ChangeChannel, ESetChildChannelMode.CreateChildChannel));
+            _ChannelTypes.Add(ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ECommand.ChangeChannel, ESetChannelMode.BackgroundRecord));
+            _ChannelTypes.Add(ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ECommand.ChangeChannel, ESetChannelMode.Child));
             SelectedChannelTypeIndex = 0;
             CAction act = ProgDvbNet.Actions.CActionList._m.FindByAlias(
-                ProgDvbNet.Actions.CActionList._m.Sch_GetActionByCommand(ESchedulerCommand.ChangeChannel,
-                                                                         ESetChildChannelMode.NoChange));
+                ProgDvbNet.Actions.CActionList._m.Sch_GetActionByCommand(ECommand.ChangeChannel,
+                                                                         ESetChannelMode.Normal));
             ChannelHint = act != null ? act.GetParamHint() : "";
             act = null;
             FileNameHint = act != null ? act.GetParamHint() : "";
@@ -420,23 +404,19 @@ namespace ZenveMex
             //  Fill in main properties
             m_FinalCommands.Clear();
             // Keys must be unique, so two commands with the same caption would make Add throw.
-            m_FinalCommands.Add("", ESchedulerCommand.None);
+            m_FinalCommands.Add("", ECommand.None);
             m_FinalCommands.Add(
-                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.ChangeStandBy,
-                                                                         ESetChildChannelMode.NoChange),
-                ESchedulerCommand.ChangeStandBy);
+                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ECommand.StandBy,
+                                                                         ESetChannelMode.Normal),
+                ECommand.StandBy);
             m_FinalCommands.Add(
-                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.ChangeSleep,
-                                                                         ESetChildChannelMode.NoChange),
-                ESchedulerCommand.ChangeSleep);
+                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ECommand.Hibernate,
+                                                                         ESetChannelMode.Normal),
+                ECommand.Hibernate);
             m_FinalCommands.Add(
-                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.ActivateStandBy,
-                                                                         ESetChildChannelMode.NoChange),
-                ESchedulerCommand.ActivateStandBy);
-            m_FinalCommands.Add(
-                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ESchedulerCommand.StartPowerOff,
-                                                                         ESetChildChannelMode.NoChange),
-                ESchedulerCommand.StartPowerOff);
+                ProgDvbNet.Actions.CActionList._m.Sch_GetCaptionOfCommand(ECommand.PowerOff,
+                                                                         ESetChannelMode.Normal),
+                ECommand.PowerOff);
             // This query is lazy and reads m_FinalCommands each time it is enumerated, so it
             // reflects later Clear and Add calls.
             _FinalActions = from finalAction in m_FinalCommands select finalAction.Key;
@@ -456,13 +436,13 @@ namespace ZenveMex
                 // Any other mode leaves the index at 0, the plain channel change.
                 switch (_model.m_SetChannelType)
                 {
-                    case ESchedulerSetChannelMode.SwitchChannel:
+                    case ESetChannelMode.BackgroundRecord:
                         SelectedChannelTypeIndex = 2;
                         break;
-                    case ESchedulerSetChannelMode.CreateChildChannel:
+                    case ESetChannelMode.Child:
                         SelectedChannelTypeIndex = 3;
                         break;
-                    case ESchedulerSetChannelMode.ChangeChannelAndMute:
+                    case ESetChannelMode.NormalAndMute:
                         SelectedChannelTypeIndex = 1;
                         break;
                 }
@@ -480,7 +460,7 @@ namespace ZenveMex
         {
             // The file name is based on the channel playing now and the current local time, not on
             // the record's own channel or start time.
-            BaseTypes.Channel curChan = BaseEngine.CurrentGraph.GetCurrentChannel();
+            BaseTypes.Channel curChan = ProgDvbEngine.Engine.GetCurrentChannel();
             Tools.RecordFileNameGenerator.EpgParams par = null;
             if(null != curChan)
             {

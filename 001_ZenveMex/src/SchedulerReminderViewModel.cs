@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 using ProgDvbNet;
 
 namespace ZenveMex
@@ -11,7 +11,7 @@ namespace ZenveMex
     {
         private string _program;
 
-        public SchedulerReminderViewModel(SchedulerItem model) :
+        public SchedulerReminderViewModel(Item model) :
             base(model)
         {
         }
@@ -33,7 +33,7 @@ namespace ZenveMex
             startDate = StartDate;
             startDate = new DateTime(startDate.Year, startDate.Month, startDate.Day, startDate.Hour, startDate.Minute, startDate.Second);
             var StartTimeUtc = startDate.ToUniversalTime();
-            var item = new SchedulerItem(EType.REMINDER, StartTimeUtc);
+            var item = new Item(EType.Reminder, StartTimeUtc);
 
             item.m_Duration= new TimeSpan(DurationDays, DurationTime.Hours, DurationTime.Minutes, DurationTime.Seconds,DurationTime.Milliseconds);
 
@@ -64,8 +64,7 @@ namespace ZenveMex
 
             if (query.Any() == true)
             {
-                i.m_PeriodDays = new List<int>();
-                i.m_PeriodDays.AddRange(query.ToArray());
+                i.m_PeriodDays = query.ToArray();
             }
             else
                 i.m_PeriodDays = null;

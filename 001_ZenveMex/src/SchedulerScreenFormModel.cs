@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 using ZenveMex.Common;
 using ProgDvbNet;
 using System.ComponentModel;
@@ -49,8 +49,8 @@ namespace ZenveMex
             _panelChangedTimer.IsEnabled = false;
             _panelChangedTimer.Tick += PanelChangedTimer_Tick;
            
-            _showLocalMenuCommand = new DelegateCommand(x => HideLocalMenu());
-            _hideLocalMenuCommand = new DelegateCommand(x => ShowLocalMenu());
+            _showLocalMenuCommand = new DelegateCommand(x => ShowLocalMenu());
+            _hideLocalMenuCommand = new DelegateCommand(x => HideLocalMenu());
 
             CurrentViewModel = _schedulerViewModel;
             PropertyChanged += SchedulerScreenFormModel_PropertyChanged;
@@ -92,7 +92,7 @@ namespace ZenveMex
 
         public void DoAddReminder(object obj)
         {
-            var vm = new SchedulerReminderViewModel((SchedulerItem)obj);
+            var vm = new SchedulerReminderViewModel((Item)obj);
             vm.ButtonPressed = SchedulerReminderViewModelButtonPressed;
 
             var dlg = new Views.SchedulerReminderDialog(Views.ENewItemCase.TotalNew) { DataContext = vm };
@@ -100,7 +100,7 @@ namespace ZenveMex
 
             if (res == true)
             {
-                if (CSchedulerClass._m.Add(null, vm.Model) == false)
+                if (List.Add(null, vm.Model) == false)
                     UserControls.MessageBox.Show(Loc.GetString("SchedulerErrorDuringAddition"),
                         Loc.GetString("EPG_Error"), UserControls.MessageBoxType.Error);
 
@@ -120,7 +120,7 @@ namespace ZenveMex
 
         public void DoAddRecording(object obj)
         {
-           var vm = new SchedulerRecordViewModel((SchedulerItem)obj);
+           var vm = new SchedulerRecordViewModel((Item)obj);
            vm.ButtonPressed = SchedulerRecordViewModelButtonPressed;
 
            var dlg = new Views.SchedulerRecordingDialog(Views.ENewItemCase.TotalNew) { DataContext = vm };
@@ -128,7 +128,7 @@ namespace ZenveMex
 
            if (res == true)
            {
-               if (CSchedulerClass._m.Add(null, vm.Model) == false)
+               if (List.Add(null, vm.Model) == false)
                    UserControls.MessageBox.Show(Loc.GetString("SchedulerErrorDuringAddition"),
                        Loc.GetString("EPG_Error"), UserControls.MessageBoxType.Error);
 
@@ -169,7 +169,7 @@ namespace ZenveMex
 
             if (res == true)
             {
-                SchedulerProcessor.Remove(item.Model);
+                List.Remove(item.Model);
             }
         }
 
@@ -185,7 +185,7 @@ namespace ZenveMex
 
             if (res == true)
             {
-                ProvidersEngine.Scheduler.SchedulerProcessor.Clear();
+                List.Clear();
             }
         }
 
@@ -199,11 +199,11 @@ namespace ZenveMex
             if (obj == null)
                 return;
 
-            var item = (SchedulerItem)obj;
+            var item = (Item)obj;
 
             switch (item.m_Type)
             {
-                case EType.RECORD:
+                case EType.Record:
                     {
                         var vm = new SchedulerRecordViewModel(item);
                         vm.ButtonPressed = SchedulerRecordViewModelButtonPressed;
@@ -215,18 +215,18 @@ namespace ZenveMex
                         {
                             if (dlg.bDeleted == true)
                             {
-                                SchedulerProcessor.Remove(item);
+                                List.Remove(item);
                             }
                             else
                             {
-                                CSchedulerClass._m.SetItemAfterEdit(vm.Model);
+                                List.SetItemAfterEdit(vm.Model);
                                 _schedulerViewModel.UpdateList();
                             }
                         }
                     }
                     break;
 
-                case EType.REMINDER:
+                case EType.Reminder:
                     {
                         var vm = new SchedulerReminderViewModel(item);
                         vm.ButtonPressed = SchedulerReminderViewModelButtonPressed;
@@ -238,11 +238,11 @@ namespace ZenveMex
                         {
                             if (dlg.bDeleted == true)
                             {
-                                SchedulerProcessor.Remove(item);
+                                List.Remove(item);
                             }
                             else
                             {
-                                CSchedulerClass._m.SetItemAfterEdit(vm.Model);
+                                List.SetItemAfterEdit(vm.Model);
                                 _schedulerViewModel.UpdateList();
                             }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 using ZenveMex.Common;
 using System.Windows.Threading;
 
@@ -20,20 +20,20 @@ namespace ZenveMex
 
         public void UpdateList()
         {
-            SchedulerItem sel = _selectedItem == null ? null : _selectedItem.Model;
+            Item sel = _selectedItem == null ? null : _selectedItem.Model;
                                     
             BaseSchedulerViewModel cvm = null;
             
             _items.Clear();
 
-            foreach (var c in SchedulerProcessor.GetList())
+            foreach (var c in List.GetList())
             {
                 var nc = CreateSchdulerItem(c);
                 if (nc != null)
                 {
                     _items.Add(nc);
 
-                    if (sel == c)
+                    if (sel != null && sel.m_ID == c.m_ID)
                         cvm = nc;
                 }
             }
@@ -48,13 +48,13 @@ namespace ZenveMex
             }
         }
 
-        private BaseSchedulerViewModel CreateSchdulerItem(SchedulerItem model)
+        private BaseSchedulerViewModel CreateSchdulerItem(Item model)
         {
             switch (model.m_Type)
             {
-                case EType.RECORD:
+                case EType.Record:
                     return new SchedulerRecordViewModel(model);
-                case EType.REMINDER:
+                case EType.Reminder:
                     return new SchedulerReminderViewModel( model);
                 default:
                     return null;
@@ -74,9 +74,7 @@ namespace ZenveMex
 
         public void WindowLoaded()
         {
-            SchedulerProcessor.SaveCopy();
-
-            SchedulerProcessor.OnUpdateSchedulerList += OnChangeInSchedulerList;
+            List.OnUpdateSchedulerList += OnChangeInSchedulerList;
 
             if (Items.Count == 0)
             {
@@ -120,7 +118,7 @@ namespace ZenveMex
 
         public void WindowUnloaded()
         {
-            SchedulerProcessor.OnUpdateSchedulerList -= OnChangeInSchedulerList;
+            List.OnUpdateSchedulerList -= OnChangeInSchedulerList;
 
             StopCurrentTimeTimer();
         }

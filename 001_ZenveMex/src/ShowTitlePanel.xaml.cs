@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using ZenveMex.Misc;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 
 namespace ZenveMex
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ZenveMex.Misc;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ProgDvbNet;
 
 namespace ZenveMex

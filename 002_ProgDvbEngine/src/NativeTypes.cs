@@ -44,7 +44,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TRecordSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SUsalsSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SRemoteControlSettings { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SEqualizerParameters { }
+/// <summary>AudioProcessor.Equalizer_GetBands gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 44)] internal struct SEqualizerParameters { }
 /// <summary>AV.IsAudioProcessorPressent gives the layout.</summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1, Size = 4)] internal struct SAudioProcessorSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TTransponderInfo4 { }
@@ -74,7 +75,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct STransportPossibility { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct STeletextSettings { }
 [StructLayout(LayoutKind.Sequential, Size = 1044)] internal struct STeletextPage { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SSpectrumParameters { }
+/// <summary>AudioProcessor.ApSpecterGetValues gives the layout.</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1, Size = 264)] internal struct SSpectrumParameters { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SMosaicRequestParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SDiseqCommand { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SCIAnswer { }

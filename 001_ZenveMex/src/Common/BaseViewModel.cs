@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows;
 
 namespace ZenveMex.Common {
@@ -12,7 +13,7 @@ namespace ZenveMex.Common {
     /// Returns false and raises nothing when object.Equals finds the values equal, null to null
     /// included. Otherwise Changing fires before the store and Changed after it.
     /// </summary>
-    protected bool SetProperty<T>(ref T storage, T value, String propertyName) {
+    protected bool SetProperty<T>(ref T storage, T value, [CallerMemberName] String propertyName = null) {
       if (Equals(storage, value)) {
         return false;
       }

@@ -1,18 +1,13 @@
 using System.Windows;
 using ProgDvbNet;
-using ProgDvbNet.EngineApi;
 using ZenveMex.ViewModels;
-using ZenveMex.ViewModels.TV.Interfaces;
-using ZenveMex.ViewModels.TV;
-using ProgDvbNet.ProgDVBTV;
-using ProgDvbNet.EGCONTROLLIB;
 
 namespace ZenveMex.Common
 {
     public enum EPGViewMode
     {
         ListViewMode,
-        gridViewMode
+        GridViewMode, MagazineViewMode
     }
 
     public static class StateManager

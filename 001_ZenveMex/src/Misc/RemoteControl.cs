@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ProgDvbNet.Actions;
 using WForms = System.Windows.Forms;
 using ProgDvbNet;

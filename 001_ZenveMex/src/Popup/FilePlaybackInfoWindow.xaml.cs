@@ -3,10 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
-using BaseEngine;
+using ProgDvbEngine;
 using ProgDvbCommon;
 using ProgDvbNet;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.ViewModels;
 
 namespace ZenveMex.Popup
@@ -132,7 +132,7 @@ namespace ZenveMex.Popup
                     SubtitlesIcon.Visibility = teletexts ? Visibility.Visible : Visibility.Collapsed;
                 }
 
-                TV3DIcon.Visibility = BaseTypes.Values.Is3D(ch.m_3DFormat) ? Visibility.Visible : Visibility.Collapsed;
+                TV3DIcon.Visibility = ch.m_3DFormat != BaseTypes.E3DFormat.None ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
@@ -141,9 +141,9 @@ namespace ZenveMex.Popup
             // Asks the current graph to refresh its media status before the media properties are
             // read.
             var cmd = ProgDvbNet.UIApi._m.ActionList_GetCurrentGraph();
-            cmd.GetMediaChannelStatus();
+            cmd.GetChannelStatus();
 
-            MediaProperties mp = CurrentGraph.GetMediaProperties(true);
+            CMediaProperties mp = AV.GetMediaProperties(true);
 
             if (mp != null)
             {

@@ -6,7 +6,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using ProgDvbNet;
 using ProgDvbNet.Actions;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.Misc;
 
 namespace ZenveMex.Popup

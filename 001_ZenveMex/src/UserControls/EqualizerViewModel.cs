@@ -4,6 +4,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using ProgDvbCommon;
 using ProgDvbNet;
+using ProgDvbEngine;
 using ZenveMex.Common;
 using ZenveMex.Media;
 using ZenveMex.ViewModels;
@@ -164,7 +165,7 @@ namespace ZenveMex.UserControls
 				StopTimer();
 			try
 			{
-				bool f = BaseEngine.CurrentGraph.AP_IsPressent() == BaseEngineCP.IEnginePlatformApi.EAPState.Ready;
+				bool f = AV.IsAudioProcessorPressent();
 				_EqualizerControl.IsControlsEnabled = f;
 				_actionText = f ? "Turn off" : "Turn on";
 				_isPresent = f;
@@ -357,7 +358,7 @@ namespace ZenveMex.UserControls
 		public void Closing()
 		{
 			_timer.IsEnabled = false;
-			BaseEngine.Graph.ApSpecterEnable(false);
+			AudioProcessor.ApSpecterEnable(false);
 		}
 		/// <summary>
 		/// Errors while enabling the spectrum or refreshing are swallowed, so opening the screen
@@ -367,8 +368,8 @@ namespace ZenveMex.UserControls
 		{
 			try
 			{
-				BaseEngine.Graph.ApSpecterEnable(true);
-				_timer.IsEnabled = BaseEngine.CurrentGraph.AP_IsPressent() == BaseEngineCP.IEnginePlatformApi.EAPState.Ready;
+				AudioProcessor.ApSpecterEnable(true);
+				_timer.IsEnabled = AV.IsAudioProcessorPressent();
 				if (_timer.IsEnabled)
 					UpdateEnabledControls();
 				UpdateInformation();
@@ -398,7 +399,7 @@ namespace ZenveMex.UserControls
 
 			// A null result means no spectrum is available; the control's enabled state is
 			// refreshed when this differs from IsControlsEnabled.
-			_spectrValues = BaseEngine.Graph.ApSpecterGetValues(_EqualizerControl.SpectrCount, value);
+			_spectrValues = AudioProcessor.ApSpecterGetValues(_EqualizerControl.SpectrCount, value);
 			bool result = _spectrValues != null;
 			Maximum = value;
 			if (result != _EqualizerControl.IsControlsEnabled)

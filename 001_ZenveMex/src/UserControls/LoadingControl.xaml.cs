@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ProgDvbNet;
-using ProgDvbNet.Remote;
 
 namespace ZenveMex.UserControls
 {

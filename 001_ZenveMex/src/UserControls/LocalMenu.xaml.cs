@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Input;
 using ProgDvbNet;
 using ZenveMex.Misc;
+using RemoteControl = ZenveMex.Misc.RemoteControl;
 using ZenveMex.ViewModels;
 
 namespace ZenveMex.UserControls

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Shapes;
 using ProgDvbNet;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.Misc;
 
 namespace ZenveMex.UserControls

@@ -1,3 +1,4 @@
+using ProgDvbEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -244,10 +245,10 @@ namespace ZenveMex.UserControls
                 if (value != _currentItem)
                 {
                     if (_currentItem != null)
-                        _currentItem.IsCurrent() = false;
+                        _currentItem.IsCurrent = false;
                     _currentItem = value;
                     if (_currentItem != null)
-                        _currentItem.IsCurrent() = true;
+                        _currentItem.IsCurrent = true;
                     OnPropertyChanged("CurrentItem");
                 }
             }

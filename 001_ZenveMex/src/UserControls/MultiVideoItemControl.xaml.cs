@@ -1,3 +1,4 @@
+using ProgDvbEngine;
 using System.Windows;
 using System.Windows.Controls;
 using ZenveMex.Common;

@@ -5,8 +5,8 @@ using System.Windows.Input;
 using System.ComponentModel;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using EvviroDvbNet;
-using EvviroDvbCommon;
+using ProgDvbNet;
+using ProgDvbCommon;
 
 namespace ZenveMex.UserControls
 {

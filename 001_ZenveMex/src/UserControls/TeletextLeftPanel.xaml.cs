@@ -12,8 +12,8 @@ namespace ZenveMex.UserControls
         {
             InitializeComponent();
 
-            TeletextHeaderText.Text = EvviroDvbNet.Loc.GetWpfString("Teletext.Teletext for") + " ";
-            CurrentPageText.Text = EvviroDvbNet.Loc.GetWpfString("Teletext.Current page");
+            TeletextHeaderText.Text = ProgDvbNet.Loc.GetWpfString("Teletext.Teletext for") + " ";
+            CurrentPageText.Text = ProgDvbNet.Loc.GetWpfString("Teletext.Current page");
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.Misc;
 
 namespace ZenveMex.UserControls

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using ProgDvbNet;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.ViewModels;
 using ZenveMex.Misc;
 using System.Threading;

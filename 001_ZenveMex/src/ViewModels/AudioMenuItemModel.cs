@@ -1,3 +1,4 @@
+using ProgDvbEngine;
 using ProgDvbNet;
 using ProgDvbNet.bc;
 using Tools;
@@ -56,7 +57,7 @@ namespace ZenveMex.ViewModels
                     ChildItems.Insert(i, mi);
                     mi.Action = () =>
                     {
-                        ActionFunctions.SetCurrentStream(((BaseEngineCP.StreamItem)mi.Tag));
+                        ActionFunctions.SetCurrentStream(((ProgDvbNet.StreamItem)mi.Tag));
                         RefreshItems(channel);
                     };
                 }
@@ -79,7 +80,7 @@ namespace ZenveMex.ViewModels
                     // Only stream entries carry a Tag; the AGC entry has none and is skipped.
                     if (item.Tag != null)
                     {
-                        var s = (BaseEngineCP.StreamItem)item.Tag;
+                        var s = (ProgDvbNet.StreamItem)item.Tag;
 
                         item.IsChecked = s.LngStream.m_Pid == audioPid;
                     }

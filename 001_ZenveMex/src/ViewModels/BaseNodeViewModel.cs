@@ -184,7 +184,7 @@ namespace ZenveMex.ViewModels
         /// Needs a non-null Model. Returns the engine's result for channels, true for URLs without
         /// checking playback, and false for folders and roots.
         /// </summary>
-        public bool Do(ESetChildChannelMode mode)
+        public bool Do(ProgDvbEngine.ESetChildChannelMode mode)
         {
             switch (Model.Type)
             {
@@ -287,6 +287,12 @@ namespace ZenveMex.ViewModels
         public ChannelNodeViewModelCollection(BaseNodeViewModel owner)
         {
             this._owner = owner;
+        }
+
+        public void AddRange(IEnumerable<BaseNodeViewModel> items)
+        {
+            foreach (BaseNodeViewModel item in items)
+                Add(item);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ProgDvbEngine;
 using ProgDvbNet;
 using ProgDvbNet.Actions;
 

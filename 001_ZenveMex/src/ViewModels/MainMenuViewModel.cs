@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media.Animation;
 using ProgDvbNet;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.Common;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using ProgDvbEngine;
 using System;
 using System.Collections.ObjectModel;
 using ProgDvbNet;

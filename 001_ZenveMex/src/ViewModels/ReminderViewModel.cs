@@ -1,12 +1,11 @@
 using System;
 using System.Windows.Threading;
-using CPC.Engines.Main;
 using System.Windows;
 using CommonWin32;
 using ZenveMex.Common;
 using ZenveMex.Misc;
 using EPG;
-using ProvidersEngine.Scheduler;
+using Win.Scheduler;
 
 namespace ZenveMex.ViewModels
 {
@@ -169,7 +168,7 @@ namespace ZenveMex.ViewModels
 
         public void UpdateInformation()
         {
-            BaseTypes.Channel channel = BaseEngine.CurrentGraph.GetCurrentChannel();
+            BaseTypes.Channel channel = ProgDvbEngine.Engine.GetCurrentChannel();
             // A missing channel, or a channel number of 0 or less, shows an empty number.
             ChannelCaption = channel == null ? "no channel" : channel.m_Caption;
             ChannelNumber = (channel == null || channel.m_ChannelNumber <= 0)

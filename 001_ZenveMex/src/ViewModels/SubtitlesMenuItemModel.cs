@@ -1,3 +1,4 @@
+using ProgDvbEngine;
 using ProgDvbNet;
 using ProgDvbNet.bc;
 using Tools;
@@ -63,7 +64,7 @@ namespace ZenveMex.ViewModels
                     ChildItems.Insert(i, mi);
                     mi.Action = () =>
                     {
-                        ActionFunctions.SetCurrentStream(((BaseEngineCP.StreamItem)mi.Tag));
+                        ActionFunctions.SetCurrentStream(((ProgDvbNet.StreamItem)mi.Tag));
                         // Rebuilds after selection so the radio mark moves to the chosen stream.
                         RefreshItems(channel);
                     };

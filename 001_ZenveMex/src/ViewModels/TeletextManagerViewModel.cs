@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using CPC.Engines.Main;
 using ProgDvbNet;
 using ZenveMex.Common;
-using BaseEngine;
+using ProgDvbEngine;
 
 namespace ZenveMex.ViewModels
 {
@@ -144,9 +143,9 @@ namespace ZenveMex.ViewModels
         /// </summary>
         public TeletextManagerViewModel()
         {
-            m_API = Engine.Engine_GetTeletextAPI();
+            m_API = new Teletext();
 
-            BaseTypes.Channel channel = BaseEngine.CurrentGraph.GetCurrentChannel();
+            BaseTypes.Channel channel = Engine.GetCurrentChannel();
             ChannelName = channel == null ? "" : channel.m_Caption;
 
             // Range(100, 800) yields pages 100 to 899, so while the list is unchanged,
@@ -349,7 +348,7 @@ namespace ZenveMex.ViewModels
         }
 
         private int m_NumberOfUpdate;
-        private BaseEngine.TeletextApi m_API;
+        private Teletext m_API;
 
         public void UpdatePageData()
         {
@@ -402,7 +401,7 @@ namespace ZenveMex.ViewModels
             PageData = null;            
             if (page != _currentPageNumber || _currentSubPageNumber != subpage)                
             {
-                HistoryPush(page, subpage);
+                HistoryPush(page, Math.Max(subpage, 0));
             }            
             
             // Updates are suppressed while the numbers change. Setting them back to true in
@@ -426,8 +425,8 @@ namespace ZenveMex.ViewModels
                         }
 
                         // Subpage -1, or one that is not present, falls back to the first present
-                        // subpage. At least one must be present, because SubPages is indexed with
-                        // the result next.
+                        // subpage. With none present it stays -1: no subpage is selected and the
+                        // page reads as missing.
                         if (subpage < 0 || !m_CurrentSubPagesArray[subpage])
                         {
                             for (int j = 0; j < m_CurrentSubPagesArray.Length; j++)
@@ -440,7 +439,7 @@ namespace ZenveMex.ViewModels
                             }
                         }
 
-                        this.Pages[i].SelectedSubPageItem = SubPages[subpage];
+                        this.Pages[i].SelectedSubPageItem = subpage < 0 ? null : SubPages[subpage];
                         this.Pages[i].SelectedSubPageIndex = subpage; 
 
                         break;

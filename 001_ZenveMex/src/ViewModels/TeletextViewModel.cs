@@ -4,11 +4,10 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
-using BaseEngine;
+using ProgDvbEngine;
 using BaseTypes;
 using ZenveMex.Common;
 using ZenveMex.Misc;
-using ZenveMex.Services;
 using ZenveMex.UserControls;
 using ZenveMex.Views;
 using ProgDvbCommon;
@@ -23,7 +22,7 @@ namespace ZenveMex.ViewModels
 	{
 		public TeletextViewModel()
 		{
-			_API = CPC.Engines.Main.Engine.Engine_GetTeletextAPI();
+			_API = new ProgDvbEngine.Teletext();
 
 			this.PropertyChanged += TeletextViewModel_PropertyChanged;
 
@@ -56,7 +55,7 @@ namespace ZenveMex.ViewModels
 		/// Besides storing the value, the setter switches the parser, saves the choice for the
 		/// current channel and redraws the page.
 		/// </summary>
-		public TeletextApi.ECodePage СurrentCodePage 
+		public Teletext.ECodePage СurrentCodePage 
 		{
 			get
 			{
@@ -68,7 +67,7 @@ namespace ZenveMex.ViewModels
 				_API.SetCodePage( _currentCodePage );
 				// AssignEventHandlers reads this saved value back, so each channel reopens with
 				// its own character set.
-				TeletextFunctions.SetCodePageByChannel( CurrentGraph.GetCurrentChannel(), _currentCodePage );
+				TeletextFunctions.SetCodePageByChannel( Engine.GetCurrentChannel(), _currentCodePage );
 				Manager.UpdatePageData();
 			}
 		}
@@ -92,7 +91,7 @@ namespace ZenveMex.ViewModels
 		// call when teletext form is active
 		public void AssignEventHandlers()
 		{
-			Channel channel = CurrentGraph.GetCurrentChannel();
+			Channel channel = Engine.GetCurrentChannel();
 			// The saved code page must be loaded before the parser is enabled with it.
 			_currentCodePage = TeletextFunctions.GetCodePageByChannel( channel );
 			_API.EnableParser( true, _currentCodePage );
@@ -109,7 +108,7 @@ namespace ZenveMex.ViewModels
 			// Polling stops before the parser is disabled, so no tick queries a disabled parser.
 			_Timer.Stop();
 
-			_API.EnableParser( false, TeletextApi.ECodePage.UnknownEnc );
+			_API.EnableParser( false, Teletext.ECodePage.UnknownEnc );
 		}
 
 		private void _Timer_Tick( object sender, EventArgs e )
@@ -409,10 +408,10 @@ namespace ZenveMex.ViewModels
 			{
 				ChildItems = new ObservableCollection<MenuItemModel>()
 				{
-					new MenuItemModel(){ Header = Loc.GetWpfString("Teletext.Goto100"), Hotkey = COSDManager.EKeys.One, Action = () => { Manager.SetPageNumber( 100 ); } },
-					new MenuItemModel(){ Header = Loc.GetWpfString("Teletext.PreviousePage"), Hotkey = COSDManager.EKeys.Two, Action = () => { Manager.HistoryBack(); } },
+					new MenuItemModel(){ Header = Loc.GetWpfString("Teletext.Goto100"), Hotkey = (int)COSDManager.EKeys.One, Action = () => { Manager.SetPageNumber( 100 ); } },
+					new MenuItemModel(){ Header = Loc.GetWpfString("Teletext.PreviousePage"), Hotkey = (int)COSDManager.EKeys.Two, Action = () => { Manager.HistoryBack(); } },
 					_teletextCodepagesMenuItemModel,
-					new MenuItemModel(){ Header = Loc.GetWpfString("Teletext.Close"), Hotkey = COSDManager.EKeys.Nine, Action = () => { ScreenFormsManager._m.BackToPreviuos(); } },
+					new MenuItemModel(){ Header = Loc.GetWpfString("Teletext.Close"), Hotkey = (int)COSDManager.EKeys.Nine, Action = () => { ScreenFormsManager._m.BackToPreviuos(); } },
 				}
 			};
 
@@ -446,7 +445,7 @@ namespace ZenveMex.ViewModels
 		{
 		}
 
-		public List<GraphID> ILocalMenuViewModelOwner_GetRecordings()
+		public List<CGraph> ILocalMenuViewModelOwner_GetRecordings()
 		{
 			return null;
 		}
@@ -461,9 +460,9 @@ namespace ZenveMex.ViewModels
 
 		private ICommand _showLocalMenuCommand;
 		private ICommand _showManagerCommand;
-		private BaseEngine.TeletextApi _API;
+		private Teletext _API;
 
-		private TeletextApi.ECodePage _currentCodePage;
+		private Teletext.ECodePage _currentCodePage;
 		private uint _LastNumberUfUpdate;
 		private int _LastEnteredNumber;
 		private TeletextCodepagesMenuItemModel _teletextCodepagesMenuItemModel;
@@ -484,26 +483,26 @@ namespace ZenveMex.ViewModels
 
 			ChildItems = new System.Collections.ObjectModel.ObservableCollection<MenuItemModel>();
 			Header = Loc.GetWpfString( "Teletext.Code" );
-			Hotkey = COSDManager.EKeys.Three;
+			Hotkey = (int)COSDManager.EKeys.Three;
 
-			m_CodepageNames.Add( TeletextApi.ECodePage.UnknownEnc, Loc.GetString( "Teletext_Lng_Unknown" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.ArabicEnc, Loc.GetString( "Teletext_Lng_Arabic" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.CzechSlovakEnc, Loc.GetString( "Teletext_Lng_Czech" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.DanishNorwegianEnc, Loc.GetString( "Teletext_Lng_Danish" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.EstonianEnc, Loc.GetString( "Teletext_Lng_Estonian" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.FinnishHungarianEnc, Loc.GetString( "Teletext_Lng_Swedish" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.FrenchEnc, Loc.GetString( "Teletext_Lng_French" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.GermanEnc, Loc.GetString( "Teletext_Lng_German" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.ItalianEnc, Loc.GetString( "Teletext_Lng_Italian" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.LithuanianEnc, Loc.GetString( "Teletext_Lng_Lithuanian" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.PolishEnc, Loc.GetString( "Teletext_Lng_Polish" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.PortugueseEnc, Loc.GetString( "Teletext_Lng_Portuguese" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.RomanianEnc, Loc.GetString( "Teletext_Lng_Romaian" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.RussianBulgarianEnc, Loc.GetString( "Teletext_Lng_Russian" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.SerbianCroatianSlovenianEnc, Loc.GetString( "Teletext_Lng_Slovak" ) );
-			m_CodepageNames.Add( TeletextApi.ECodePage.TurkishEnc, Loc.GetString( "Teletext_Lng_Turkish" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.UnknownEnc, Loc.GetString( "Teletext_Lng_Unknown" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.ArabicEnc, Loc.GetString( "Teletext_Lng_Arabic" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.CzechSlovakEnc, Loc.GetString( "Teletext_Lng_Czech" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.DanishNorwegianEnc, Loc.GetString( "Teletext_Lng_Danish" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.EstonianEnc, Loc.GetString( "Teletext_Lng_Estonian" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.FinnishHungarianEnc, Loc.GetString( "Teletext_Lng_Swedish" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.FrenchEnc, Loc.GetString( "Teletext_Lng_French" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.GermanEnc, Loc.GetString( "Teletext_Lng_German" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.ItalianEnc, Loc.GetString( "Teletext_Lng_Italian" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.LithuanianEnc, Loc.GetString( "Teletext_Lng_Lithuanian" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.PolishEnc, Loc.GetString( "Teletext_Lng_Polish" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.PortugueseEnc, Loc.GetString( "Teletext_Lng_Portuguese" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.RomanianEnc, Loc.GetString( "Teletext_Lng_Romaian" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.RussianBulgarianEnc, Loc.GetString( "Teletext_Lng_Russian" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.SerbianCroatianSlovenianEnc, Loc.GetString( "Teletext_Lng_Slovak" ) );
+			m_CodepageNames.Add( Teletext.ECodePage.TurkishEnc, Loc.GetString( "Teletext_Lng_Turkish" ) );
 
-			foreach( TeletextApi.ECodePage key in m_CodepageNames.Keys )
+			foreach( Teletext.ECodePage key in m_CodepageNames.Keys )
 			{
 				var item = new MenuItemModel()
 				{
@@ -524,7 +523,7 @@ namespace ZenveMex.ViewModels
 				// unchanged.
 				if( m.Tag != null )
 				{
-					TeletextApi.ECodePage key = (TeletextApi.ECodePage)m.Tag;
+					Teletext.ECodePage key = (Teletext.ECodePage)m.Tag;
 					m.IsChecked = (_teletextViewModel.СurrentCodePage == key);
 				}
 			}

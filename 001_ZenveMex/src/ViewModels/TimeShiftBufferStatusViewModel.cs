@@ -1,11 +1,8 @@
 using System;
-using CPC.Controls;
-using CPC.Controls.WPF;
 using ProgDvbEngine;
 using CPC.Engines;
 using ProgDvbNet;
 using ProgDvbCommon;
-using ProgDVBNet.EPG;
 using ZenveMex.Models;
 using ZenveMex.Common;
 
@@ -57,7 +54,7 @@ namespace ZenveMex.ViewModels
 				model.IsEnabledViewTime = (ProgDvbNet.HybridTimeShift._m.UtcViewTime != DateTime.MinValue);
 			}
 
-			CGraph graph = ZenveMex.ViewModels.VideoWindowList.Instance().GetCurrrentGraphID();
+			CGraph graph = VideoWindowList.Instance().GetCurrrentGraphID();
 			// Record time is enabled only when the current video window's graph exists and reports
 			// a recording.
 			model.IsEnabledRecordTime = (graph != null) && (graph.IsAnyRecordingInGraph() != null);

@@ -74,7 +74,7 @@ namespace ZenveMex.ViewModels
 
         private static void SetRatio(BaseTypes.Ratio ratio)
         {
-            CActionList._m.SetVideoWindowRatio(UIApi._m.ActionList_GetCurrentGraph(), ratio);
+            CActionList._m.SetVideoWindowRatio(UIApi._m.ActionList_GetCurrentGraph(), ratio.Value);
         }
 
         private static BaseTypes.Ratio GetRatio()

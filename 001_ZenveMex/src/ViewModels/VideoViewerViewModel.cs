@@ -10,19 +10,15 @@ using System.Windows.Forms;
 using ProgDvbEngine;
 using BaseTypes;
 using ChList;
-using Common.MultiChannel;
-using CPC.Engines.Main;
 using EPG;
 using ProgDvbCommon;
 using ProgDvbCommon.MultiChannel;
 using ProgDvbNet;
 using ProgDvbNet.Actions;
-using ProgDvbNet.Actions.Parameters;
-using ProgDvbNet.EPGStorage;
 using ZenveMex.Common;
 using ZenveMex.Misc;
+using RemoteControl = ZenveMex.Misc.RemoteControl;
 using ZenveMex.Popup;
-using ZenveMex.Tray;
 using ZenveMex.UserControls;
 using ZenveMex.Views.Popups;
 using Providers;
@@ -811,7 +807,7 @@ namespace ZenveMex.ViewModels
             }
         }
 
-        public bool ActionList_DoReminder(ProvidersEngine.Scheduler.SReminderParams param)
+        public bool ActionList_DoReminder(Win.Scheduler.SReminderParams param)
         {
             if (StateManager.LastScreen != EMainMenuActionsID.TV)
             {

@@ -10,7 +10,6 @@ using ZenveMex.Misc;
 using ExchangeHub;
 using ExchangeHub.AppUpdate;
 using System.Diagnostics;
-using LogWrapper;
 
 namespace ZenveMex.Views
 {

@@ -1,10 +1,9 @@
-using LogWrapper;
 using System;
 using System.Linq;
 using ProgDvbEngine;
+using ProgDvbNet;
 using System.Windows.Controls;
 using System.Windows.Media;
-using EngineApiBase;
 using BaseTypes;
 using System.Windows;
 
@@ -72,8 +71,7 @@ namespace ZenveMex.Views
             // The media server is checked again at click time because it may have been removed
             // since the button was shown.
             if (CMyOptions._m.m_MediaServer != null)
-                ProgEngine.EnginePlatformApiCPCImp.g_DefaultEnginePlatformApi.OsWrapper
-                .Module_ShowDialog(IntPtr.Zero, EModuleListType.MODULELIST_DIALOG, CMyOptions._m.m_MediaServer.ID);
+                Engine.ShowModuleDialog(IntPtr.Zero, CMyOptions._m.m_MediaServer.ID);
         }
 
         private void closeButton_Click(object sender, RoutedEventArgs e)

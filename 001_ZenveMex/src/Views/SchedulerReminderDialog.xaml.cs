@@ -1,5 +1,4 @@
 using System.Windows;
-using Prog2;
 
 namespace ZenveMex.Views
 {

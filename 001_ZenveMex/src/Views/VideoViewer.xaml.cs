@@ -13,8 +13,6 @@ using ZenveMex.UserControls;
 using ZenveMex.ViewModels;
 using ProgDvbNet;
 using ProgDvbEngine;
-using ProgDvbNet.Scheduler;
-using PopupWindows;
 using BaseTypes;
 
 namespace ZenveMex.Views

@@ -27,6 +27,25 @@ namespace BaseTypes
 	/// Video ratio, letterbox and 3D format as the engine keeps them (one byte each).
 	/// </summary>
 	public enum ERatio : sbyte { Unknown = -1, Auto = 0, r_4x3 = 1, r_16x9 = 2, r_16x10 = 3, Free = 4 }
+
+	/// <summary>
+	/// A video ratio as the UI names it: x:y, the automatic one (Unknow) or the free one.
+	/// </summary>
+	public class Ratio
+	{
+		public ERatio Value;
+
+		public Ratio(ERatio value) { Value = value; }
+
+		public Ratio(int x, int y)
+		{
+			Value = x == 4 && y == 3 ? ERatio.r_4x3 : x == 16 && y == 9 ? ERatio.r_16x9 : x == 16 && y == 10 ? ERatio.r_16x10 : ERatio.Free;
+		}
+
+		public static Ratio Unknow() { return new Ratio(ERatio.Auto); }
+
+		public static Ratio FreeRatio() { return new Ratio(ERatio.Free); }
+	}
 	public enum ELetterBox : sbyte { None = 0, r_4x3 = 1, r_16x9 = 2, r_16x10 = 3, SuperZoom = 4 }
 	public enum E3DFormat : byte { None = 0, SBS_HalfWidth = 1, SBS_FullWidth = 2, TopBottom_HalfHeight = 3, TopBottom_FullHeight = 4 }
 
@@ -139,6 +158,14 @@ namespace BaseTypes
 			if (r == 0) r = m_TID.CompareTo(id.m_TID);
 			if (r == 0) r = m_NID.CompareTo(id.m_NID);
 			return r;
+		}
+
+		/// <summary>
+		/// True when no channel is named: the ID equals the blank one.
+		/// </summary>
+		public bool IsEmpty()
+		{
+			return CompareIDes(new ChannelID()) == 0;
 		}
 
 		/// <summary>

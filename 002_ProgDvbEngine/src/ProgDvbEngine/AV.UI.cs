@@ -20,6 +20,20 @@ namespace ProgDvbEngine
 		}
 
 		/// <summary>
+		/// The volume and mute last given to the engine (SetVolume2).
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static unsafe bool GetVolume(out int volume, out bool mute)
+		{
+			int v = 0;
+			bool m = false;
+			bool ok = Module1.AV_GetVolume(&v, &m);
+			volume = v;
+			mute = m;
+			return ok;
+		}
+
+		/// <summary>
 		/// Whether all graphs record at once (see SetSyncRecordMode).
 		/// TBuffersStatus head: i32 processIdOfEngine@0; u8 perChannelMode@4; u8 isSyncRecord@5;
 		/// i32 currentTransponder@8; i32 transponderCount@12 (0: no transponders follow); 16 bytes.

@@ -51,9 +51,9 @@ namespace ProgDvbEngine
 			return vw != null && vw.Move(x, y, w, h);
 		}
 
-		public BaseTypes.ERatio VideoWindow_GetRatio()
+		public BaseTypes.Ratio VideoWindow_GetRatio()
 		{
-			return (BaseTypes.ERatio)Module1.VideoWindow_GetVideoRatio(this.m_ID);
+			return new BaseTypes.Ratio((BaseTypes.ERatio)Module1.VideoWindow_GetVideoRatio(this.m_ID));
 		}
 
 		public BaseTypes.ELetterBox VideoWindow_GetLetterBox()
@@ -69,6 +69,21 @@ namespace ProgDvbEngine
 		/// <summary>
 		/// The graph's latest recording, or null when it records nothing.
 		/// </summary>
+		/// <summary>
+		/// Bytes 0, 1, 2: crypted, no key, traffic present.
+		/// </summary>
+		public unsafe CMediaChannelStatus GetChannelStatus()
+		{
+			byte* p = stackalloc byte[16];
+			for (int i = 0; i < 16; i++) p[i] = 0;
+			if (!Module1.AV_GetChannelStatus(this.m_ID, (TMediaChannelStatus*)p)) return null;
+			CMediaChannelStatus st = new CMediaChannelStatus();
+			st.m_bCrypted = p[0] != 0;
+			st.m_bNoKey = p[1] != 0;
+			st.m_bTrafficPressent = p[2] != 0;
+			return st;
+		}
+
 		public CRecord.CRecordProcessID IsAnyRecordingInGraph()
 		{
 			CRecord.CRecordStatus st = CRecord.GetStatus(this, null);

@@ -64,6 +64,21 @@ namespace ProgDvbEngine
 		/// <summary>
 		/// The engine's last error text, or null when there is none.
 		/// </summary>
+		/// <summary>
+		/// The settings dialog of the module that serves the device. Layout: i32 size@0, DeviceID@4,
+		/// owner window@24.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static unsafe bool ShowModuleDialog(IntPtr owner, DeviceID id)
+		{
+			byte* p = stackalloc byte[32];
+			for (int i = 0; i < 32; i++) p[i] = 0;
+			*(int*)p = 32;
+			id.ToEngineFormat(p + 4);
+			*(long*)(p + 24) = owner.ToInt64();
+			return Module1.Module_ShowDialog((TShowDialogParams*)p);
+		}
+
 		public static unsafe string GetLastErrorText()
 		{
 			char* buffer = stackalloc char[1000];

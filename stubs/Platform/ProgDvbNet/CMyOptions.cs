@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using BaseTypes;
+using ProgDvbEngine;
 using Tools;
 
 namespace ProgDvbNet
@@ -31,23 +32,35 @@ namespace ProgDvbNet
 		}
 
 		/// <summary>
-		/// Audio processor settings: the equalizer bands are kept as they are set.
+		/// Audio processor settings: the equalizer's pre-amplifier and bands are the engine's
+		/// (ProgDvbEngine.AudioProcessor.Equalizer_GetBands/SetBands).
 		/// </summary>
 		public class CAPSettings
 		{
 			public bool bAgcEnabled;
-			public int EqMasterVolume;
+			int m_PreAmp;
 			readonly int[] m_Bands = new int[EqualizerPreset.BandCount];
 
-			public int GetEqBand(int band) { return m_Bands[band]; }
+			public int EqMasterVolume
+			{
+				get { Read(); return m_PreAmp; }
+				set { Read(); m_PreAmp = value; Write(); }
+			}
 
-			public void SetEqBand(int band, int value) { m_Bands[band] = value; }
+			public int GetEqBand(int band) { Read(); return m_Bands[band]; }
+
+			public void SetEqBand(int band, int value) { Read(); m_Bands[band] = value; Write(); }
 
 			public void SetPreset(EqualizerPreset preset)
 			{
-				EqMasterVolume = preset.m_PreAmp;
+				m_PreAmp = preset.m_PreAmp;
 				Array.Copy(preset.m_Band, m_Bands, m_Bands.Length);
+				Write();
 			}
+
+			void Read() { AudioProcessor.Equalizer_GetBands(ref m_PreAmp, m_Bands); }
+
+			void Write() { AudioProcessor.Equalizer_SetBands(m_PreAmp, m_Bands); }
 		}
 
 		/// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the platform's start-up manager: starts and stops 002's engine with the UI's
 // main window (the ISyncController), runs the UI's start-up steps (IStartupProgress) and sets up
-// the action list.
+// the action list, and hands the scheduler's reminders to the UI.
 using System;
 using System.Windows.Forms;
 using BaseTypes;
@@ -61,6 +61,8 @@ namespace ProgDvbNet
 			if (!m_bStarted)
 				return false;
 			EPG.EpgInstance.MainStorage.m_TimeshiftEpgApi = p.pTimeshiftEpgApi;
+			// A reminder of the scheduler is shown by the UI.
+			Win.Scheduler.List.OnDoRemainder = (id, r) => UIApi._m != null && UIApi._m.ActionList_DoReminder(r);
 			if (p.Progress != null)
 			{
 				bool error;

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using ProgDvbNet;
-using ProgDvbNet.COSDManager;
+using static ProgDvbNet.COSDManager;
 using ZenveMex.Misc;
 using ZenveMex.ViewModels.EPG;
 

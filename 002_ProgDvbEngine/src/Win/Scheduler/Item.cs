@@ -286,7 +286,8 @@ namespace Win.Scheduler
 				m_Period = (EPeriod)it->m_Period;
 
 				m_PeriodDays = null;
-				m_UtcEndPeriodDateTime = Module1.GetLocalTimeFromEngineFormat( it->m_UtcEndPeriodDateTime );
+				// No end of repetition is written as day 0 (DateTime.MinValue); it is read back as such.
+				m_UtcEndPeriodDateTime = it->m_UtcEndPeriodDateTime.m_Value == 0 ? DateTime.MinValue : Module1.GetLocalTimeFromEngineFormat( it->m_UtcEndPeriodDateTime );
 
 				// Repeat days are stored as letters from 'a'; for example "ace" gives the indices
 				// 0, 2 and 4.
@@ -354,11 +355,11 @@ namespace Win.Scheduler
 
 		/// <summary>
 		/// The reverse of Module1.GetLocalTimeFromEngineFormat: a local (or unspecified) time goes
-		/// to UTC, a UTC time stays, then to the engine's day count.
+		/// to UTC, a UTC time stays, then to the engine's day count; DateTime.MinValue (unset) is day 0.
 		/// </summary>
 		static TDateTime ToEngineFormat( DateTime t )
 		{
-			return new TDateTime { m_Value = t.ToUniversalTime().ToOADate() };
+			return new TDateTime { m_Value = t == DateTime.MinValue ? 0 : t.ToUniversalTime().ToOADate() };
 		}
 
 		static unsafe void WriteText( char* to, int size, string s )

@@ -201,7 +201,7 @@ namespace Win.Scheduler
 	/// <summary>
 	/// Список, обеспечивающий работу планировщика
 	/// </summary>
-	public class List
+	public partial class List
 	{
 		//- обязательные процедуры -----------------------
 
