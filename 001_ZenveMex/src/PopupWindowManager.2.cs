@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Forms;
 using ZenveMex.ViewModels;
 using ZenveMex.Misc;
+using RemoteControl = ZenveMex.Misc.RemoteControl;
 using ZenveMex.Views.Popups;
 using ZenveMex.Popup;
 

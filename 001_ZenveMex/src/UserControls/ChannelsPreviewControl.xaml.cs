@@ -8,7 +8,6 @@ using System.Collections;
 using System.Windows;
 using BaseTypes;
 using ProgDvbNet;
-using CPC.Engines.Main;
 using Providers;
 
 namespace ZenveMex.UserControls
