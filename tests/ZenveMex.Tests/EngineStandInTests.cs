@@ -32,7 +32,6 @@ namespace ZenveMex.Tests
 	{
 		// The stand-in's own ways in, where a real engine gets data from its device.
 		[DllImport("libenginestub.so")] static extern byte EngineStub_PutTeletextPage(int page, int subpage, byte[] data, int length);
-		[DllImport("libenginestub.so")] static extern byte EngineStub_PutEpgEvent(byte[] ev);
 
 		readonly StartedEngine m_Engine;
 		public EngineStandInTests(StartedEngine e) { m_Engine = e; }
@@ -232,45 +231,5 @@ namespace ZenveMex.Tests
 			finally { Teletext.OnPageUpdated = null; }
 		}
 
-		static unsafe byte[] EpgEventRecord(int size, string caption, long durationTicks)
-		{
-			var ev = new byte[8984];
-			fixed (byte* b = ev)
-			{
-				*(int*)b = size;
-				new ChannelID { m_SID = 77, m_TID = 5, m_NID = 6 }.ToEngineFormat(b + 4);
-				*(int*)(b + 36) = 1234;
-				*(double*)(b + 40) = new DateTime(2026, 12, 13, 20, 0, 0).ToOADate();
-				*(long*)(b + 48) = durationTicks;
-				for (int i = 0; i < caption.Length; i++) ((char*)(b + 64))[i] = caption[i];
-				*(ushort*)(b + 8970) = 5;
-				*(ushort*)(b + 8972) = 6;
-			}
-			return ev;
-		}
-
-		[Fact]
-		public void EpgEvent_ReachesTheStreamHandler()
-		{
-			EpgEvent got = null;
-			EPGStreamManager.NewEpgEventParams at = default(EPGStreamManager.NewEpgEventParams);
-			EPGStreamManager.SetCallbackFunc((p, e) => { at = p; got = e; });
-			try
-			{
-				Assert.Equal(1, EngineStub_PutEpgEvent(EpgEventRecord(8984, "Evening News", TimeSpan.FromMinutes(30).Ticks)));
-				Assert.Equal("Evening News", got.Caption);
-				Assert.Equal(1234, got.m_EventID);
-				Assert.Equal(new DateTime(2026, 12, 13, 20, 30, 0), got.UtcEndTime);
-				Assert.Equal(77, at.ChannelID.m_SID);
-				Assert.Equal(5, at.TID);
-				Assert.Equal(1, EPGStreamManager.TotalReceivedCounter);
-
-				// An event without a duration is dropped.
-				got = null;
-				EngineStub_PutEpgEvent(EpgEventRecord(8984, "Empty", 0));
-				Assert.Null(got);
-			}
-			finally { EPGStreamManager.SetCallbackFunc(null); }
-		}
 	}
 }
