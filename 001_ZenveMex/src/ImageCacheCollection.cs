@@ -6,10 +6,7 @@ using System.Windows.Media;
 using ProgDvbNet;
 using ProgDvbNet.Actions;
 using ProgDvbCommon;
-using ZenveMex.CustomControls;
 using ZenveMex.UserControls;
-using ZenveMex.Services;
-using PushBindingExtension;
 using static ProgDvbNet.COSDManager;
 
 

@@ -88,7 +88,7 @@ namespace ZenveMex
                     break;
                 case ProgDvbNet.COSDManager.EKeys.Ok:
                 case ProgDvbNet.COSDManager.EKeys.Menu:
-                    if (MyOptions._m.m_ParentControl.SetPassword(passwordBox.Password))
+                    if (ChList.ChListOptions.g_ParentControl.SetPassword(passwordBox.Password) == true)
                     {
                         e.Handled = true;
                     }
@@ -137,7 +137,7 @@ namespace ZenveMex
                 case ProgDvbNet.COSDManager.EKeys.Menu:
                     // Checked only on Ok or Menu, never per digit, so a partial entry is never
                     // tested.
-                    if (MyOptions._m.m_ParentControl.SetPassword(passwordBox.Password))
+                    if (ChList.ChListOptions.g_ParentControl.SetPassword(passwordBox.Password) == true)
                     {
                         return true;
                     }
@@ -165,7 +165,7 @@ namespace ZenveMex
             {
                 // Hiding raises IsVisibleChanged, which then switches back to the previous
                 // channel.
-                PopupWindowManager.manager.popupPassword.Hide();
+                _helper.Hide();
             }
         }
 
@@ -184,34 +184,34 @@ namespace ZenveMex
             else
             {
                 // Window was hidden
-                if ((!passwordBox.IsEnabled) || (!MyOptions._m.m_ParentControl.SetPassword(passwordBox.Password)))
+                if ((!passwordBox.IsEnabled) || (ChList.ChListOptions.g_ParentControl.SetPassword(passwordBox.Password) != true))
                 {
                     // cancel or not correct password
-                    if (CChannelsHistory._m.IsPossibleBack())
+                    if (ChannelsHistory._m.IsPossibleBack())
                     {
                         // Returns to the channel that was active before the locked one was
                         // requested.
-                        CChannelsHistory._m.Back(1);
+                        ChannelsHistory._m.Back(1);
                     }
                     else
                     {
                         // With no history to go back to, a default ChannelID is set, still using
                         // the requested mode.
                         BaseTypes.ChannelID sNewLogChannel = new BaseTypes.ChannelID();
-                        CActionList._m.m_pInterfaceApi.ActionList_SetChannel(new CSetChannelParams(sNewLogChannel) { m_Mode = _helper.NewChannelMode });
+                        CActionList._m.m_pInterfaceApi.ActionList_SetChannel(new UIApi.CSetChannelParams(sNewLogChannel) { m_Mode = _helper.NewChannelMode });
                     }
                 }
                 else
                 {
                     // Parent control is valid, set the requested channel
-                    CActionList._m.m_pInterfaceApi.ActionList_SetChannel(new CSetChannelParams(_helper.NewChannel) { m_Mode = _helper.NewChannelMode });
+                    CActionList._m.m_pInterfaceApi.ActionList_SetChannel(new UIApi.CSetChannelParams(_helper.NewChannel) { m_Mode = _helper.NewChannelMode });
                 }
             }
         }
 
         void BasePopupWindow_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            e.Handled = RemoteControl.RCCommandCallback(e);
+            e.Handled = Misc.RemoteControl.RCCommandCallback(e);
         }
 
         private void passwordBox_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)

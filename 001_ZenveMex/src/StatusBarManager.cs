@@ -110,7 +110,7 @@ namespace ZenveMex
             _OldValueForNetworkState = -1;
 
             ChannelCaption = (ch == null) ? "" : ch.m_Caption;
-            m_State = (ch != null && CDeviceInfo.StaticCheckAttributes(ch.m_ID.m_DevID, CDeviceInfo.EAttributes.BC_DEVICE_NETWORK)) ? EState.Network : EState.TV;
+            m_State = (ch != null && CDeviceInfo.StaticCheckAttributes(ch.m_ID.m_DevID, CDeviceInfo.EAttributes.IsNetwork)) ? EState.Network : EState.TV;
 
             // Clears the EPG line only in states where SetEpgText is allowed to write.
             SetEpgText("");
@@ -199,7 +199,7 @@ namespace ZenveMex
         /// </summary>
         public void SetEpgText(String s)
         {
-            if (m_State == EState.Network && (m_NetworkState == CSignalInfo.ENetworkConnectionStatus.NCS_CONNECTED || m_NetworkState == CSignalInfo.ENetworkConnectionStatus.NCS_UNKNOW) ||
+            if (m_State == EState.Network && (_NetworkState == CSignalInfo.ENetworkConnectionStatus.Playing || _NetworkState == CSignalInfo.ENetworkConnectionStatus.Offline) ||
                 m_State == EState.TV)
             {
                 SetEpgItemText(s);
@@ -236,7 +236,7 @@ namespace ZenveMex
         public Boolean ShowNetworkTrafficIfNeed()
         {
             // While buffering, the level gauge shows buffer fill instead of the traffic graph.
-            Boolean show = m_State == EState.Network && _NetworkState != CSignalInfo.ENetworkConnectionStatus.NCS_LOADING;
+            Boolean show = m_State == EState.Network && _NetworkState != CSignalInfo.ENetworkConnectionStatus.Buffering;
             ShowNetworkTraffic(show);
             return show;
         }
@@ -247,10 +247,10 @@ namespace ZenveMex
         public void UpdateStatusBarPerSecond()
         {
             // Uses the bound graph if set, else the current device and window graph.
-            CDeviceInfo dev = (m_Graph == null) ? ProgDvbEngine.CDeviceInfo.GetCurrentDevice2() : m_Graph.GetDeviceID();
+            CDeviceInfo dev = (m_Graph == null) ? ProgDvbEngine.CDeviceInfo.GetCurrentDevice2() : null;
 
-            CGraph graph = m_Graph ?? VideoWindowList.Instance().GetCurrrentGraph();
-            CSignalInfo info = dev == null ? new CSignalInfo() : CDeviceInfo.GetSignalState(dev.m_ID);
+            CGraph graph = m_Graph ?? VideoWindowList.Instance().GetCurrrentGraphID();
+            CSignalInfo info = dev == null ? CDeviceInfo.GetSignalState(m_Graph) : CDeviceInfo.GetSignalState(dev.m_ID);
 
             Quality = info.m_Quality;
             Level = info.m_LevelPercent;
@@ -337,12 +337,12 @@ namespace ZenveMex
 
                 switch (state)
                 {
-                    case CSignalInfo.ENetworkConnectionStatus.NCS_ERROR: s = "Error"; break;
-                    case CSignalInfo.ENetworkConnectionStatus.NCS_UNKNOW: break;
-                    case CSignalInfo.ENetworkConnectionStatus.NCS_LOCATING: s = "Locating"; break;
-                    case CSignalInfo.ENetworkConnectionStatus.NCS_CONNECTING: s = "Connecting"; break;
-                    case CSignalInfo.ENetworkConnectionStatus.NCS_LOADING: s = "Buffering"; break;
-                    case CSignalInfo.ENetworkConnectionStatus.NCS_CONNECTED: s = ProgDvbNet.EpgHelper.MainStorage.CurrentEpgEvent.TimeAndLongString; break;
+                    case CSignalInfo.ENetworkConnectionStatus.Error: s = "Error"; break;
+                    case CSignalInfo.ENetworkConnectionStatus.Offline: break;
+                    case CSignalInfo.ENetworkConnectionStatus.Locating2: s = "Locating"; break;
+                    case CSignalInfo.ENetworkConnectionStatus.Connecting: s = "Connecting"; break;
+                    case CSignalInfo.ENetworkConnectionStatus.Buffering: s = "Buffering"; break;
+                    case CSignalInfo.ENetworkConnectionStatus.Playing: s = ProgDvbNet.EpgHelper.MainStorage.CurrentEpgEvent.TimeAndLongString; break;
                 }
 
                 // Unknown state leaves the current text; equal text is not written again.
@@ -360,7 +360,7 @@ namespace ZenveMex
         /// </summary>
         public void OnUpdateTunerState(CGraph graph, CSignalInfo state)
         {
-            CGraph cgraph = m_Graph ?? VideoWindowList.Instance().GetCurrrentGraph();
+            CGraph cgraph = m_Graph ?? VideoWindowList.Instance().GetCurrrentGraphID();
 
             if (!cgraph.IsSame(graph))
                 return;
@@ -369,7 +369,7 @@ namespace ZenveMex
             _NetworkState = state.m_NetworkStatus;
 
             // update level
-            if (_NetworkState == CSignalInfo.ENetworkConnectionStatus.NCS_LOADING && m_State == EState.Network)
+            if (_NetworkState == CSignalInfo.ENetworkConnectionStatus.Buffering && m_State == EState.Network)
             {
                 Level = state.m_LevelPercent;
             }
@@ -377,14 +377,15 @@ namespace ZenveMex
 
         void UpdateRecordStatus()
         {
-            CRecord.CRecordStatus status = (m_Graph ?? VideoWindowList.Instance().GetCurrrentGraph()).Record.GetStatus();
+            CRecord.CRecordStatus status = (m_Graph ?? VideoWindowList.Instance().GetCurrrentGraphID()).IsAnyRecordingInGraph().GetStatus();
+            TimeSpan elapsed = DateTime.UtcNow - status.m_UtcStartTime;
 
             // Elapsed time as hh:mm:ss with a day count prefix past 24 hours, e.g. "1 02:03:04".
-            m_RecTime = String.Format("{0:00}:{1:00}:{2:00}", status.m_Elapsed.Hours, status.m_Elapsed.Minutes, status.m_Elapsed.Seconds);
+            m_RecTime = String.Format("{0:00}:{1:00}:{2:00}", elapsed.Hours, elapsed.Minutes, elapsed.Seconds);
 
-            if (status.m_Elapsed.Days > 0)
+            if (elapsed.Days > 0)
             {
-                m_RecTime = status.m_Elapsed.Days + " " + m_RecTime;
+                m_RecTime = elapsed.Days + " " + m_RecTime;
             }
 
             ChannelCaption = m_RecTime;
@@ -557,8 +558,6 @@ namespace ZenveMex
 
         CGraph m_Graph;
         public EState m_State;
-
-        private CSignalInfo.ENetworkConnectionStatus m_NetworkState;
 
         #endregion
 

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using ZenveMex.Common.Extensions;
 
 namespace ZenveMex.Common {
   /// <summary>
@@ -44,7 +45,7 @@ namespace ZenveMex.Common {
     [DebuggerHidden]
     public static void BeginRaise<T>(EventHandler<T> handler, Object sender, CreateEventArguments<T> createEventArguments, AsyncCallback callback, Object asyncState) where T : EventArgs {
       // Checked before the handler test, so a null factory throws even with no subscribers.
-      ArgumentHelper.AssertNotNull(createEventArguments, "createEventArguments");
+      createEventArguments.AssertNotNull("createEventArguments");
 
       if (handler != null) {
         // The factory is called on the worker thread, not the caller's.
@@ -84,7 +85,7 @@ namespace ZenveMex.Common {
 
     [DebuggerHidden]
     public static void Raise<T>(EventHandler<T> handler, Object sender, CreateEventArguments<T> createEventArguments) where T : EventArgs {
-      ArgumentHelper.AssertNotNull(createEventArguments, "createEventArguments");
+      createEventArguments.AssertNotNull("createEventArguments");
 
       if (handler != null) {
         // The arguments are created once per raise, and only when someone is subscribed.

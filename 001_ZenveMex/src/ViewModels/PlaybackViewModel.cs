@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using ProgDvbNet;
-using CPC.Engines.Main;
 using ZenveMex.Common;
 using EPG;
 

@@ -1,5 +1,4 @@
 using System.Windows.Threading;
-using CPC.Engines.Main;
 using System.Windows;
 using CommonWin32;
 using ZenveMex.Misc;

@@ -10,15 +10,15 @@ namespace ZenveMex.ViewModels
     /// </summary>
     class SplashViewModel : BaseViewModel
     {
-        private SplashModel model;
+        private AboutMeModel model;
 
         public SplashViewModel()
         {
-            model = new SplashModel();
+            model = new AboutMeModel();
             Load();
         }
 
-        public SplashModel Data
+        public AboutMeModel Data
         {
             get
             {
@@ -38,16 +38,16 @@ namespace ZenveMex.ViewModels
             {
                 switch (GlobalResources.m_AboutEngine.m_RegistrationState)
                 {
-                case BaseEngine.ERegistrationState.erState_Registered:
+                case ProgDvbEngine.ERegistrationState.Registred:
                     status = "Registered";
                     break;
 
-                case BaseEngine.ERegistrationState.erState_Trial:
+                case ProgDvbEngine.ERegistrationState.Trial:
                     // With m_TrialDays 5 this reads "Trial - 5 days left".
                     status = string.Format("Trial - {0} days left", GlobalResources.m_AboutEngine.m_TrialDays);
                     break;
 
-                case BaseEngine.ERegistrationState.erState_Invalid:
+                case ProgDvbEngine.ERegistrationState.InvalidKey:
                     status = "Invalid license";
                     break;
                 }

@@ -17,6 +17,7 @@ namespace ZenveMex.Views
         BackgroundPanelsManager manager;
         string defaultCaption = "";
         public CGraph graph = CGraph.GetInvalid();
+        StatusBarManager statusBar = new StatusBarManager();
 
         public BackGroundChannelStatePanel(CGraph gr, string caption, object manag)
         {
@@ -24,6 +25,8 @@ namespace ZenveMex.Views
 
             manager = (BackgroundPanelsManager)manag;
             graph = gr;
+            statusBar.Init(gr);
+            DataContext = statusBar;
             // The "Virtual device" caption is replaced by an empty string, so such a panel shows
             // only the channel name.
             defaultCaption = caption == "Virtual device" ? "" : caption;
@@ -61,6 +64,7 @@ namespace ZenveMex.Views
                 mainCaption.Content = defaultCaption + "  \"" + ch.m_Caption + "\" ";
             else
                 mainCaption.Content = defaultCaption;
+            statusBar.SetTvChannel(ch);
             ShowPmsButtonIfNeed();
         }
 
@@ -82,10 +86,12 @@ namespace ZenveMex.Views
 
         public void UpdatePanelStatus()
         {
+            statusBar.UpdateStatusBarPerSecond();
         }
 
         public void UpdateRecordStatus(bool is_recording)
         {
+            statusBar.SetRecordState(is_recording);
         }
 
 

@@ -6,9 +6,6 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Controls;
 using ProgDvbNet;
-using ProgDvbNet.EPG;
-using ProgDVBNet.EPG;
-using ZenveMex.Services;
 
 namespace ZenveMexControls.Converters
 {
