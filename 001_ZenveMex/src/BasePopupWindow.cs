@@ -40,6 +40,7 @@ namespace ZenveMex
         {
             _interfaceWndId = m_statGenID++;
             this.Owner = Application.Current.MainWindow;
+            IsVisibleChanged += (s, e) => m_bShowedOK |= (bool)e.NewValue;
         }
 
         public virtual int GetPopupWindowID()

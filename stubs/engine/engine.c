@@ -30,6 +30,8 @@ _Static_assert(offsetof(TCreateVideoWindowParams, rect) == 16 && sizeof(TCreateV
 _Static_assert(offsetof(TGraphItem, channelId) == 2008 && sizeof(TGraphItem) == 2040, "TGraphItem");
 _Static_assert(offsetof(TEnumGraphDesctiptions, items) == 16, "TEnumGraphDesctiptions");
 _Static_assert(offsetof(TBuffersStatus, isSyncRecord) == 5 && sizeof(TBuffersStatus) == 16, "TBuffersStatus");
+_Static_assert(sizeof(TMediaChannelStatus) == 16, "TMediaChannelStatus");
+_Static_assert(offsetof(TShowDialogParams, owner) == 24 && sizeof(TShowDialogParams) == 32, "TShowDialogParams");
 
 #define MAX_GRAPHS 16
 #define MAX_RECORDS 32
@@ -383,6 +385,12 @@ uint32_t Engine_SendModuleMessage(uint32_t message, uint32_t wParam, uint32_t lP
 	return 0;
 }
 
+uint8_t Module_ShowDialog(const TShowDialogParams *p)
+{
+	(void)p;
+	return 0; /* the stand-in loads no modules, so no device has a module dialog */
+}
+
 uint8_t Debug_ShowFilerManagerTree(int graph, void *parent)
 {
 	(void)graph, (void)parent;
@@ -675,6 +683,18 @@ uint8_t AV_GetBufferInfo(TBuffersStatus *s)
 		return 0;
 	memset(s, 0, sizeof *s);
 	s->isSyncRecord = e.syncRecord != 0;
+	return 1;
+}
+
+/* The stand-in's channels are never scrambled; traffic is present while the graph (0 = the
+ * selected one) plays a channel. */
+uint8_t AV_GetChannelStatus(int graph, TMediaChannelStatus *s)
+{
+	Graph *g = graph_arg(graph);
+	if (!g || !s)
+		return 0;
+	memset(s, 0, sizeof *s);
+	s->trafficPresent = g->tuned;
 	return 1;
 }
 

@@ -239,6 +239,21 @@ typedef struct SMosaicRequestParams {
 	uint8_t channelIds[64][CHANNEL_ID_SIZE];  /* 4 */
 } SMosaicRequestParams;
 
+/* AV_GetChannelStatus: out the three flags of the graph's channel. */
+typedef struct TMediaChannelStatus {
+	uint8_t crypted;           /* 0 */
+	uint8_t noKey;             /* 1 */
+	uint8_t trafficPresent;    /* 2 */
+	uint8_t reserved[13];
+} TMediaChannelStatus;       /* 16 */
+
+/* Module_ShowDialog: the settings dialog of the module that serves a device. */
+typedef struct TShowDialogParams {
+	int32_t size;                     /*  0: at least 32 */
+	uint8_t deviceId[DEVICE_ID_SIZE]; /*  4 */
+	void *owner;                      /* 24: HWND, or NULL */
+} TShowDialogParams;                /* 32 */
+
 /* Device_CI_Answer: kind 0 = menu item chosen, 1 = text typed, 2 = close the menu. */
 typedef struct SCIAnswer {
 	int32_t slot;              /*  0 */
@@ -343,6 +358,7 @@ int Engine_SetChannel(const TSetChannelParams *p) ORDINAL(213);
 const uint8_t *Engine_GetCurrentChannel(int graph);
 void *Engine_GetPluginsMenu(void);
 uint32_t Engine_SendModuleMessage(uint32_t message, uint32_t wParam, uint32_t lParam) ORDINAL(595);
+uint8_t Module_ShowDialog(const TShowDialogParams *p);
 uint8_t Debug_ShowFilerManagerTree(int graph, void *parent);
 uint8_t Debug_GetLastErrorText(wchar16 *buffer, int size) ORDINAL(206);
 
@@ -375,6 +391,7 @@ uint8_t AV_SetVolume(int volume, uint8_t mute) ORDINAL(490);
 uint8_t AV_GetVolume(int *volume, uint8_t *mute);
 uint8_t AV_SetSyncRecordMode(uint8_t sync) ORDINAL(600);
 uint8_t AV_GetBufferInfo(TBuffersStatus *s) ORDINAL(572);
+uint8_t AV_GetChannelStatus(int graph, TMediaChannelStatus *s) ORDINAL(549);
 uint8_t AV_SetChannelSubStream(int8_t stream, const uint8_t *channel, int param) ORDINAL(594);
 int AV_GetRenderSupportedCaps(int renderer) ORDINAL(123);
 uint8_t AV_GetMediaProperties(uint8_t realTimeOnly, TMediaProperties2 *r) ORDINAL(378);

@@ -67,9 +67,6 @@ namespace ProgDvbEngine
 		}
 
 		/// <summary>
-		/// The graph's latest recording, or null when it records nothing.
-		/// </summary>
-		/// <summary>
 		/// Bytes 0, 1, 2: crypted, no key, traffic present.
 		/// </summary>
 		public unsafe CMediaChannelStatus GetChannelStatus()
@@ -84,6 +81,9 @@ namespace ProgDvbEngine
 			return st;
 		}
 
+		/// <summary>
+		/// The graph's latest recording, or null when it records nothing.
+		/// </summary>
 		public CRecord.CRecordProcessID IsAnyRecordingInGraph()
 		{
 			CRecord.CRecordStatus st = CRecord.GetStatus(this, null);

@@ -62,9 +62,6 @@ namespace ProgDvbEngine
 		}
 
 		/// <summary>
-		/// The engine's last error text, or null when there is none.
-		/// </summary>
-		/// <summary>
 		/// The settings dialog of the module that serves the device. Layout: i32 size@0, DeviceID@4,
 		/// owner window@24.
 		/// </summary>
@@ -79,6 +76,29 @@ namespace ProgDvbEngine
 			return Module1.Module_ShowDialog((TShowDialogParams*)p);
 		}
 
+		/// <summary>
+		/// Asks for a picture of each channel, at most 64 per request; each answer comes through
+		/// OnMosaicImageReceive. SMosaicRequestParams: i32 count@0; ChannelID[64]@4, stride 32.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static unsafe bool RequestMosaicImages(IList<ChannelID> ids)
+		{
+			byte* p = stackalloc byte[4 + 64 * ChannelID.EngineSize];
+			bool ok = true;
+			for (int first = 0; first < ids.Count; first += 64)
+			{
+				int n = Math.Min(ids.Count - first, 64);
+				*(int*)p = n;
+				for (int i = 0; i < n; i++)
+					ids[first + i].ToEngineFormat(p + 4 + i * ChannelID.EngineSize);
+				ok &= Module1.Mosaic_RequestImages((SMosaicRequestParams*)p);
+			}
+			return ok;
+		}
+
+		/// <summary>
+		/// The engine's last error text, or null when there is none.
+		/// </summary>
 		public static unsafe string GetLastErrorText()
 		{
 			char* buffer = stackalloc char[1000];

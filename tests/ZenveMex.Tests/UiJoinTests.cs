@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using BaseTypes;
+using ProgDvbEngine;
+using Xunit;
+
+namespace ZenveMex.Tests
+{
+	// The joins the UI's screens call, through 002's public classes against the native stand-in.
+	public class UiJoinTests : IClassFixture<StartedEngine>
+	{
+		public UiJoinTests(StartedEngine e) { Assert.True(e.Started); }
+
+		static Channel NewChannel(string caption, int sid) => new Channel { m_Caption = caption, m_SID = sid, m_ID = new ChannelID { m_SID = sid } };
+
+		// The mosaic screen asks for a picture of each channel of its list; each answer names the
+		// channel, a playing channel's picture can be had and another's not.
+		[Fact]
+		public void MosaicRequest_AnswersEachChannel()
+		{
+			Channel playing = NewChannel("Mosaic playing", 41), other = NewChannel("Mosaic other", 42);
+			Engine.SetChannel(playing, null, ESetChildChannelMode.Normal);
+			var answers = new List<(Mosaic.EResult result, ChannelID id, bool image)>();
+			Engine.OnMosaicImageReceive = (r, id, bmp) => answers.Add((r, id, bmp != null));
+			try
+			{
+				Assert.True(Engine.RequestMosaicImages(new List<ChannelID> { playing.m_ID, other.m_ID }));
+				Assert.Equal(2, answers.Count);
+				Assert.Equal(0, answers[0].id.CompareIDes(playing.m_ID));
+				Assert.Equal(Mosaic.EResult.OK, answers[0].result);
+				Assert.Equal(0, answers[1].id.CompareIDes(other.m_ID));
+				Assert.Equal(Mosaic.EResult.Impossible, answers[1].result);
+				Assert.False(answers[0].image);
+			}
+			finally { Engine.OnMosaicImageReceive = null; }
+		}
+
+		// More channels than one request holds are asked for in several requests.
+		[Fact]
+		public void MosaicRequest_AnswersAListLongerThanOneRequest()
+		{
+			var ids = new List<ChannelID>();
+			for (int i = 0; i < 70; i++)
+				ids.Add(new ChannelID { m_SID = 100 + i });
+			var answered = new List<int>();
+			Engine.OnMosaicImageReceive = (r, id, bmp) => answered.Add(id.m_SID);
+			try
+			{
+				Assert.True(Engine.RequestMosaicImages(ids));
+				Assert.Equal(ids.ConvertAll(id => id.m_SID), answered);
+			}
+			finally { Engine.OnMosaicImageReceive = null; }
+		}
+
+		// The channel status the status bar reads: traffic while the graph plays a channel.
+		[Fact]
+		public void ChannelStatus_FollowsTheGraphsChannel()
+		{
+			CGraph graph = Engine.SetChannel(NewChannel("Status", 43), null, ESetChildChannelMode.Normal);
+			CGraph.CMediaChannelStatus st = graph.GetChannelStatus();
+			Assert.True(st.m_bTrafficPressent);
+			Assert.False(st.m_bCrypted);
+			Assert.False(st.m_bNoKey);
+			Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
+			Assert.False(graph.GetChannelStatus().m_bTrafficPressent);
+		}
+	}
+}
