@@ -327,10 +327,20 @@ namespace ZenveMex
                 {
                     // check for the conflicting records.
                     Boolean bDifferentChannels = schIntersect.m_ChannelID.CompareIDes(sch.m_ChannelID) != 0;
-                    // An overlap on a different channel ends the dialog with an error: nothing
-                    // tells of a second tuner free for it.
+                    Boolean bDifferentDevices = bDifferentChannels;
+                    // Only when both the channels and the devices differ, more than one tuner
+                    // exists and a tuner is free is the overlap accepted. Any other overlap on a
+                    // different channel ends the dialog with an error.
                     if (bDifferentChannels)
                     {
+                        bDifferentDevices = sch.m_ChannelID.m_DevID.Compare(schIntersect.m_ChannelID.m_DevID) != 0;
+                    }
+                    // check if intersection acceptable
+                    if (bDifferentChannels)
+                    {
+                        // different device with a free tuner
+                        if ((CSchedulerClass.m_TunerCount2 > 1) & (bDifferentDevices))
+                            intersected = !(CSchedulerClass._m.GetFreeTunerCount() > 0);
                         if (intersected)
                         {
                             ZenveMex.UserControls.MessageBox.Show(

@@ -92,6 +92,17 @@ namespace BaseTypes
 
 		public static DeviceID Empty() { return new DeviceID(); }
 
+		/// <summary>
+		/// 0 for the same device; otherwise the sign of the first difference.
+		/// </summary>
+		public int Compare(DeviceID id)
+		{
+			int r = m_DllID.CompareTo(id.m_DllID);
+			if (r == 0) r = m_SubID.CompareTo(id.m_SubID);
+			if (r == 0) r = m_Type.CompareTo(id.m_Type);
+			return r;
+		}
+
 		public unsafe void FromEngineFormat(void* p)
 		{
 			byte* b = (byte*)p;
