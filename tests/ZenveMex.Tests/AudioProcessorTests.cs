@@ -12,12 +12,19 @@ namespace ZenveMex.Tests
 		[Fact]
 		public void Volume_IsSetAndReadBack()
 		{
-			AV.SetVolume2(35, false);
-			int volume;
-			bool mute;
-			Assert.True(AV.GetVolume(out volume, out mute));
-			Assert.Equal(35, volume);
-			Assert.False(mute);
+			int reports = 0;
+			Engine.OnUpdateMuteAndVolume = (s, e) => reports++;
+			try
+			{
+				AV.SetVolume2(35, false);
+				int volume;
+				bool mute;
+				Assert.True(AV.GetVolume(out volume, out mute));
+				Assert.Equal(35, volume);
+				Assert.False(mute);
+				Assert.Equal(1, reports);
+			}
+			finally { Engine.OnUpdateMuteAndVolume = null; }
 		}
 
 		[Fact]

@@ -107,19 +107,6 @@ namespace ZenveMex.Tests
 		}
 
 		[Fact]
-		public void Volume_ChangeIsReportedBack()
-		{
-			int reports = 0;
-			Engine.OnUpdateMuteAndVolume = (s, e) => reports++;
-			try
-			{
-				AV.SetVolume2(40, true);
-				Assert.Equal(1, reports);
-			}
-			finally { Engine.OnUpdateMuteAndVolume = null; }
-		}
-
-		[Fact]
 		public void Playback_PausesAndResumes()
 		{
 			CGraph graph = Engine.SetChannel(NewChannel("Paused", 16), null, ESetChildChannelMode.Normal);

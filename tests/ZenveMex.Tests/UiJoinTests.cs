@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
 using BaseTypes;
 using ProgDvbEngine;
 using Xunit;
@@ -62,6 +64,29 @@ namespace ZenveMex.Tests
 			Assert.False(st.m_bNoKey);
 			Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
 			Assert.False(graph.GetChannelStatus().m_bTrafficPressent);
+		}
+
+		// The TV screen's video panel makes the graph's window in its host and moves it with the panel.
+		[Fact]
+		public void VideoWindow_IsMadeInItsHostAndMoved()
+		{
+			CGraph graph = Engine.SetChannel(NewChannel("Window", 44), null, ESetChildChannelMode.Normal);
+			object tag = new object();
+			Assert.NotNull(CVideoWindow.Create(graph, new IntPtr(0x1234), new Rectangle(0, 0, 640, 360), tag));
+			Assert.True(graph.IsVideoWindowPressent());
+			Assert.Same(tag, graph.GetTag());
+			Assert.True(graph.Video_MoveWindow(10, 20, 320, 180, false));
+			Assert.Null(CVideoWindow.Create(CGraph.GetInvalid(), IntPtr.Zero, Rectangle.Empty, null));
+		}
+
+		// The sync-record menu item sets the mode and shows it as the engine reports it.
+		[Fact]
+		public void SyncRecording_IsSetAndReadBack()
+		{
+			AV.SetSyncRecordMode(true);
+			Assert.True(AV.IsSyncRecording());
+			AV.SetSyncRecordMode(false);
+			Assert.False(AV.IsSyncRecording());
 		}
 	}
 }
