@@ -61,7 +61,7 @@ using System.Runtime.InteropServices;
 /// <summary>Record_GetStatus's record; CRecord.GetStatus gives the layout.</summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1, Size = 2048)] internal struct TRecordStatus { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TRFScan { }
-[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TPreinitializationParams { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TPreinitializationParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TPictureColorParams { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TMisInfo { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TMediaChannelStatus { }

@@ -32,6 +32,7 @@ class Program
 		Engine.OnUpdateMuteAndVolume = (s, e) => Console.WriteLine("  event: volume or mute changed");
 		CI.OnUpdateMenu = m => Console.WriteLine("  event: CI menu, " + m.m_Items.Count + " items");
 
+		Console.WriteLine("engine preinitialization: " + Engine.Preinitialization(false, false));
 		Console.WriteLine("engine start: " + Engine.Start(new DirectSync(), IntPtr.Zero) + ", started: " + Engine.IsStarted());
 
 		var channel = new Channel { m_Caption = caption, m_SID = sid, m_ChannelNumber = 1, m_ChannelType = EChannelType.TV };

@@ -236,9 +236,11 @@ static void graph_close(Graph *g)
 
 /* ---- engine ---- */
 
+/* TPreinitializationParams: i32 size@0; u8 in a new process@4; u8 no graph mode@5. */
 uint8_t Engine_Preinitialization(const void *par)
 {
-	(void)par;
+	if (!par)
+		return 0;
 	e.preinitialized = 1;
 	return 1;
 }

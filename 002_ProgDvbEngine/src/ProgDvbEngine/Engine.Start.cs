@@ -50,6 +50,21 @@ namespace ProgDvbEngine
 		static Delegate[] m_EngineBackCalls, m_SchedulerBackCalls;
 
 		/// <summary>
+		/// Prepares the engine before the host's window exists.
+		/// TPreinitializationParams: i32 size@0; u8 in a new process@4; u8 no graph mode@5; 8 bytes.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool Preinitialization(bool inNewProcess, bool noGraphMode)
+		{
+			byte* p = stackalloc byte[8];
+			*(long*)p = 0;
+			*(int*)p = 8;
+			p[4] = (byte)(inNewProcess ? 1 : 0);
+			p[5] = (byte)(noGraphMode ? 1 : 0);
+			return Module1.Engine_Preinitialization((TPreinitializationParams*)p);
+		}
+
+		/// <summary>
 		/// Starts the engine and the scheduler. Events are handed to the host through sync; the
 		/// engine's windows are children of mainWindow.
 		/// </summary>

@@ -43,7 +43,7 @@ namespace ProgDvbNet
 		/// </summary>
 		public bool EnginePreinitialization(bool inNewProcess, bool noGraphMode)
 		{
-			return true;
+			return Engine.Preinitialization(inNewProcess, noGraphMode);
 		}
 
 		public void PreinitCPC()
