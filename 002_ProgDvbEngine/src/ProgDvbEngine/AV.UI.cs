@@ -58,5 +58,16 @@ namespace ProgDvbEngine
 			p[0] = 0;
 			return Module1.AV_AudioProcessor_GetSettings((SAudioProcessorSettings*)p) && p[0] != 0;
 		}
+
+		/// <summary>
+		/// Switches the current graph to the stream at index of the channel's streams (m_LngStreams).
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static unsafe bool SetChannelSubStream(int index, BaseTypes.Channel ch)
+		{
+			byte* record = stackalloc byte[BaseTypes.Channel.EngineSize];
+			ch.ToEngineFormat(record);
+			return Module1.AV_SetChannelSubStream((sbyte)index, (TChannel*)record, 0);
+		}
 	}
 }

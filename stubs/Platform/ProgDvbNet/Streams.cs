@@ -17,11 +17,14 @@ namespace ProgDvbNet
 		internal static LngStream m_CurrentStream;
 
 		/// <summary>
-		/// Keeps the stream chosen; 002 has no public call yet that switches the engine's stream.
+		/// Keeps the stream chosen and switches the engine to it on the current channel.
 		/// </summary>
 		public static void SetCurrentStream(StreamItem item)
 		{
 			m_CurrentStream = item == null ? null : item.LngStream;
+			Channel ch = Engine.GetCurrentChannel();
+			if (ch != null && m_CurrentStream != null)
+				AV.SetChannelSubStream(ch.m_LngStreams.FindIndex(s => s.m_Pid == m_CurrentStream.m_Pid), ch);
 		}
 	}
 

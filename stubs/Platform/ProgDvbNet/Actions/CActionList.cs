@@ -90,6 +90,21 @@ namespace ProgDvbNet.Actions
 				UIApi._m?.ActionList_OnSubtitleChangeStatus();
 				return true;
 			});
+			Add("Record", Keys.R, (a, p) =>
+			{
+				// Starts a record of the current graph, or stops the one it has.
+				CGraph g = UIApi._m?.ActionList_GetCurrentGraph();
+				if (g == null)
+					return false;
+				CRecord.CRecordProcessID rec = g.IsAnyRecordingInGraph();
+				if (rec != null)
+					return rec.Stop();
+				Channel ch = g.GetCurrentChannel();
+				string file = Tools.RecordFileNameGenerator._m.Make(CMyOptions._m.m_RecordFormat, ch, null, DateTime.Now);
+				UIApi._m.ActionList_ShowStartRecordOSD(false, ch, file);
+				string error;
+				return g.StartRecord(file, out error, DateTime.MinValue, 0) != null;
+			});
 			Add("3D", Keys.D, (a, p) =>
 			{
 				CVideoWindow w = UIApi._m?.ActionList_GetCurrentGraph()?.GetVideoWindow();
