@@ -216,6 +216,14 @@ static Record *record_latest(int graph)
 	return best;
 }
 
+/* A graph opened or closed beside the selected one changes the list of graphs: it is reported as
+ * the current graph's change, which is when the host reads the list again. */
+static void graphs_changed(int id)
+{
+	if (id != e.selected && e.selected && BACK(AfterChangeCurrentGraph))
+		e.back.AfterChangeCurrentGraph(e.backApi, e.selected);
+}
+
 static void graph_close(Graph *g)
 {
 	int id = g->id;
@@ -224,8 +232,10 @@ static void graph_close(Graph *g)
 		if (e.osd[i].graph == id)
 			e.osd[i].id = 0;
 	g->id = 0;
-	if (e.selected != id)
+	if (e.selected != id) {
+		graphs_changed(id);
 		return;
+	}
 	e.selected = 0;
 	for (int i = 0; i < MAX_GRAPHS; i++)
 		if (e.graphs[i].id) {
@@ -365,6 +375,7 @@ int Engine_SetChannel(const TSetChannelParams *p)
 		TDeviceTunerState s = { .size = sizeof s };
 		Device_GetSignalState(&s);
 	}
+	graphs_changed(newGraph ? g->id : e.selected);
 	if (BACK(AfterChannelChange))
 		e.back.AfterChannelChange(e.backApi, g->id, g->hasRecord ? g->channel : NULL);
 	return g->id;
@@ -715,7 +726,7 @@ uint8_t AV_SetChannelSubStream(int8_t stream, const uint8_t *channel, int param)
 int AV_GetRenderSupportedCaps(int renderer)
 {
 	(void)renderer;
-	return 0; /* the stand-in renders nothing */
+	return 3; /* VRC_Supported | VRC_SupperZoom: letterbox (super zoom too) and 3D are kept per graph */
 }
 
 /* The stand-in decodes nothing: no video, sizes 0, texts empty. */

@@ -68,7 +68,7 @@ namespace ProgDvbCommon
 				foreach (LngStream s in ch.m_LngStreams)
 					if (s.m_StreamType == (subtitles ? EStreamTypes.Subtitles : EStreamTypes.Audio) || (withTeletext && s.m_StreamType == EStreamTypes.Teletext))
 						list.Add(new StreamItem { Text = string.IsNullOrEmpty(s.m_Language) ? s.m_StreamType + " " + (list.Count + 1) : s.m_Language, LngStream = s });
-			currentIndex = list.FindIndex(s => s.LngStream == ActionFunctions.m_CurrentStream);
+			currentIndex = list.FindIndex(s => ActionFunctions.m_CurrentStream != null && s.LngStream.m_Pid == ActionFunctions.m_CurrentStream.m_Pid);
 			if (currentIndex < 0 && !subtitles && list.Count > 0)
 				currentIndex = 0;
 			return list;

@@ -56,7 +56,6 @@ namespace ProgDvbNet.Actions
 			{ Keys.Up, COSDManager.EKeys.Up }, { Keys.Down, COSDManager.EKeys.Down },
 			{ Keys.Return, COSDManager.EKeys.OK }, { Keys.Escape, COSDManager.EKeys.CANCEL },
 			{ Keys.Back, COSDManager.EKeys.Back }, { Keys.Apps, COSDManager.EKeys.Menu },
-			{ Keys.PageUp, COSDManager.EKeys.ChannelUp }, { Keys.PageDown, COSDManager.EKeys.ChannelDown },
 			{ Keys.F5, COSDManager.EKeys.Key_RED }, { Keys.F6, COSDManager.EKeys.Key_GREEN },
 			{ Keys.F7, COSDManager.EKeys.Key_YELLOW }, { Keys.F8, COSDManager.EKeys.BLUE },
 		};
@@ -105,11 +104,40 @@ namespace ProgDvbNet.Actions
 				string error;
 				return g.StartRecord(file, out error, DateTime.MinValue, 0) != null;
 			});
+			Add("Mute", Keys.VolumeMute, (a, p) =>
+			{
+				int volume;
+				bool mute;
+				AV.GetVolume(out volume, out mute);
+				AV.SetVolume2(volume, !mute);
+				return osd() != null && osd().Actions_ShowVolume(a);
+			});
+			Add("ChannelUp", Keys.PageUp, (a, p) => NextChannel(COSDManager.EKeys.ChannelUp, 1));
+			Add("ChannelDown", Keys.PageDown, (a, p) => NextChannel(COSDManager.EKeys.ChannelDown, -1));
 			Add("3D", Keys.D, (a, p) =>
 			{
 				CVideoWindow w = UIApi._m?.ActionList_GetCurrentGraph()?.GetVideoWindow();
 				return w != null && w.Set3DFormat(w.Get3DFormat() == E3DFormat.None ? E3DFormat.SBS_HalfWidth : E3DFormat.None);
 			});
+		}
+
+		/// <summary>
+		/// The channel step of the current list from the channel playing; while a popup or panel
+		/// wants the key, it gets it as a remote-control key.
+		/// </summary>
+		static bool NextChannel(COSDManager.EKeys rc, int step)
+		{
+			IOSDManager osd = UIApi.m_pOsdManager;
+			if (osd != null && osd.Actions_IsNeedThisKey(rc))
+				return osd.Actions_SendRcKey(rc);
+			ChList.ChannelTree tree = ChList.ChannelList._m.GetCurrentTree();
+			List<Channel> list = tree == null ? new List<Channel>() : new List<Channel>(tree.GetChannels());
+			if (list.Count == 0 || UIApi._m == null)
+				return false;
+			Channel cur = Engine.GetCurrentChannel();
+			int i = cur == null ? -1 : list.FindIndex(c => c.m_ID.Equals(cur.m_ID));
+			i = i < 0 ? 0 : (i + step + list.Count) % list.Count;
+			return UIApi._m.ActionList_SetChannel(new UIApi.CSetChannelParams(list[i].m_ID)).IsGood();
 		}
 
 		void Add(string name, Keys key, Func<CAction, string, bool> action)
