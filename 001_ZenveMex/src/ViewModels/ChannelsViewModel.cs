@@ -83,9 +83,19 @@ namespace ZenveMex.ViewModels
             }
         }
 
+        /// <summary>
+        /// The search result chosen; while searching it is the selected item.
+        /// </summary>
+        internal BaseNodeViewModel SearchSelection;
+
         public BaseNodeViewModel SelectedItem
         {
-            get { return _selectedIndex >= 0 && _selectedIndex < CurrentList.Count ? CurrentList[_selectedIndex] : null; }
+            get
+            {
+                if (_channelsMode == ChannelsViewMode.Search)
+                    return SearchSelection;
+                return _selectedIndex >= 0 && _selectedIndex < CurrentList.Count ? CurrentList[_selectedIndex] : null;
+            }
             set { SelectedIndex = CurrentList.IndexOf(value); }
         }
 
@@ -232,6 +242,15 @@ namespace ZenveMex.ViewModels
         }
 
         public ObservableCollection<BaseNodeViewModel> Results { get; private set; }
+
+        /// <summary>
+        /// The result chosen in the list; OK opens it through the channel list.
+        /// </summary>
+        public BaseNodeViewModel SelectedResult
+        {
+            get { return _channels.SearchSelection; }
+            set { _channels.SearchSelection = value; }
+        }
 
         public string SearchText
         {
