@@ -147,6 +147,7 @@ namespace ProgDvbCommon.MultiChannel
 		EPG.Data.EpgDataStorage m_Storage;
 		AskPasswordProc m_AskPassword;
 		CGraphDescriptionList m_PlaybackChannels;
+		ChannelID? m_Allowed;
 
 		public void Init(EPG.Data.EpgDataStorage storage, AskPasswordProc askPassword)
 		{
@@ -154,9 +155,24 @@ namespace ProgDvbCommon.MultiChannel
 			m_AskPassword = askPassword;
 		}
 
+		/// <summary>
+		/// A channel whose running guide event is rated for the age limit kept in the INI file
+		/// ([ParentControl] Age; 0, the default, turns the check off) or above asks for the
+		/// password first: the request goes to the dialog, which sets the channel again once the
+		/// password is right, and that channel then plays without asking until another is chosen.
+		/// </summary>
 		public bool PCCheckChannel(ChannelID id, ProgDvbNet.UIApi.CSetChannelParams param)
 		{
-			return true;
+			int age = CMyOptions.ProgDVB_Ini.ReadInt("ParentControl", "Age", 0);
+			if (age <= 0 || m_AskPassword == null || id.Equals(m_Allowed))
+				return true;
+			m_Allowed = null;
+			EPG.Data.EpgChannel ch = m_Storage == null ? null : m_Storage.FindGlobal(id);
+			DateTime now = DateTime.UtcNow;
+			if (ch == null || !ch.Events.Exists(e => e.UtcTime <= now && now < e.UtcEndTime && e.ParentalRating >= age))
+				return true;
+			m_AskPassword(id, param, () => m_Allowed = id);
+			return false;
 		}
 
 		public void UpdatePlaybackChannelsList(CGraphDescriptionList list)
