@@ -246,7 +246,7 @@ namespace ZenveMex.UserControls
 							Action = EMainMenuActionsID.PowerOff
 						},
                     }},
-					new MyMenuItem {Caption = "?", Content = exit, SubMenuItems = new List<MySubmenuItem>
+					new MyMenuItem {Caption = "?", Content = d["ExitImage"] as Path, SubMenuItems = new List<MySubmenuItem>
                     {
 						new MySubmenuItem 
 						{
