@@ -13,15 +13,15 @@ namespace ZenveMex.Tests
 	{
 		[DllImport("libenginestub.so")] static extern byte EngineStub_PutEpgEvent(byte[] ev);
 
-		static unsafe byte[] EpgEventRecord(string caption, long durationTicks)
+		static unsafe byte[] EpgEventRecord(string caption, long durationTicks, int sid = 77, int hour = 20)
 		{
 			var ev = new byte[8984];
 			fixed (byte* b = ev)
 			{
 				*(int*)b = 8984;
-				new ChannelID { m_SID = 77, m_TID = 5, m_NID = 6 }.ToEngineFormat(b + 4);
+				new ChannelID { m_SID = sid, m_TID = 5, m_NID = 6 }.ToEngineFormat(b + 4);
 				*(int*)(b + 36) = 1234;
-				*(double*)(b + 40) = new DateTime(2026, 12, 13, 20, 0, 0).ToOADate();
+				*(double*)(b + 40) = new DateTime(2026, 12, 13, hour, 0, 0).ToOADate();
 				*(long*)(b + 48) = durationTicks;
 				for (int i = 0; i < caption.Length; i++) ((char*)(b + 64))[i] = caption[i];
 				*(ushort*)(b + 8970) = 5;
@@ -43,6 +43,20 @@ namespace ZenveMex.Tests
 			// An event without a duration is dropped on the way.
 			EngineStub_PutEpgEvent(EpgEventRecord("Empty", 0));
 			Assert.DoesNotContain(storage.FindGlobal(id).Events, e => e.Caption == "Empty");
+		}
+
+		[Fact]
+		public void EpgGap_HasNoCurrentEventAndTheNextOneAfterIt()
+		{
+			EngineStub_PutEpgEvent(EpgEventRecord("Morning", TimeSpan.FromHours(1).Ticks, 78, 10));
+			EngineStub_PutEpgEvent(EpgEventRecord("Afternoon", TimeSpan.FromHours(1).Ticks, 78, 13));
+			var id = new ChannelID { m_SID = 78, m_TID = 5, m_NID = 6 };
+			var noon = new DateTime(2026, 12, 13, 12, 0, 0);
+			var ch = EpgInstance.MainStorage.FindGlobal(id);
+			Assert.Null(ch.unsafeGetEventByOrder(EEventOrder.Current, noon));
+			Assert.Equal("Afternoon", ch.unsafeGetEventByOrder(EEventOrder.Next1, noon).Caption);
+			Assert.Null(EpgInstance.GetEpgItemForRecord(id, noon));
+			Assert.Equal("Morning", EpgInstance.GetEpgItemForRecord(id, noon.AddHours(-1.5)).m_Caption);
 		}
 	}
 }

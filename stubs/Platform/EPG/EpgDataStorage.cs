@@ -33,7 +33,8 @@ namespace EPG.Data
 		}
 
 		/// <summary>
-		/// The event running at utcNow (Current) or the first or second one after it.
+		/// The event running at utcNow (Current; none in a gap between events) or the first or
+		/// second one after it.
 		/// </summary>
 		public EpgEvent unsafeGetEventByOrder(EEventOrder order, DateTime utcNow)
 		{
@@ -41,7 +42,11 @@ namespace EPG.Data
 			if (i < 0)
 				return null;
 			if (Events[i].UtcTime > utcNow)
+			{
+				if (order == EEventOrder.Current)
+					return null;
 				i--;
+			}
 			i += (int)order;
 			return i >= 0 && i < Events.Count ? Events[i] : null;
 		}
