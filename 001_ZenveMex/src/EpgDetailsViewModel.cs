@@ -52,11 +52,13 @@ namespace ZenveMex
         }
 
         /// <summary>
-        /// Reads the channels of the current tree that have events in the guide store.
+        /// Reads the channels of the current tree that have events in the guide store; none while
+        /// there is no channel list.
         /// </summary>
         public void RefreshChannelList()
         {
-            _channels = _Epg.IMainEpgForm_GetCurrentTree().GetChannels()
+            ChList.ChannelTree tree = _Epg.IMainEpgForm_GetCurrentTree();
+            _channels = (tree == null ? Enumerable.Empty<Channel>() : tree.GetChannels())
                 .Select(ch => EpgInstance.MainStorage.FindGlobal(ch.m_ID)).Where(ch => ch != null).ToList();
             FillChannels();
         }
