@@ -29,6 +29,19 @@ namespace ZenveMex.Views
             _form.EpgViewModel.Unloaded();
         }
 
+        /// <summary>
+        /// The magazine's columns take the focus when shown and whenever the guide asks for it.
+        /// </summary>
+        void Magazine_Loaded(object sender, RoutedEventArgs e)
+        {
+            var columns = (ListBox)sender;
+            var vm = columns.DataContext as EPGMagazineViewModel;
+            if (vm == null)
+                return;
+            vm.OnFocus = columns.Focus;
+            vm.MakeDefaultFocus();
+        }
+
         public void ToggleLocalMenu()
         {
             if (_form.LocalMenuPanel == null)
