@@ -110,8 +110,8 @@ namespace ZenveMex
     void EpgRowContent_SizeChanged(object sender, SizeChangedEventArgs e)
     {
       // The visible width of the programme strip is pushed into ViewSize so bindings can scale
-      // programmes to it.
-      ViewSize = e.NewSize.Width;
+      // programmes to it; set as a current value, so the style's binding stays and hands it on.
+      SetCurrentValue(ViewSizeProperty, e.NewSize.Width);
     }
 
     void ChannelHeader_PreviewMouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)

@@ -268,7 +268,8 @@ namespace ZenveMex
             {
                 foreach (var item in newVisibleScheduleSource)
                 {
-                    _visibleTelecastList.Add(item);
+                    // In time order: a window moved back puts the earlier ones in front.
+                    _visibleTelecastList.Insert(_visibleTelecastList.Count(v => v.StartTime < item.StartTime), item);
                 }
             }
             catch (Exception)
