@@ -1,10 +1,13 @@
-// Stand-in for the platform's channel lists: trees of folders and channels, holding the channels
-// 002's engine hands in (Engine.OnReceiveChannelList) and giving them back to the engine and the
-// UI. No channels are built in.
+// Stand-in for the platform's channel lists: the user's saved lists, read from the channel-list
+// file (see ChannelList.FileName), with the channels 002's engine hands in
+// (Engine.OnReceiveChannelList) added to it; given back to the engine and the UI. No channels are
+// built in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using BaseTypes;
 using ProgDvbEngine;
 
@@ -152,17 +155,51 @@ namespace ChList
 		}
 
 		/// <summary>
-		/// A list from the engine (a scan) becomes a tree of its own and the current one.
+		/// The channel-list file: [ChannelList] File of the INI file, else channels.txt, beside the
+		/// INI file in the user's application data.
+		/// </summary>
+		public static string FileName()
+		{
+			return Path.Combine(ProgDvbNet.CMyOptions.GetApplicationDataPath(), ProgDvbNet.CMyOptions.ProgDVB_Ini.ReadString("ChannelList", "File", "channels.txt"));
+		}
+
+		/// <summary>
+		/// A list from the engine (a scan) is added to the file as a list of its own, then the lists
+		/// are read again.
 		/// </summary>
 		void Import(List<Channel> channels)
 		{
-			ChannelTree tree = new ChannelTree("List " + (m_Trees.Count + 1));
+			var lines = new List<string> { "[List " + (GetTreesList().Count + 1) + "]" };
 			foreach (Channel ch in channels)
-				tree.Root.Nodes.Add(new Node(ch.m_Caption, ch, tree));
-			lock (m_Trees)
-				m_Trees.Add(tree);
-			m_Current = m_Current ?? tree;
+				lines.Add(string.Join(";", ch.m_ChannelNumber, ch.m_Caption, ch.m_ChannelType, ch.m_ID.m_SID, ch.m_ID.m_TID, ch.m_ID.m_NID,
+					ch.m_Frequency, (int)ch.m_ID.m_DevID.m_Type, ch.m_ID.m_DevID.m_DllID, ch.m_ID.m_DevID.m_SubID));
+			Directory.CreateDirectory(Path.GetDirectoryName(FileName()));
+			File.AppendAllLines(FileName(), lines, Encoding.UTF8);
+			RefreshChannelLists(null);
 			OnAsyncImportChannel?.Invoke(null);
+		}
+
+		/// <summary>
+		/// One channel line: number;caption;type;SID;TID;NID;frequency;tuner type;device;sub device.
+		/// A field left out is 0 (the type: TV).
+		/// </summary>
+		static Channel ReadChannel(string line)
+		{
+			string[] f = line.Split(';');
+			Func<int, string> field = i => i < f.Length ? f[i].Trim() : "";
+			Func<int, int> number = i => { int v; return int.TryParse(field(i), out v) ? v : 0; };
+			EChannelType type;
+			var ch = new Channel
+			{
+				m_ChannelNumber = number(0), m_Caption = field(1), m_SID = number(3), m_TID = number(4), m_NID = number(5),
+				m_Frequency = number(6), m_TunerType = (ETunerTypes)number(7),
+				m_ChannelType = Enum.TryParse(field(2), true, out type) ? type : EChannelType.TV,
+			};
+			ulong device;
+			uint sub;
+			ch.m_ID.m_DevID = new DeviceID { m_Type = ch.m_TunerType, m_DllID = ulong.TryParse(field(8), out device) ? device : 0, m_SubID = uint.TryParse(field(9), out sub) ? sub : 0 };
+			ch.m_ID.SetFromChannel(ch, ch.m_TID, ch.m_NID);
+			return ch;
 		}
 
 		public override List<ChannelTree> GetTreesList()
@@ -182,10 +219,35 @@ namespace ChList
 		}
 
 		/// <summary>
-		/// The lists live in memory, so there is nothing to read again; the current list is kept.
+		/// Reads the lists from the channel-list file: a line [name] starts a list, each other line
+		/// is a channel of it (lines before the first [name] make a list named after the file); empty
+		/// lines and lines starting with # are skipped. No file gives no lists. The current list is
+		/// kept by its name, else the first one is.
 		/// </summary>
 		public object RefreshChannelLists(object param)
 		{
+			var trees = new List<ChannelTree>();
+			string path = FileName();
+			ChannelTree tree = null;
+			foreach (string raw in File.Exists(path) ? File.ReadAllLines(path, Encoding.UTF8) : new string[0])
+			{
+				string line = raw.Trim();
+				if (line.StartsWith("[") && line.EndsWith("]"))
+					trees.Add(tree = new ChannelTree(line.Substring(1, line.Length - 2)));
+				else if (line.Length > 0 && !line.StartsWith("#"))
+				{
+					if (tree == null)
+						trees.Add(tree = new ChannelTree(Path.GetFileNameWithoutExtension(path)));
+					Channel ch = ReadChannel(line);
+					tree.Root.Nodes.Add(new Node(ch.m_Caption, ch, tree));
+				}
+			}
+			lock (m_Trees)
+			{
+				m_Trees.Clear();
+				m_Trees.AddRange(trees);
+			}
+			m_Current = trees.FirstOrDefault(t => m_Current != null && t.m_Parameters.m_FileName == m_Current.m_Parameters.m_FileName) ?? trees.FirstOrDefault();
 			return m_Current;
 		}
 	}

@@ -56,6 +56,7 @@ namespace ProgDvbNet
 		/// </summary>
 		public bool Start(StartParams p)
 		{
+			p.ChannelList?.RefreshChannelLists(null);
 			ISyncController sync = (p.Parent as ISyncController) ?? (p.Progress as ISyncController);
 			m_bStarted = Engine.Start(sync, p.Parent == null ? IntPtr.Zero : p.Parent.Handle);
 			if (!m_bStarted)

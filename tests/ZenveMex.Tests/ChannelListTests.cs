@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BaseTypes;
+using ChList;
+using ProgDvbEngine;
+using ProgDvbNet;
+using Xunit;
+
+namespace ZenveMex.Tests
+{
+	// The channels to watch: the lists read at the start the main window runs, and the engine's
+	// reports that the TV screen's caption waits for after a channel is set.
+	public class ChannelListTests : IClassFixture<StartedEngine>, IDisposable
+	{
+		// The main window's side of the start: events handed on at once, no start error.
+		class MainWindow : DirectSync, MainCDManager.IStartupProgress
+		{
+			public void IStartupProgress_AfterStep() { }
+			public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool error) { }
+			public void IStartupProgress_FirstAfterEngineStart(out bool error) { error = false; }
+		}
+
+		readonly string m_AppData = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly string m_OldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+		// The user's application data is a folder of the test's own.
+		public ChannelListTests() { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_AppData); }
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_OldAppData);
+			if (Directory.Exists(m_AppData))
+				Directory.Delete(m_AppData, true);
+		}
+
+		// As MediaCenter starts the platform.
+		static bool Start() => MainCDManager._m.Start(new MainCDManager.StartParams { ChannelList = ChannelList._m, Progress = new MainWindow() });
+
+		// Three channels in two lists; then, the file gone, no lists and no current one.
+		[Fact]
+		public void Start_ReadsTheChannelListFile()
+		{
+			string file = Path.Combine(m_AppData, "ZenveMex", "channels.txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllLines(file, new[]
+			{
+				"[Favourites]", "1;News 24;TV;202;1;1;11778", "# a comment", "2;Radio One;Radio;203;1;1;11778",
+				"[Sport]", "5;Sport;TV;204;1;1;11778",
+			});
+			Assert.True(Start());
+			List<Channel> channels = ChannelList._m.GetTreesList().SelectMany(t => t.GetChannels()).ToList();
+			Assert.Equal(new[] { "News 24", "Radio One", "Sport" }, channels.Select(c => c.m_Caption));
+			Assert.Equal(new[] { 1, 2, 5 }, channels.Select(c => c.m_ChannelNumber));
+			Assert.Equal(EChannelType.Radio, channels[1].m_ChannelType);
+			Assert.Equal("Favourites", ChannelList._m.GetCurrentTree().GetTreeCaption());
+			Assert.Same(channels[2], ChannelList._m.FindChannel(new ChannelID { m_SID = 204, m_TID = 1, m_NID = 1, m_Frequency = 11778 }));
+
+			File.Delete(file);
+			Assert.True(Start());
+			Assert.Empty(ChannelList._m.GetTreesList());
+			Assert.Null(ChannelList._m.GetCurrentTree());
+		}
+	}
+}
