@@ -3,13 +3,15 @@
  * It shows no picture and plays no sound. It keeps what the host sets (channel per graph,
  * video settings, volume, recordings, OSD windows, teletext pages, CI menu state) and gives
  * it back, and it calls the host's back-calls, synchronously, as the effect of the call that
- * causes them. Calls are expected from one thread at a time.
+ * causes them; only the picture's start (AfterRenderInit) is reported from a thread of its own,
+ * as a real renderer reports it. Calls are expected from one thread at a time.
  *
  * Ordinal collisions in Module1.cs (one symbol per ordinal): #141 is Device_CI_OpenMenu (called)
  * and not GetModuleVersion; #278 is Teletext_SetSettings and not Record_GetSettings; #378 is
  * AV_GetMediaProperties and not VideoWindow_CreateScreenShot; #130 (Engine_GetBaseDialogStruct
  * or AV_EnumDsFilters) is not exported, since neither is called.
  */
+#include <pthread.h>
 #include <stdlib.h>
 #include <string.h>
 #include <time.h>
@@ -164,11 +166,25 @@ static Graph *graph_new(void)
 		g->id = ++e.nextGraph;
 		if (!e.selected)
 			graph_select(g->id);
-		if (BACK(AfterRenderInit))
-			e.back.AfterRenderInit(e.backApi, g->id);
 		return g;
 	}
 	return NULL;
+}
+
+static void *render_init_report(void *graph)
+{
+	if (BACK(AfterRenderInit))
+		e.back.AfterRenderInit(e.backApi, (int)(intptr_t)graph);
+	return NULL;
+}
+
+/* The picture of what a graph was set to starts after the change is reported, on the renderer's
+ * own thread: the host gets the report once it is free again, after the call that set it. */
+static void render_init_later(int graph)
+{
+	pthread_t t;
+	if (BACK(AfterRenderInit) && !pthread_create(&t, NULL, render_init_report, (void *)(intptr_t)graph))
+		pthread_detach(t);
 }
 
 static Graph *graph_with_channel(const uint8_t *channelId)
@@ -319,9 +335,10 @@ uint8_t Engine_About(TAboutEngine *about)
  * A channel is given by its id and, optionally, its record; with neither (all-zero id, no record)
  * the graph is left blank. The graph's type for VideoWindow_EnumGraphs follows the mode:
  * BackgroundRecord and Background2 their own types, the rest DsChannel.
- * Returns the graph id, or -1. Reports the new graph, the tuner state and the channel change. The
- * ChannelChange back-call is not made here: it asks the host to change the channel, and the host
- * answers by calling this function. */
+ * Returns the graph id, or -1. Reports the new graph, the tuner state and the channel change, then,
+ * for a channel, the picture's start (render_init_later). The ChannelChange back-call is not
+ * made here: it asks the host to change the channel, and the host answers by calling this
+ * function. */
 int Engine_SetChannel(const TSetChannelParams *p)
 {
 	static const uint8_t noId[CHANNEL_ID_SIZE];
@@ -378,6 +395,8 @@ int Engine_SetChannel(const TSetChannelParams *p)
 	graphs_changed(newGraph ? g->id : e.selected);
 	if (BACK(AfterChannelChange))
 		e.back.AfterChannelChange(e.backApi, g->id, g->hasRecord ? g->channel : NULL);
+	if (g->tuned)
+		render_init_later(g->id);
 	return g->id;
 }
 
@@ -614,6 +633,7 @@ uint8_t Playback_Play(const wchar16 *fileName)
 	u16copy(g->file, FILE_CHARS, fileName);
 	if (BACK(AfterFileChannelChange))
 		e.back.AfterFileChannelChange(e.backApi, g->id, g->file);
+	render_init_later(g->id);
 	return 1;
 }
 

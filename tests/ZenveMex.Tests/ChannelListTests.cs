@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BaseTypes;
 using ChList;
 using ProgDvbEngine;
@@ -61,6 +62,37 @@ namespace ZenveMex.Tests
 			Assert.True(Start());
 			Assert.Empty(ChannelList._m.GetTreesList());
 			Assert.Null(ChannelList._m.GetCurrentTree());
+		}
+
+		// The caption hides once the picture has started: the engine reports it after the channel
+		// change, and the host gets it once the call that set the channel has returned (the lock
+		// stands for the main window's busy dispatcher). Each change of channel starts a picture.
+		[Fact]
+		public void SetChannel_ReportsThePicturesStartAfterTheChannel()
+		{
+			var reports = new List<string>();
+			var started = new AutoResetEvent(false);
+			Engine.OnAfterChannelChange = (g, ch, file, isFile) => { lock (reports) reports.Add("channel " + ch.m_Caption); };
+			Engine.OnAfterRenderInit = g => { lock (reports) reports.Add("picture " + Engine.GetCurrentChannel().m_Caption); started.Set(); };
+			try
+			{
+				foreach (string caption in new[] { "First", "Second" })
+				{
+					lock (reports)
+					{
+						var ch = new Channel { m_Caption = caption, m_SID = 61, m_ChannelType = EChannelType.TV };
+						Assert.True(Engine.SetChannel(ch, null, ESetChildChannelMode.Normal).IsGood());
+						reports.Add("returned");
+					}
+					Assert.True(started.WaitOne(5000));
+				}
+				Assert.Equal(new[] { "channel First", "returned", "picture First", "channel Second", "returned", "picture Second" }, reports);
+			}
+			finally
+			{
+				Engine.OnAfterChannelChange = null;
+				Engine.OnAfterRenderInit = null;
+			}
 		}
 	}
 }
