@@ -177,12 +177,12 @@ namespace ZenveMex
 
         /// <summary>
         /// Returns the graphs that currently have any recording; graphs the engine no longer knows
-        /// are skipped.
+        /// are skipped, and before the first graph there are none.
         /// </summary>
         public List<CGraph> GetRecordings()
         {
             List<CGraph> list = new List<CGraph>();
-            foreach (CGraphDescription gd in Graphs)
+            foreach (CGraphDescription gd in Graphs ?? new CGraphDescription[0])
             {
                 CGraph g = gd.m_ID;
                 if (g != null && g.IsAnyRecordingInGraph() != null)

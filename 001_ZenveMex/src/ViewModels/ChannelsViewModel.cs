@@ -48,6 +48,7 @@ namespace ZenveMex.ViewModels
         private ChannelsViewMode _channelsMode;
         private ChannelTreeViewModel _currentTree;
         private object _currentPreviewContent;
+        private System.Collections.Generic.List<ChannelTree> _shownTrees;
 
         public ChannelsViewModel(Action hide)
         {
@@ -186,8 +187,21 @@ namespace ZenveMex.ViewModels
             }
         }
 
+        /// <summary>
+        /// When the channel lists were read again since they were shown (at start, or after a scan),
+        /// shows them anew from the top level.
+        /// </summary>
+        public void RefreshTrees()
+        {
+            if (!_shownTrees.SequenceEqual(ChannelList._m.GetTreesList()))
+                ShowTrees();
+        }
+
         private void ShowTrees()
         {
+            _shownTrees = ChannelList._m.GetTreesList();
+            CurrentPath.Clear();
+            CurrentTree = null;
             CurrentList.Clear();
             int hotkey = 1;
             foreach (ChannelTree tree in ChannelList._m.GetTreesList())
@@ -210,6 +224,10 @@ namespace ZenveMex.ViewModels
             var item = SelectedItem as ChannelNodeViewModel;
             if (item == null)
                 return;
+            // A second picture (a new window, a background record) is behind the licence check, as
+            // the PiP menu's add is.
+            if (mode != ESetChildChannelMode.Normal && !ProgDvbNet.UIApi._m.ActionList_CheckAndShowLimitMessage())
+                return;
             if (item.Do(mode) && mode == ESetChildChannelMode.Normal)
                 _hide();
         }
@@ -226,7 +244,7 @@ namespace ZenveMex.ViewModels
 
     /// <summary>
     /// The search panel: channels of the open list, or of all lists, whose caption holds the text
-    /// typed.
+    /// typed or whose number it is.
     /// </summary>
     public class SearchChannelsViewModel : BaseViewModel
     {
@@ -272,7 +290,8 @@ namespace ZenveMex.ViewModels
                 : ChannelList._m.GetTreesList().ToArray();
             foreach (ChannelTree tree in trees)
                 foreach (Channel ch in tree.GetChannels())
-                    if (ch.m_Caption.IndexOf(_searchText, StringComparison.CurrentCultureIgnoreCase) >= 0)
+                    if (ch.m_Caption.IndexOf(_searchText, StringComparison.CurrentCultureIgnoreCase) >= 0
+                        || ch.m_ChannelNumber.ToString() == _searchText)
                         Results.Add(new ChannelNodeViewModel(tree.FindChannel(ch)));
         }
     }

@@ -182,7 +182,10 @@ namespace ZenveMex.ViewModels
 
         public void ShowChannels()
         {
-            VideoWindowList.Instance().SelectedVideoPanel.LocSizeChange = true;
+            // Before any channel plays there is no video panel yet.
+            if (MainVideoPanel != null)
+                MainVideoPanel.LocSizeChange = true;
+            Channels.RefreshTrees();
             if (IsSearchVisible)
             {
                 Channels.ChannelsMode = ChannelsViewMode.Browse;
