@@ -551,6 +551,8 @@ namespace ZenveMex.ViewModels
             _currentRootHeader = _header;
             CurrentPath.Clear();
             SelectedItem = null;
+            // Cleared too, so the list's first selection on show reaches SelectedItem.
+            SelectedItemIndex = -1;
         }
 
         /// <summary>

@@ -433,8 +433,9 @@ namespace ZenveMex.Views
             {
                 // Right opens the context menu for a channel node and opens any other item as if
                 // OK were pressed; the event is never marked handled.
+                // The sender is the side panel; the channel panel is the view of its content.
                 if (_viewModel.Channels.SelectedItem is ChannelNodeViewModel)
-                    (sender as ChannelsPanel).ShowChannelMenu();
+                    ((ChannelsPanel)VisualTreeHelper.GetChild(FindVisualChild((DependencyObject)sender), 0)).ShowChannelMenu();
 
                 else
                     _viewModel.Channels.OpenSelected();
