@@ -913,7 +913,7 @@ uint8_t Record_GetStatus(TRecordStatus *s)
 		return 0;
 	if (!s->recProcId)
 		r = record_latest(graph);
-	for (int i = 0; !r && i < MAX_RECORDS; i++)
+	for (int i = 0; !r && s->recProcId && i < MAX_RECORDS; i++)
 		if (e.records[i].id == s->recProcId && (graph == -1 || e.records[i].graph == graph))
 			r = &e.records[i];
 	if (!r)

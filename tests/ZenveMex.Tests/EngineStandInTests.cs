@@ -120,8 +120,10 @@ namespace ZenveMex.Tests
 			Assert.True(Playback.NavToEnd());
 		}
 
+		// Started on the current-graph value as the Record command does, then stopped while another
+		// graph is selected; a second record starts once the first is gone.
 		[Fact]
-		public void Recording_StartsReportsItsStateAndStops()
+		public void Recording_StartsReportsItsStateAndStopsTwice()
 		{
 			var states = new List<bool>();
 			Engine.OnRecordStatusUpdate = (g, id, action, started) => states.Add(started);
@@ -130,16 +132,23 @@ namespace ZenveMex.Tests
 				CGraph graph = Engine.SetChannel(NewChannel("Rec", 17), null, ESetChildChannelMode.Normal);
 				string file = Path.Combine(Path.GetTempPath(), "zenvemex-test.ts");
 				File.WriteAllBytes(file, new byte[321]);
-				string error;
-				CRecord.CRecordProcessID rec = graph.StartRecord(file, out error, DateTime.MinValue, 0);
-				Assert.NotNull(rec);
-				Assert.True(CRecord.IsAnyRecording());
-				CRecord.CRecordStatus st = rec.GetStatus();
-				Assert.Equal(file, st.m_FileName);
-				Assert.Equal(321, st.m_FileSize);
-				Assert.True(rec.Stop());
-				Assert.False(CRecord.IsAnyRecording());
-				Assert.Equal(new[] { true, false }, states);
+				for (int n = 0; n < 2; n++)
+				{
+					string error;
+					CRecord.CRecordProcessID rec = CGraph.GetCurrentValue().StartRecord(file, out error, DateTime.MinValue, 0);
+					Assert.True(CRecord.IsAnyRecording());
+					CRecord.CRecordStatus st = rec.GetStatus();
+					Assert.Equal(file, st.m_FileName);
+					Assert.Equal(321, st.m_FileSize);
+					Assert.Equal(DateTime.MinValue, st.m_UtcFinishTime);
+					CGraph other = Engine.SetChannel(NewChannel("Other", 19), null, ESetChildChannelMode.AddBlankGraph);
+					other.Select();
+					Assert.True(rec.Stop());
+					other.Close();
+					graph.Select();
+					Assert.Null(graph.IsAnyRecordingInGraph());
+				}
+				Assert.Equal(new[] { true, false, true, false }, states);
 				File.Delete(file);
 			}
 			finally { Engine.OnRecordStatusUpdate = null; }
@@ -150,7 +159,7 @@ namespace ZenveMex.Tests
 		{
 			string error;
 			Assert.Null(CGraph.GetInvalid().StartRecord("x.ts", out error, DateTime.MinValue, 0));
-			Assert.False(string.IsNullOrEmpty(Engine.GetLastErrorText()));
+			Assert.Equal(Engine.GetLastErrorText(), error);
 		}
 
 		[Fact]

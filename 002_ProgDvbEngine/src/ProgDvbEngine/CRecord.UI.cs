@@ -34,7 +34,8 @@ namespace ProgDvbEngine
 
 		/// <summary>
 		/// Starts a record of graph into fileName (up to 999 chars). utcEnd is the planned end,
-		/// MinValue for none. Returns the record's ID, or null when the engine refuses.
+		/// MinValue for none. Returns the record's ID, kept with the graph the engine records on, or
+		/// null with the engine's reason when it refuses.
 		/// SRecordStartParams: i32 graph@0; w[1000] fileName@4; TDateTime end@2004; i32
 		/// actionAfterFinish@2012; 2016 bytes.
 		/// </summary>
@@ -50,18 +51,18 @@ namespace ProgDvbEngine
 			int id = Module1.Record_Start((SRecordStartParams*)p);
 			if (id == 0)
 			{
-				errorMessage = "Record start failed";
+				errorMessage = Engine.GetLastErrorText() ?? "Record start failed";
 				return null;
 			}
 			errorMessage = "";
 			CRecordProcessID rec = new CRecordProcessID(id);
 			rec.m_Graph = graph;
-			return rec;
+			return GetStatus(graph, rec)?.m_RecordProcessID ?? rec;
 		}
 
 		/// <summary>
 		/// The status of the record id of graph, or of the graph's latest record when id is null.
-		/// Returns null when there is no such record.
+		/// Returns null when there is no such record. A planned end of day 0 (none) reads as MinValue.
 		/// TRecordStatus: i32 graph@0 (in/out); i32 recProcId@4 (in/out, 0 = the latest); u8
 		/// recording@8; i32 finishCommand@12; TDateTime end@16; w[1000] fileName@24; TDateTime
 		/// start@2024; i64 fileSize@2032; i64 freeOnDisk@2040; 2048 bytes.
@@ -76,9 +77,9 @@ namespace ProgDvbEngine
 
 			CRecordStatus st = new CRecordStatus();
 			st.m_RecordProcessID = new CRecordProcessID(*(int*)(p + 4));
-			st.m_RecordProcessID.m_Graph = graph;
+			st.m_RecordProcessID.m_Graph = new CGraph(*(int*)p);
 			st.m_FinishCommand = *(int*)(p + 12);
-			st.m_UtcFinishTime = Module1.GetUtcTimeFromEngineFormat(*(TDateTime*)(p + 16));
+			st.m_UtcFinishTime = ((TDateTime*)(p + 16))->m_Value == 0 ? DateTime.MinValue : Module1.GetUtcTimeFromEngineFormat(*(TDateTime*)(p + 16));
 			st.m_FileName = new string((char*)(p + 24));
 			st.m_UtcStartTime = Module1.GetUtcTimeFromEngineFormat(*(TDateTime*)(p + 2024));
 			st.m_FileSize = *(long*)(p + 2032);
