@@ -45,6 +45,9 @@ enum { MODE_NORMAL = 0, MODE_ONLY_TEST_FOR_CHILD = 1, MODE_CHILD = 2, MODE_BACKG
        MODE_ADD_BLANK_GRAPH = 5, MODE_BACKGROUND2 = 6 };
 #define CAPTION_OFFSET 44 /* w[200] caption in the channel record */
 #define CAPTION_CHARS 200
+/* u8 stream count@853; 32 streams@854 of {u16 PID, u8 type, w[5] language}; u16 audio PID@1270 */
+enum { STREAM_COUNT_OFFSET = 853, STREAMS_OFFSET = 854, STREAM_SIZE = 13, MAX_STREAMS = 32,
+       AUDIO_PID_OFFSET = 1270, STREAM_AUDIO = 2 };
 #define ERROR_CHARS 200
 enum { MOSAIC_OK = 0, MOSAIC_IMPOSSIBLE = 3 };
 enum { CI_ANSWER_CLOSE = 2 };
@@ -711,7 +714,8 @@ uint8_t AV_GetChannelStatus(int graph, TMediaChannelStatus *s)
 	return 1;
 }
 
-/* Stream -1 with no channel asks for the stream list again. */
+/* Stream -1 with no channel asks for the stream list again. An audio stream chosen is the one the
+ * graph's channel record reports from then on (its PID at AUDIO_PID_OFFSET). */
 uint8_t AV_SetChannelSubStream(int8_t stream, const uint8_t *channel, int param)
 {
 	Graph *g = graph_find(0);
@@ -720,6 +724,9 @@ uint8_t AV_SetChannelSubStream(int8_t stream, const uint8_t *channel, int param)
 		return 0;
 	if (stream >= 0)
 		g->subStream = stream;
+	if (stream >= 0 && stream < MAX_STREAMS && g->hasRecord && stream < g->channel[STREAM_COUNT_OFFSET] &&
+	    g->channel[STREAMS_OFFSET + STREAM_SIZE * stream + 2] == STREAM_AUDIO)
+		memcpy(g->channel + AUDIO_PID_OFFSET, g->channel + STREAMS_OFFSET + STREAM_SIZE * stream, 2);
 	return 1;
 }
 

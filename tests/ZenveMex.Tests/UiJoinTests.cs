@@ -88,5 +88,23 @@ namespace ZenveMex.Tests
 			AV.SetSyncRecordMode(false);
 			Assert.False(AV.IsSyncRecording());
 		}
+
+		// The audio and subtitle menus: audio stream 2 chosen, then a subtitle; the audio menu still
+		// marks stream 2, and the engine reports it as the channel's audio.
+		[Fact]
+		public void StreamChoice_AudioStaysChosenAfterASubtitle()
+		{
+			Channel ch = NewChannel("Streams", 45);
+			ch.m_LngStreams.Add(new LngStream { m_Pid = 101, m_StreamType = EStreamTypes.Audio, m_Language = "eng" });
+			ch.m_LngStreams.Add(new LngStream { m_Pid = 102, m_StreamType = EStreamTypes.Audio, m_Language = "deu" });
+			ch.m_LngStreams.Add(new LngStream { m_Pid = 201, m_StreamType = EStreamTypes.Subtitles, m_Language = "eng" });
+			Engine.SetChannel(ch, null, ESetChildChannelMode.Normal);
+			int current;
+			ProgDvbNet.ActionFunctions.SetCurrentStream(ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(ch, null, out current, false, false)[1]);
+			ProgDvbNet.ActionFunctions.SetCurrentStream(ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(ch, null, out current, true, false)[0]);
+			ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(ch, null, out current, false, false);
+			Assert.Equal(1, current);
+			Assert.Equal(1, ch.slowGetAudioIndex());
+		}
 	}
 }

@@ -208,12 +208,13 @@ namespace BaseTypes
 	/// i32 frequency@0; u16 SID@4 (0 = empty record); u16 NID@6; u16 TID@8; u16 PMT PID@10;
 	/// ChannelID@12 (32); w[200] caption@44; w[200] provider@444; i32 number@844;
 	/// u8 type@848; u8 tuner type@849; s8 ratio@850; s8 letterbox@851; u8 3D format@852;
-	/// u8 stream count@853; 32 streams@854 of {u16 PID, u8 type, w[5] language} (13 each).
+	/// u8 stream count@853; 32 streams@854 of {u16 PID, u8 type, w[5] language} (13 each);
+	/// u16 audio PID@1270 (the audio stream the engine plays, set by AV_SetChannelSubStream).
 	/// </summary>
 	public class Channel
 	{
 		public const int EngineSize = 1926;
-		const int CaptionOffset = 44, ProviderOffset = 444, TextLength = 200, StreamsOffset = 854, StreamSize = 13, MaxStreams = 32;
+		const int CaptionOffset = 44, ProviderOffset = 444, TextLength = 200, StreamsOffset = 854, StreamSize = 13, MaxStreams = 32, AudioPidOffset = 1270;
 
 		public ChannelID m_ID;
 		public int m_Frequency;
@@ -266,11 +267,15 @@ namespace BaseTypes
 		public bool QuickIsFavorites;
 
 		/// <summary>
-		/// The index in m_LngStreams of the channel's first audio stream, or -1.
+		/// The index in m_LngStreams of the audio stream the engine plays while this is its current
+		/// channel (the audio PID of its record), else of the first audio stream, or -1.
 		/// </summary>
-		public int slowGetAudioIndex()
+		public unsafe int slowGetAudioIndex()
 		{
-			return m_LngStreams.FindIndex(s => s.m_StreamType == EStreamTypes.Audio);
+			byte* b = (byte*)Module1.Engine_GetCurrentChannel(0);
+			int pid = b != null && new ChannelID(b + 12).CompareIDes(m_ID) == 0 ? *(ushort*)(b + AudioPidOffset) : -1;
+			int i = m_LngStreams.FindIndex(s => s.m_StreamType == EStreamTypes.Audio && s.m_Pid == pid);
+			return i >= 0 ? i : m_LngStreams.FindIndex(s => s.m_StreamType == EStreamTypes.Audio);
 		}
 
 		public unsafe void ToEngineFormat(void* p)

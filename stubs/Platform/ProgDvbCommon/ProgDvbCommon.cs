@@ -59,7 +59,7 @@ namespace ProgDvbCommon
 	{
 		/// <summary>
 		/// The channel's audio streams, or its subtitle streams; currentIndex is the one chosen
-		/// last (ActionFunctions.SetCurrentStream), else the first audio or no subtitle (-1).
+		/// last of its type (ActionFunctions.SetCurrentStream), else the first audio or no subtitle (-1).
 		/// </summary>
 		public static List<StreamItem> GetAllAudioStreamsOfChannel(Channel ch, SubChannelsUrlCollection subChannels, out int currentIndex, bool subtitles, bool withTeletext)
 		{
@@ -68,7 +68,8 @@ namespace ProgDvbCommon
 				foreach (LngStream s in ch.m_LngStreams)
 					if (s.m_StreamType == (subtitles ? EStreamTypes.Subtitles : EStreamTypes.Audio) || (withTeletext && s.m_StreamType == EStreamTypes.Teletext))
 						list.Add(new StreamItem { Text = string.IsNullOrEmpty(s.m_Language) ? s.m_StreamType + " " + (list.Count + 1) : s.m_Language, LngStream = s });
-			currentIndex = list.FindIndex(s => ActionFunctions.m_CurrentStream != null && s.LngStream.m_Pid == ActionFunctions.m_CurrentStream.m_Pid);
+			LngStream chosen;
+			currentIndex = list.FindIndex(s => ActionFunctions.m_CurrentStreams.TryGetValue(s.LngStream.m_StreamType, out chosen) && s.LngStream.m_Pid == chosen.m_Pid);
 			if (currentIndex < 0 && !subtitles && list.Count > 0)
 				currentIndex = 0;
 			return list;

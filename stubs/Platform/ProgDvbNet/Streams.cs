@@ -14,17 +14,20 @@ namespace ProgDvbNet
 
 	public static class ActionFunctions
 	{
-		internal static LngStream m_CurrentStream;
+		internal static readonly Dictionary<EStreamTypes, LngStream> m_CurrentStreams = new Dictionary<EStreamTypes, LngStream>();
 
 		/// <summary>
-		/// Keeps the stream chosen and switches the engine to it on the current channel.
+		/// Keeps the stream chosen, one for each stream type, and switches the engine to it on the
+		/// current channel.
 		/// </summary>
 		public static void SetCurrentStream(StreamItem item)
 		{
-			m_CurrentStream = item == null ? null : item.LngStream;
+			if (item == null)
+				return;
+			m_CurrentStreams[item.LngStream.m_StreamType] = item.LngStream;
 			Channel ch = Engine.GetCurrentChannel();
-			if (ch != null && m_CurrentStream != null)
-				AV.SetChannelSubStream(ch.m_LngStreams.FindIndex(s => s.m_Pid == m_CurrentStream.m_Pid), ch);
+			if (ch != null)
+				AV.SetChannelSubStream(ch.m_LngStreams.FindIndex(s => s.m_Pid == item.LngStream.m_Pid), ch);
 		}
 	}
 
