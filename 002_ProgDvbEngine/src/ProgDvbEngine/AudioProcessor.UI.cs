@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace ProgDvbEngine
 {
 	/// <summary>
-	/// The equalizer popup's calls: the spectrum and the equalizer bands, over
+	/// The equalizer popup's calls: the spectrum and the equalizer bands (and the automatic gain), over
 	/// Module1.AV_AudioProcessor_GetSettings/SetSettings, _Spectrum_Get and _Equalizer_GetBands/SetBands.
 	/// SAudioProcessorSettings (4 bytes): u8 present@0; u8 equalizerEnabled@1; u8 spectrumEnabled@2; u8 agcEnabled@3.
 	/// SEqualizerParameters (44 bytes): i32 preAmp@0; i32 bands[10]@4.
@@ -19,13 +19,27 @@ namespace ProgDvbEngine
 		/// Turns the spectrum on or off and keeps the other audio processor settings.
 		/// </summary>
 		[return: MarshalAs(UnmanagedType.U1)]
-		public static unsafe bool ApSpecterEnable([MarshalAs(UnmanagedType.U1)] bool enable)
+		public static bool ApSpecterEnable([MarshalAs(UnmanagedType.U1)] bool enable)
+		{
+			return SetSettingsFlag(2, enable);
+		}
+
+		/// <summary>
+		/// Turns the automatic gain control on or off and keeps the other audio processor settings.
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public static bool ApAgcEnable([MarshalAs(UnmanagedType.U1)] bool enable)
+		{
+			return SetSettingsFlag(3, enable);
+		}
+
+		static unsafe bool SetSettingsFlag(int offset, bool enable)
 		{
 			byte* p = stackalloc byte[sizeof(SAudioProcessorSettings)];
 			for (int i = 0; i < sizeof(SAudioProcessorSettings); i++) p[i] = 0;
 			if (!Module1.AV_AudioProcessor_GetSettings((SAudioProcessorSettings*)p))
 				return false;
-			p[2] = (byte)(enable ? 1 : 0);
+			p[offset] = (byte)(enable ? 1 : 0);
 			return Module1.AV_AudioProcessor_SetSettings((SAudioProcessorSettings*)p);
 		}
 

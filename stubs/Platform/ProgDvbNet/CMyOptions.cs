@@ -33,11 +33,18 @@ namespace ProgDvbNet
 
 		/// <summary>
 		/// Audio processor settings: the equalizer's pre-amplifier and bands are the engine's
-		/// (ProgDvbEngine.AudioProcessor.Equalizer_GetBands/SetBands).
+		/// (ProgDvbEngine.AudioProcessor.Equalizer_GetBands/SetBands); the automatic gain control
+		/// is handed on to it (AudioProcessor.ApAgcEnable).
 		/// </summary>
 		public class CAPSettings
 		{
-			public bool bAgcEnabled;
+			bool m_bAgcEnabled;
+
+			public bool bAgcEnabled
+			{
+				get { return m_bAgcEnabled; }
+				set { m_bAgcEnabled = value; AudioProcessor.ApAgcEnable(value); }
+			}
 			int m_PreAmp;
 			readonly int[] m_Bands = new int[EqualizerPreset.BandCount];
 
