@@ -89,6 +89,17 @@ namespace ZenveMex.Tests
 			Assert.False(AV.IsSyncRecording());
 		}
 
+		// A file node of the channel list plays through the engine; a channel set afterwards ends it.
+		[Fact]
+		public void FileNode_PlaysThroughTheEngineUntilAChannelIsSet()
+		{
+			ProgDvbNet.HybridTimeShift._m.Play("node.ts");
+			Assert.Contains(Engine.GetGraphDescriptionList().m_List, d => d.m_Caption == "node.ts");
+			Assert.Equal("node.ts", ProgDvbNet.HybridTimeShift._m.GetPlaybackFileName());
+			Engine.SetChannel(NewChannel("After file", 46), null, ESetChildChannelMode.Normal);
+			Assert.False(ProgDvbNet.HybridTimeShift._m.IsFile2);
+		}
+
 		// The audio and subtitle menus: audio stream 2 chosen, then a subtitle; the audio menu still
 		// marks stream 2, and the engine reports it as the channel's audio.
 		[Fact]

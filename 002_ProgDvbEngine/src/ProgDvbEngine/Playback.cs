@@ -11,6 +11,18 @@ namespace ProgDvbEngine
             Module1.Playback_Pause();
         }
 
+        /// <summary>
+        /// Plays a file or URL on the current graph; false when the engine refuses.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public static unsafe bool Play(string fileName)
+        {
+            fixed (char* name = fileName)
+            {
+                return Module1.Playback_Play(name);
+            }
+        }
+
         public static void Stop()
         {
             Module1.Playback_Stop();
