@@ -250,7 +250,7 @@ namespace ZenveMex
             CDeviceInfo dev = (m_Graph == null) ? ProgDvbEngine.CDeviceInfo.GetCurrentDevice2() : null;
 
             CGraph graph = m_Graph ?? VideoWindowList.Instance().GetCurrrentGraphID();
-            CSignalInfo info = dev == null ? CDeviceInfo.GetSignalState(m_Graph) : CDeviceInfo.GetSignalState(dev.m_ID);
+            CSignalInfo info = (dev == null ? CDeviceInfo.GetSignalState(m_Graph) : CDeviceInfo.GetSignalState(dev.m_ID)) ?? new CSignalInfo();
 
             Quality = info.m_Quality;
             Level = info.m_LevelPercent;
