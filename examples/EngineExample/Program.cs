@@ -53,7 +53,9 @@ class Program
 		Console.WriteLine("video window: zoom " + window.GetZoom() + ", ratio " + window.GetRatio() + ", letterbox " + window.GetLetterBox() + ", 3D " + window.Get3DFormat() + ", parallax " + CVideoWindow.SetParallax(zoom / 10));
 
 		AV.SetVolume2(volume, false);
-		Console.WriteLine("volume set to " + volume);
+		int volumeRead;
+		bool mute;
+		Console.WriteLine("volume: " + (AV.GetVolume(out volumeRead, out mute) ? volumeRead + ", mute " + mute : "not given"));
 
 		Playback.Pause();
 		Console.WriteLine("playback: paused " + window.IsPaused() + ", to begin " + Playback.NavToBegin() + ", to end " + Playback.NavToEnd());
@@ -72,7 +74,7 @@ class Program
 		Console.WriteLine("command line \"/ch:" + sid + "/Mute\":");
 		CProgDvbCommandWindow.ParseCommandLine("/ch:" + sid + "/Mute");
 
-		Console.WriteLine("versions: engine " + Engine.VersionAsString(1000 + sid, 1000) + ", plugin " + Engine.VersionAsString(sid, 100) + ", wrapper API " + new CAboutEngine().GetApiVersionOfWrapper());
+		Console.WriteLine("wrapper API version: " + new CAboutEngine().GetApiVersionOfWrapper());
 
 		CSignalInfo signal = CDeviceInfo.GetSignalState(graph);
 		Console.WriteLine("device: network " + CDeviceInfo.StaticCheckAttributes(channel.m_ID.m_DevID, CDeviceInfo.EAttributes.IsNetwork) + "; signal " + (signal == null ? "none" : "level " + signal.m_LevelPercent + "%, locked " + signal.m_bSignalLocked));

@@ -650,9 +650,14 @@ uint8_t Playback_First(void)
 	return graph_playing() != NULL;
 }
 
+/* The stand-in plays no time: a file sent to its end has finished, and is reported so; a channel
+ * is at its live end already. */
 uint8_t Playback_Last(void)
 {
-	return graph_playing() != NULL;
+	Graph *g = graph_playing();
+	if (g && g->file[0] && BACK(FilePlaybackFinish))
+		e.back.FilePlaybackFinish(e.backApi, g->id);
+	return g != NULL;
 }
 
 uint8_t Playback_IsPaused(int graph)

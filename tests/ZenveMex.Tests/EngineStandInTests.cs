@@ -106,8 +106,10 @@ namespace ZenveMex.Tests
 			Assert.Equal(-7, CVideoWindow.GetParallax());
 		}
 
+		// A channel pauses and resumes; a file played is sent to its begin, then to its end, where
+		// it finishes.
 		[Fact]
-		public void Playback_PausesAndResumes()
+		public void Playback_PausesResumesAndFinishesAFileAtItsEnd()
 		{
 			CGraph graph = Engine.SetChannel(NewChannel("Paused", 16), null, ESetChildChannelMode.Normal);
 			var vw = new CVideoWindow(graph);
@@ -116,8 +118,17 @@ namespace ZenveMex.Tests
 			Assert.NotEqual(was, vw.IsPaused());
 			Playback.Pause();
 			Assert.Equal(was, vw.IsPaused());
-			Assert.True(Playback.NavToBegin());
-			Assert.True(Playback.NavToEnd());
+			int finished = 0;
+			Engine.OnFilePlaybackFinish = g => finished++;
+			try
+			{
+				Assert.True(Playback.Play("clip.ts"));
+				Assert.True(Playback.NavToBegin());
+				Assert.Equal(0, finished);
+				Assert.True(Playback.NavToEnd());
+				Assert.Equal(1, finished);
+			}
+			finally { Engine.OnFilePlaybackFinish = null; Playback.Stop(); }
 		}
 
 		// Started on the current-graph value as the Record command does, then stopped while another
