@@ -88,5 +88,34 @@ namespace ZenveMex.Tests
 			AV.SetSyncRecordMode(false);
 			Assert.False(AV.IsSyncRecording());
 		}
+
+		// A file node of the channel list plays through the engine; a channel set afterwards ends it.
+		[Fact]
+		public void FileNode_PlaysThroughTheEngineUntilAChannelIsSet()
+		{
+			ProgDvbNet.HybridTimeShift._m.Play("node.ts");
+			Assert.Contains(Engine.GetGraphDescriptionList().m_List, d => d.m_Caption == "node.ts");
+			Assert.Equal("node.ts", ProgDvbNet.HybridTimeShift._m.GetPlaybackFileName());
+			Engine.SetChannel(NewChannel("After file", 46), null, ESetChildChannelMode.Normal);
+			Assert.False(ProgDvbNet.HybridTimeShift._m.IsFile2);
+		}
+
+		// The audio and subtitle menus: audio stream 2 chosen, then a subtitle; the audio menu still
+		// marks stream 2, and the engine reports it as the channel's audio.
+		[Fact]
+		public void StreamChoice_AudioStaysChosenAfterASubtitle()
+		{
+			Channel ch = NewChannel("Streams", 45);
+			ch.m_LngStreams.Add(new LngStream { m_Pid = 101, m_StreamType = EStreamTypes.Audio, m_Language = "eng" });
+			ch.m_LngStreams.Add(new LngStream { m_Pid = 102, m_StreamType = EStreamTypes.Audio, m_Language = "deu" });
+			ch.m_LngStreams.Add(new LngStream { m_Pid = 201, m_StreamType = EStreamTypes.Subtitles, m_Language = "eng" });
+			Engine.SetChannel(ch, null, ESetChildChannelMode.Normal);
+			int current;
+			ProgDvbNet.ActionFunctions.SetCurrentStream(ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(ch, null, out current, false, false)[1]);
+			ProgDvbNet.ActionFunctions.SetCurrentStream(ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(ch, null, out current, true, false)[0]);
+			ProgDvbCommon.AudioTypes.GetAllAudioStreamsOfChannel(ch, null, out current, false, false);
+			Assert.Equal(1, current);
+			Assert.Equal(1, ch.slowGetAudioIndex());
+		}
 	}
 }
