@@ -252,9 +252,10 @@ namespace ZenveMex.ViewModels
 					_LastEnteredNumber = _LastEnteredNumber * 10 + (int)e.Key;
 					if( _LastEnteredNumber >= 100 )
 					{
-						// Pages[i] holds page 100+i. Typing 1, 2, 3 gives 123, which is index 23.
+						// Pages[i] holds page 100+i. Typing 1, 2, 3 gives 123, which is index 23;
+						// pages 900 to 999 are not held, and beep like a page not received.
 						int i = _LastEnteredNumber - 100;
-						if( Manager.Pages[i].IsEnabled )
+						if( i < Manager.Pages.Count && Manager.Pages[i].IsEnabled )
 							Manager.SetPageNumber( _LastEnteredNumber );
 						else
 							GuiSounds.ErrorBeep();
