@@ -310,16 +310,24 @@ namespace ProgDvbNet.Actions
 			set { m_bActive = value; m_bAsked = false; m_Start = DateTime.Now; }
 		}
 
+		/// <summary>
+		/// The confirmation's countdown; only the confirmation on screen asks for it, so from then
+		/// on the timer has asked.
+		/// </summary>
 		public double GetDelayBeforeDoOperationInSeconds()
 		{
+			m_bAsked = true;
 			return 30;
 		}
 
+		/// <summary>
+		/// Asks the UI for the confirmation on every tick until it is shown; the UI skips it while
+		/// a WinForms dialog is open or another screen than TV is shown.
+		/// </summary>
 		public void OnTimer()
 		{
 			if (!m_bActive || m_bAsked || DateTime.Now - m_Start < m_MinDelay || UIApi.m_pOsdManager == null)
 				return;
-			m_bAsked = true;
 			bool skip;
 			UIApi.m_pOsdManager.Actions_ExitConfirmation(true, null, out skip);
 		}
