@@ -170,6 +170,7 @@ namespace ZenveMex.Tests
 		{
 			List<Channel> received = null;
 			int tunerReports = 0;
+			var lists = Engine.OnReceiveChannelList;
 			Engine.OnReceiveChannelList = l => received = l;
 			Engine.OnUpdateTunerState = (d, s) => tunerReports++;
 			try
@@ -185,7 +186,7 @@ namespace ZenveMex.Tests
 				Module1.HandleUpdateTunerState(null, (TDeviceTunerState*)state);
 				Assert.Equal(1, tunerReports);
 			}
-			finally { Engine.OnReceiveChannelList = null; Engine.OnUpdateTunerState = null; }
+			finally { Engine.OnReceiveChannelList = lists; Engine.OnUpdateTunerState = null; }
 		}
 
 		[Fact]

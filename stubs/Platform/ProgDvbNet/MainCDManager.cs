@@ -71,6 +71,11 @@ namespace ProgDvbNet
 					p.Progress.IStartupProgress_RequestTvSourcesSetup(null, true);
 				p.Progress.IStartupProgress_AfterStep();
 			}
+			// The channel of the last run is opened again, when the lists still hold it; the UI
+			// counts a channel opened in this mode as the first channel of the run.
+			Channel last = FindLastChannel(p.ChannelList);
+			if (last != null && UIApi._m != null)
+				UIApi._m.ActionList_SetChannel(new UIApi.CSetChannelParams(last.m_ID, ESetChildChannelMode.Child));
 			return true;
 		}
 
@@ -106,9 +111,31 @@ namespace ProgDvbNet
 			CActionList._m.ExecuteCommandLine(Environment.CommandLine, false);
 		}
 
-		public void SaveLastChannelID(Channel ch)
+		/// <summary>
+		/// Keeps the channel's ID, in its engine form, in the INI file for the next start.
+		/// </summary>
+		public unsafe void SaveLastChannelID(Channel ch)
 		{
 			m_LastChannel = ch;
+			byte[] id = new byte[ChannelID.EngineSize];
+			fixed (byte* b = id)
+				ch.m_ID.ToEngineFormat(b);
+			CMyOptions.ProgDVB_Ini.WriteString("LastChannel", "ID", BitConverter.ToString(id));
+		}
+
+		/// <summary>
+		/// The kept channel as the lists hold it; null when none was kept or the lists lost it.
+		/// </summary>
+		unsafe Channel FindLastChannel(ChList.ChannelList list)
+		{
+			string kept = CMyOptions.ProgDVB_Ini.ReadString("LastChannel", "ID", "");
+			if (list == null || kept.Length != ChannelID.EngineSize * 3 - 1)
+				return null;
+			byte[] id = new byte[ChannelID.EngineSize];
+			for (int i = 0; i < id.Length; i++)
+				id[i] = Convert.ToByte(kept.Substring(i * 3, 2), 16);
+			fixed (byte* b = id)
+				return list.FindChannel(new ChannelID(b));
 		}
 	}
 }

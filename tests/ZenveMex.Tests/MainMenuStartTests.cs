@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Forms;
+using BaseTypes;
+using ChList;
+using ProgDvbEngine;
+using ProgDvbNet;
+using ProgDvbNet.Actions;
+using Xunit;
+
+namespace ZenveMex.Tests
+{
+	// Runs alone, after the other tests: it starts the engine again and hands the UI's side to the
+	// platform.
+	[CollectionDefinition("Start", DisableParallelization = true)]
+	public class StartCollection { }
+
+	/// <summary>
+	/// The UI's side of the platform (IUIApi): keeps each call and answers the return type's default.
+	/// </summary>
+	class UiCalls : RealProxy
+	{
+		public readonly List<IMethodCallMessage> Calls = new List<IMethodCallMessage>();
+		public UiCalls() : base(typeof(IUIApi)) { }
+		public IUIApi Api => (IUIApi)GetTransparentProxy();
+		public object[] Args(string method) => Calls.Single(c => c.MethodName == method).Args;
+
+		public override IMessage Invoke(IMessage msg)
+		{
+			var call = (IMethodCallMessage)msg;
+			Calls.Add(call);
+			Type t = ((MethodInfo)call.MethodBase).ReturnType;
+			return new ReturnMessage(t.IsValueType && t != typeof(void) ? Activator.CreateInstance(t) : null, null, 0, call.LogicalCallContext, call);
+		}
+	}
+
+	/// <summary>
+	/// The main window's side of the start.
+	/// </summary>
+	class StartHost : DirectSync, MainCDManager.IStartupProgress
+	{
+		public void IStartupProgress_AfterStep() { }
+		public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool is_start_errror) { }
+		public void IStartupProgress_FirstAfterEngineStart(out bool is_start_errror) { is_start_errror = false; }
+	}
+
+	// The main menu's and the start's jobs, through the platform as the UI calls it.
+	[Collection("Start")]
+	public class MainMenuStartTests : IClassFixture<StartedEngine>, IDisposable
+	{
+		readonly UiCalls m_Ui = new UiCalls();
+		readonly string m_AppData = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		readonly string m_OldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+		// The user's application data is a folder of the test's own.
+		public MainMenuStartTests(StartedEngine e)
+		{
+			Assert.True(e.Started);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_AppData);
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_OldAppData);
+			if (Directory.Exists(m_AppData))
+				Directory.Delete(m_AppData, true);
+		}
+
+		// A channel the lists hold, handed in as the engine reports a list.
+		static Channel ListedChannel(string caption, int sid, ulong device)
+		{
+			var ch = new Channel { m_Caption = caption, m_SID = sid, m_ChannelType = EChannelType.TV, m_TunerType = ETunerTypes.ett_Satellite };
+			ch.m_ID.m_DevID = new DeviceID { m_DllID = device, m_Type = ETunerTypes.ett_Satellite };
+			ch.m_ID.SetFromChannel(ch, 1, 1);
+			Assert.NotNull(ChannelList._m);
+			Engine.OnReceiveChannelList(new List<Channel> { ch });
+			return ch;
+		}
+
+		// The channel the UI last opened is opened again at the next start, as the run's first.
+		[Fact]
+		public void SecondStart_ReopensTheLastChannel()
+		{
+			Channel ch = ListedChannel("Last", 61, 7);
+			string kept = CMyOptions.ProgDVB_Ini.ReadString("LastChannel", "ID", "");
+			var p = new MainCDManager.StartParams { ChannelList = ChannelList._m, Progress = new StartHost() };
+			UIApi._m = m_Ui.Api;
+			try
+			{
+				Assert.True(MainCDManager._m.Start(p));
+				MainCDManager._m.SaveLastChannelID(ch);
+				m_Ui.Calls.Clear();
+				Assert.True(new MainCDManager().Start(p));
+				var set = (UIApi.CSetChannelParams)m_Ui.Args("ActionList_SetChannel")[0];
+				Assert.Equal(ch.m_ID, set.m_ChannelID);
+				Assert.Equal(ESetChildChannelMode.Child, set.m_Mode);
+			}
+			finally
+			{
+				UIApi._m = null;
+				CMyOptions.ProgDVB_Ini.WriteString("LastChannel", "ID", kept);
+			}
+		}
+	}
+}
