@@ -107,5 +107,19 @@ namespace ZenveMex.Tests
 				CMyOptions.ProgDVB_Ini.WriteString("LastChannel", "ID", kept);
 			}
 		}
+
+		// The main menu's Sleep reaches the UI's suspend.
+		[Fact]
+		public void StandBy_ReachesTheUisSuspend()
+		{
+			UIApi._m = m_Ui.Api;
+			try
+			{
+				MainCDManager._m.InitActions();
+				CActionList._m.ExecCmdLine("StandBy");
+				Assert.Equal(PowerState.Suspend, m_Ui.Args("ActionList_SetSuspendState")[0]);
+			}
+			finally { UIApi._m = null; }
+		}
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the platform's power control: StandBy and PowerOff requests are recorded here; the
-// machine is not put to sleep or shut down.
+// Stand-in for the platform's power control: PowerOff requests are recorded here; the machine is
+// not shut down. (StandBy goes to the UI's suspend call.)
 using System.Collections.Generic;
 
 namespace ProgDvbNet
@@ -8,7 +8,6 @@ namespace ProgDvbNet
 	{
 		public enum ERequest
 		{
-			StandBy,
 			PowerOff,
 		}
 
