@@ -121,5 +121,19 @@ namespace ZenveMex.Tests
 			}
 			finally { UIApi._m = null; }
 		}
+
+		// Device options finds the provider of the current channel's device; a device no listed
+		// channel has, none.
+		[Fact]
+		public void DeviceOptions_FindsTheProviderOfTheCurrentChannelsDevice()
+		{
+			Channel ch = ListedChannel("Device", 62, 8);
+			Assert.False(Engine.SetChannel(ch, null, ESetChildChannelMode.Normal).IsInvalid());
+			DeviceID dev = InfoFunctions.GetCurrentDeviceOrDeviceFromCurrentList(Engine.GetCurrentChannel());
+			Providers.Provider prov = Providers.ProvidersManager._m.FindProviderForDeviceID(dev);
+			Assert.Equal(ch.m_ID.m_DevID, prov.m_DeviceID);
+			Assert.Equal(ETunerTypes.ett_Satellite, prov.GetTunerType());
+			Assert.Null(Providers.ProvidersManager._m.FindProviderForDeviceID(new DeviceID { m_DllID = 999 }));
+		}
 	}
 }

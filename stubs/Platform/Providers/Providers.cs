@@ -1,5 +1,5 @@
-// Stand-in for the platform's TV sources (providers of devices and channels): it holds the
-// providers it is given; none are built in, so lookups find none.
+// Stand-in for the platform's TV sources (providers of devices and channels): a provider for each
+// device of the channels the channel lists hold; none are built in.
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -43,9 +43,21 @@ namespace Providers
 
 		public readonly List<Provider> m_Providers = new List<Provider>();
 
+		/// <summary>
+		/// The provider of the device; a device of a channel the lists hold gets one when first
+		/// asked for.
+		/// </summary>
 		public Provider FindProviderForDeviceID(DeviceID id)
 		{
-			return m_Providers.FirstOrDefault(p => p.m_DeviceID.Equals(id));
+			Provider found = m_Providers.FirstOrDefault(p => p.m_DeviceID.Equals(id));
+			if (found != null)
+				return found;
+			Channel ch = ChList.ChannelList._m.GetTreesList().SelectMany(t => t.GetChannels()).FirstOrDefault(c => c.m_ID.m_DevID.Equals(id));
+			if (ch == null)
+				return null;
+			found = new Provider { m_DeviceID = id, m_TunerType = ch.m_TunerType };
+			m_Providers.Add(found);
+			return found;
 		}
 	}
 
