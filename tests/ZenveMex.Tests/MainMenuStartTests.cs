@@ -135,5 +135,33 @@ namespace ZenveMex.Tests
 			Assert.Equal(ETunerTypes.ett_Satellite, prov.GetTunerType());
 			Assert.Null(Providers.ProvidersManager._m.FindProviderForDeviceID(new DeviceID { m_DllID = 999 }));
 		}
+
+		// The equalizer's Presets menu holds the INI file's presets; choosing one sets the engine's
+		// bands.
+		[Fact]
+		public void EqualizerPresets_ComeFromTheIniAndSetTheBands()
+		{
+			var ini = CMyOptions.ProgDVB_Ini;
+			string[] kept = { ini.ReadString("EqualizerPresets", "Preset1", ""), ini.ReadString("EqualizerPresets", "Preset2", "") };
+			ini.WriteString("EqualizerPresets", "Preset1", "Rock,10,40,30,-10,-20,-10,10,30,40,40,40");
+			ini.WriteString("EqualizerPresets", "Preset2", "Speech,-20,-40,-20,0,30,40,40,30,0,-20,-40");
+			try
+			{
+				var presets = new ObservableCollection<EqualizerPreset>();
+				EqualizerPreset.LoadPresets(presets, "", "", CMyOptions._m.m_APSettings);
+				Assert.Equal(new[] { "Rock", "Speech" }, presets.Select(x => x.m_Name));
+				CMyOptions._m.m_APSettings.SetPreset(presets[1]);
+				int preAmp = 0;
+				int[] bands = new int[EqualizerPreset.BandCount];
+				Assert.True(AudioProcessor.Equalizer_GetBands(ref preAmp, bands));
+				Assert.Equal(-20, preAmp);
+				Assert.Equal(new[] { -40, -20, 0, 30, 40, 40, 30, 0, -20, -40 }, bands);
+			}
+			finally
+			{
+				ini.WriteString("EqualizerPresets", "Preset1", kept[0]);
+				ini.WriteString("EqualizerPresets", "Preset2", kept[1]);
+			}
+		}
 	}
 }

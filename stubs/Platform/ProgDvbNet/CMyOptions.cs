@@ -150,8 +150,25 @@ namespace ProgDvbNet
 		public int m_PreAmp;
 		public int[] m_Band = new int[BandCount];
 
+		/// <summary>
+		/// Fills the list anew with the presets of the INI file's [EqualizerPresets] section:
+		/// Preset1, Preset2, ... each "name,pre-amplifier,band 1,...,band 10". A line that does not
+		/// hold a name and eleven numbers is left out.
+		/// </summary>
 		public static void LoadPresets(System.Collections.Generic.ICollection<EqualizerPreset> list, string path, string name, CMyOptions.CAPSettings settings)
 		{
+			list.Clear();
+			string line;
+			for (int i = 1; (line = CMyOptions.ProgDVB_Ini.ReadString("EqualizerPresets", "Preset" + i, null)) != null; i++)
+			{
+				string[] v = line.Split(',');
+				EqualizerPreset preset = new EqualizerPreset { m_Name = v[0].Trim() };
+				bool ok = v.Length == BandCount + 2 && int.TryParse(v[1], out preset.m_PreAmp);
+				for (int b = 0; ok && b < BandCount; b++)
+					ok = int.TryParse(v[b + 2], out preset.m_Band[b]);
+				if (ok)
+					list.Add(preset);
+			}
 		}
 	}
 }
