@@ -13,16 +13,10 @@ namespace ZenveMex.Tests
 {
 	// The channels to watch: the lists read at the start the main window runs, and the engine's
 	// reports that the TV screen's caption waits for after a channel is set.
+	// In the start's collection: it points the user's application data elsewhere.
+	[Collection("Start")]
 	public class ChannelListTests : IClassFixture<StartedEngine>, IDisposable
 	{
-		// The main window's side of the start: events handed on at once, no start error.
-		class MainWindow : DirectSync, MainCDManager.IStartupProgress
-		{
-			public void IStartupProgress_AfterStep() { }
-			public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool error) { }
-			public void IStartupProgress_FirstAfterEngineStart(out bool error) { error = false; }
-		}
-
 		readonly string m_AppData = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		readonly string m_OldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
@@ -37,7 +31,7 @@ namespace ZenveMex.Tests
 		}
 
 		// As MediaCenter starts the platform.
-		static bool Start() => MainCDManager._m.Start(new MainCDManager.StartParams { ChannelList = ChannelList._m, Progress = new MainWindow() });
+		static bool Start() => MainCDManager._m.Start(new MainCDManager.StartParams { ChannelList = ChannelList._m, Progress = new StartHost() });
 
 		// Three channels in two lists; then, the file gone, no lists and no current one.
 		[Fact]
