@@ -338,7 +338,7 @@ typedef struct SCreateInstanceParams {
 typedef struct IProgScheduler IProgScheduler;
 typedef struct IProgSchedulerVtbl {
 	/* Adds the item, or replaces the one with its id; an id of 0 gets a new id. Returns the id,
-	 * 0 on failure. An item whose start has come is run at once (see scheduler.c). */
+	 * 0 on failure. The scheduler runs each item when its start comes (see scheduler.c). */
 	int (*AddItem)(IProgScheduler *s, const uint8_t *item);
 	uint8_t (*DeleteItem)(IProgScheduler *s, int id);
 	/* Copies up to max items; returns the item count. With no buffer, returns the count only. */

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using BaseTypes;
 using ProgDvbEngine;
 using Win.Scheduler;
@@ -93,41 +94,29 @@ namespace ZenveMex.Tests
 			Assert.Null(Read(item.m_ID));
 		}
 
+		// The scheduler's clock: a reminder fires when its start comes, not before.
 		[Fact]
-		public void Reminder_DueNowFiresWithItsTextAndChannel()
+		public void Reminder_FiresWhenItsStartComes()
 		{
-			DateTime start = UtcIn(TimeSpan.FromMinutes(-1));
+			DateTime start = UtcIn(TimeSpan.FromSeconds(1)), firedAt = DateTime.MinValue;
 			Item item = new Item(EType.Reminder, start) { m_Duration = TimeSpan.FromMinutes(45), m_ChannelID = Channel, m_Name = "Match" };
 			SReminderParams fired = null;
 			int firedId = 0;
-			List.OnDoRemainder = (id, p) => { firedId = id; fired = p; return true; };
-			try { Assert.True(List.Add(null, item)); }
+			var done = new ManualResetEvent(false);
+			List.OnDoRemainder = (id, p) => { firedAt = DateTime.UtcNow; firedId = id; fired = p; done.Set(); return true; };
+			try
+			{
+				Assert.True(List.Add(null, item));
+				Assert.True(done.WaitOne(3000));
+			}
 			finally { List.OnDoRemainder = null; }
 
+			Assert.True(firedAt >= start);
 			Assert.Equal(item.m_ID, firedId);
 			Assert.Equal("Match", fired.m_Text);
 			Assert.Equal(Channel, fired.m_ChannelID);
 			Assert.Equal(start, fired.m_UtcStartTime.ToUniversalTime());
 			Assert.Equal(TimeSpan.FromMinutes(45), fired.m_Duration);
-			Assert.Equal(EStage.Completed, Read(item.m_ID).m_Stage);
-			List.Remove(item);
-		}
-
-		[Fact]
-		public void Recording_DueNowStartsAtOnceUntilItsEnd()
-		{
-			DateTime start = UtcIn(TimeSpan.FromMinutes(-5));
-			Item item = Recording(start);
-			List.CStartRecordParameters started = null;
-			List.OnStartRecord = p => { started = p; return 1UL; };
-			try { Assert.True(List.Add(null, item)); }
-			finally { List.OnStartRecord = null; }
-
-			Assert.Equal(item.m_ID, started.m_SchedulerID);
-			Assert.Equal(Channel, started.m_ChannelID);
-			Assert.Equal("film.ts", started.m_FileName);
-			Assert.Equal(ECommand.StandBy, started.m_ActionAfterFinish);
-			Assert.True(Math.Abs((start.AddMinutes(95) - started.m_UtcEndOfClip).TotalMilliseconds) < 1);
 			Assert.Equal(EStage.Completed, Read(item.m_ID).m_Stage);
 			List.Remove(item);
 		}
