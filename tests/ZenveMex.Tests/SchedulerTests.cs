@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using BaseTypes;
 using ProgDvbEngine;
+using ProgDvbNet;
 using Win.Scheduler;
 using Xunit;
 
@@ -119,6 +120,51 @@ namespace ZenveMex.Tests
 			Assert.Equal(TimeSpan.FromMinutes(45), fired.m_Duration);
 			Assert.Equal(EStage.Completed, Read(item.m_ID).m_Stage);
 			List.Remove(item);
+		}
+
+		class StartupHost : DirectSync, MainCDManager.IStartupProgress
+		{
+			public void IStartupProgress_AfterStep() { }
+			public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool error) { }
+			public void IStartupProgress_FirstAfterEngineStart(out bool error) { error = false; }
+		}
+
+		// A daily recording that comes due, handed on by the platform as the program starts it:
+		// the engine plays the item's channel and records its file until its end; the item moves
+		// on a day.
+		[Fact]
+		public void DailyRecording_ComingDueRecordsItsChannelThroughThePlatform()
+		{
+			var ch = new Channel { m_Caption = "Daily", m_SID = 77, m_ChannelType = EChannelType.TV };
+			ch.m_ID.SetFromChannel(ch, 1, 1);
+			Assert.NotNull(ChList.ChannelList._m);
+			Engine.OnReceiveChannelList(new System.Collections.Generic.List<Channel> { ch });
+			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { Progress = new StartupHost() }));
+
+			DateTime start = UtcIn(TimeSpan.FromSeconds(1));
+			Item item = new Item(start, TimeSpan.FromMinutes(30), ch.m_ID, "News", "news.ts") { m_Period = EPeriod.EveryDay };
+			CGraph graph = null;
+			var started = new ManualResetEvent(false);
+			Engine.OnRecordStatusUpdate = (g, id, action, on) => { if (on) { graph = g; started.Set(); } };
+			try
+			{
+				Assert.True(List.Add(null, item));
+				Assert.True(started.WaitOne(3000));
+				CRecord.CRecordProcessID rec = graph.IsAnyRecordingInGraph();
+				CRecord.CRecordStatus st = rec.GetStatus();
+				Assert.Equal("Daily", Engine.GetCurrentChannel().m_Caption);
+				Assert.Equal("news.ts", st.m_FileName);
+				Assert.True(st.m_UtcStartTime >= start);
+				Assert.True(Math.Abs((start.AddMinutes(30) - st.m_UtcFinishTime).TotalMilliseconds) < 1);
+				Assert.Equal(start.AddDays(1), Read(item.m_ID).m_UtcStartTime.ToUniversalTime());
+				Assert.Equal(EStage.NotYetStarted, Read(item.m_ID).m_Stage);
+			}
+			finally
+			{
+				graph?.IsAnyRecordingInGraph()?.Stop();
+				Engine.OnRecordStatusUpdate = null;
+				List.Remove(item);
+			}
 		}
 
 		[Fact]

@@ -63,6 +63,21 @@ namespace ProgDvbNet
 			EPG.EpgInstance.MainStorage.m_TimeshiftEpgApi = p.pTimeshiftEpgApi;
 			// A reminder of the scheduler is shown by the UI.
 			Win.Scheduler.List.OnDoRemainder = (id, r) => UIApi._m != null && UIApi._m.ActionList_DoReminder(r);
+			// Its recording sets the item's channel (none when no list holds it), then records the item's
+			// file on the graph that gave; its command runs in the action list.
+			Win.Scheduler.List.OnSetChannel = (id, mode, chId, providers) =>
+			{
+				Channel ch = ChList.ChannelList._m.FindChannel(chId);
+				return ch == null ? CGraph.GetInvalid() : Engine.SetChannel(ch, providers,
+					mode == Win.Scheduler.ESetChannelMode.NormalAndMute ? ESetChildChannelMode.Normal : (ESetChildChannelMode)mode);
+			};
+			Win.Scheduler.List.OnStartRecord = r =>
+			{
+				string error;
+				CRecord.CRecordProcessID rec = r.m_Graph.StartRecord(r.m_FileName, out error, r.m_UtcEndOfClip, (int)r.m_ActionAfterFinish);
+				return rec == null ? 0UL : rec.GetAsInt64();
+			};
+			Win.Scheduler.List.OnDoCommand = (id, cmd, param) => CActionList._m.ExecCmdLine(cmd.ToString());
 			if (p.Progress != null)
 			{
 				bool error;
