@@ -365,14 +365,15 @@ namespace ZenveMex
                         {
                             break;
                         }
-                        // tune up the model
-                        if (schIntersect.m_UtcStartTime < sch.m_UtcStartTime)
+                        // tune up the model; the list's start reads back in local time, so both are compared in UTC
+                        DateTime joinStart = schIntersect.m_UtcStartTime.ToUniversalTime();
+                        if (joinStart < sch.m_UtcStartTime)
                         {
-                            sch.m_UtcStartTime = schIntersect.m_UtcStartTime;
+                            sch.m_UtcStartTime = joinStart;
                         }
-                        if (schIntersect.m_UtcStartTime + schIntersect.m_Duration > sch.m_UtcStartTime + sch.m_Duration)
+                        if (joinStart + schIntersect.m_Duration > sch.m_UtcStartTime + sch.m_Duration)
                         {
-                            sch.m_Duration = schIntersect.m_UtcStartTime + schIntersect.m_Duration - sch.m_UtcStartTime;
+                            sch.m_Duration = joinStart + schIntersect.m_Duration - sch.m_UtcStartTime;
                         }
                         List.Remove(schIntersect);
                     }

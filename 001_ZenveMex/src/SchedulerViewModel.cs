@@ -76,10 +76,7 @@ namespace ZenveMex
         {
             List.OnUpdateSchedulerList += OnChangeInSchedulerList;
 
-            if (Items.Count == 0)
-            {
-                UpdateList();
-            }
+            UpdateList();
 
             StartCurrentTimeTimer();
         }
