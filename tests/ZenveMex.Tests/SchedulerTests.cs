@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
+using System.Threading;
 using BaseTypes;
 using ProgDvbEngine;
+using ProgDvbNet;
 using Win.Scheduler;
 using Xunit;
 
@@ -93,17 +95,24 @@ namespace ZenveMex.Tests
 			Assert.Null(Read(item.m_ID));
 		}
 
+		// The scheduler's clock: a reminder fires when its start comes, not before.
 		[Fact]
-		public void Reminder_DueNowFiresWithItsTextAndChannel()
+		public void Reminder_FiresWhenItsStartComes()
 		{
-			DateTime start = UtcIn(TimeSpan.FromMinutes(-1));
+			DateTime start = UtcIn(TimeSpan.FromSeconds(1)), firedAt = DateTime.MinValue;
 			Item item = new Item(EType.Reminder, start) { m_Duration = TimeSpan.FromMinutes(45), m_ChannelID = Channel, m_Name = "Match" };
 			SReminderParams fired = null;
 			int firedId = 0;
-			List.OnDoRemainder = (id, p) => { firedId = id; fired = p; return true; };
-			try { Assert.True(List.Add(null, item)); }
+			var done = new ManualResetEvent(false);
+			List.OnDoRemainder = (id, p) => { firedAt = DateTime.UtcNow; firedId = id; fired = p; done.Set(); return true; };
+			try
+			{
+				Assert.True(List.Add(null, item));
+				Assert.True(done.WaitOne(3000));
+			}
 			finally { List.OnDoRemainder = null; }
 
+			Assert.True(firedAt >= start);
 			Assert.Equal(item.m_ID, firedId);
 			Assert.Equal("Match", fired.m_Text);
 			Assert.Equal(Channel, fired.m_ChannelID);
@@ -113,23 +122,49 @@ namespace ZenveMex.Tests
 			List.Remove(item);
 		}
 
-		[Fact]
-		public void Recording_DueNowStartsAtOnceUntilItsEnd()
+		class StartupHost : DirectSync, MainCDManager.IStartupProgress
 		{
-			DateTime start = UtcIn(TimeSpan.FromMinutes(-5));
-			Item item = Recording(start);
-			List.CStartRecordParameters started = null;
-			List.OnStartRecord = p => { started = p; return 1UL; };
-			try { Assert.True(List.Add(null, item)); }
-			finally { List.OnStartRecord = null; }
+			public void IStartupProgress_AfterStep() { }
+			public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool error) { }
+			public void IStartupProgress_FirstAfterEngineStart(out bool error) { error = false; }
+		}
 
-			Assert.Equal(item.m_ID, started.m_SchedulerID);
-			Assert.Equal(Channel, started.m_ChannelID);
-			Assert.Equal("film.ts", started.m_FileName);
-			Assert.Equal(ECommand.StandBy, started.m_ActionAfterFinish);
-			Assert.True(Math.Abs((start.AddMinutes(95) - started.m_UtcEndOfClip).TotalMilliseconds) < 1);
-			Assert.Equal(EStage.Completed, Read(item.m_ID).m_Stage);
-			List.Remove(item);
+		// A daily recording that comes due, handed on by the platform as the program starts it:
+		// the engine plays the item's channel and records its file until its end; the item moves
+		// on a day.
+		[Fact]
+		public void DailyRecording_ComingDueRecordsItsChannelThroughThePlatform()
+		{
+			var ch = new Channel { m_Caption = "Daily", m_SID = 77, m_ChannelType = EChannelType.TV };
+			ch.m_ID.SetFromChannel(ch, 1, 1);
+			Assert.NotNull(ChList.ChannelList._m);
+			Engine.OnReceiveChannelList(new System.Collections.Generic.List<Channel> { ch });
+			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { Progress = new StartupHost() }));
+
+			DateTime start = UtcIn(TimeSpan.FromSeconds(1));
+			Item item = new Item(start, TimeSpan.FromMinutes(30), ch.m_ID, "News", "news.ts") { m_Period = EPeriod.EveryDay };
+			CGraph graph = null;
+			var started = new ManualResetEvent(false);
+			Engine.OnRecordStatusUpdate = (g, id, action, on) => { if (on) { graph = g; started.Set(); } };
+			try
+			{
+				Assert.True(List.Add(null, item));
+				Assert.True(started.WaitOne(3000));
+				CRecord.CRecordProcessID rec = graph.IsAnyRecordingInGraph();
+				CRecord.CRecordStatus st = rec.GetStatus();
+				Assert.Equal("Daily", Engine.GetCurrentChannel().m_Caption);
+				Assert.Equal("news.ts", st.m_FileName);
+				Assert.True(st.m_UtcStartTime >= start);
+				Assert.True(Math.Abs((start.AddMinutes(30) - st.m_UtcFinishTime).TotalMilliseconds) < 1);
+				Assert.Equal(start.AddDays(1), Read(item.m_ID).m_UtcStartTime.ToUniversalTime());
+				Assert.Equal(EStage.NotYetStarted, Read(item.m_ID).m_Stage);
+			}
+			finally
+			{
+				graph?.IsAnyRecordingInGraph()?.Stop();
+				Engine.OnRecordStatusUpdate = null;
+				List.Remove(item);
+			}
 		}
 
 		[Fact]
