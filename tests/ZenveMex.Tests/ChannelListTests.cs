@@ -15,21 +15,8 @@ namespace ZenveMex.Tests
 	// reports that the TV screen's caption waits for after a channel is set.
 	// In the start's collection: it points the user's application data elsewhere.
 	[Collection("Start")]
-	public class ChannelListTests : IClassFixture<StartedEngine>, IDisposable
+	public class ChannelListTests : OwnAppData, IClassFixture<StartedEngine>
 	{
-		readonly string m_AppData = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		readonly string m_OldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-		// The user's application data is a folder of the test's own.
-		public ChannelListTests() { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_AppData); }
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_OldAppData);
-			if (Directory.Exists(m_AppData))
-				Directory.Delete(m_AppData, true);
-		}
-
 		// As MediaCenter starts the platform.
 		static bool Start() => MainCDManager._m.Start(new MainCDManager.StartParams { ChannelList = ChannelList._m, Progress = new StartHost() });
 

@@ -25,6 +25,29 @@ namespace ZenveMex.Tests
 	{
 		public readonly bool Started;
 		public StartedEngine() { Started = Engine.Start(new DirectSync(), IntPtr.Zero); }
+
+		// The user's application data (the INI file, the channel lists) is a folder of the run's own.
+		static StartedEngine() { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OwnAppData.NewFolder()); }
+	}
+
+	/// <summary>
+	/// For a test that needs the user's application data empty: a folder of its own while it runs.
+	/// </summary>
+	public abstract class OwnAppData : IDisposable
+	{
+		protected readonly string m_AppData = NewFolder();
+		readonly string m_OldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+		protected OwnAppData() { Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_AppData); }
+
+		internal static string NewFolder() { return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()); }
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_OldAppData);
+			if (Directory.Exists(m_AppData))
+				Directory.Delete(m_AppData, true);
+		}
 	}
 
 	// The engine's jobs, through 002's public classes against the native stand-in.

@@ -52,25 +52,11 @@ namespace ZenveMex.Tests
 
 	// The main menu's and the start's jobs, through the platform as the UI calls it.
 	[Collection("Start")]
-	public class MainMenuStartTests : IClassFixture<StartedEngine>, IDisposable
+	public class MainMenuStartTests : OwnAppData, IClassFixture<StartedEngine>
 	{
 		readonly UiCalls m_Ui = new UiCalls();
-		readonly string m_AppData = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		readonly string m_OldAppData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
-		// The user's application data is a folder of the test's own.
-		public MainMenuStartTests(StartedEngine e)
-		{
-			Assert.True(e.Started);
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_AppData);
-		}
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", m_OldAppData);
-			if (Directory.Exists(m_AppData))
-				Directory.Delete(m_AppData, true);
-		}
+		public MainMenuStartTests(StartedEngine e) { Assert.True(e.Started); }
 
 		// A channel the lists hold, handed in as the engine reports a list.
 		static Channel ListedChannel(string caption, int sid, ulong device)

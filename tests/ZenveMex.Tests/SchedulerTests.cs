@@ -122,13 +122,6 @@ namespace ZenveMex.Tests
 			List.Remove(item);
 		}
 
-		class StartupHost : DirectSync, MainCDManager.IStartupProgress
-		{
-			public void IStartupProgress_AfterStep() { }
-			public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool error) { }
-			public void IStartupProgress_FirstAfterEngineStart(out bool error) { error = false; }
-		}
-
 		// A daily recording that comes due, handed on by the platform as the program starts it:
 		// the engine plays the item's channel and records its file until its end; the item moves
 		// on a day.
@@ -139,7 +132,7 @@ namespace ZenveMex.Tests
 			ch.m_ID.SetFromChannel(ch, 1, 1);
 			Assert.NotNull(ChList.ChannelList._m);
 			Engine.OnReceiveChannelList(new System.Collections.Generic.List<Channel> { ch });
-			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { Progress = new StartupHost() }));
+			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { Progress = new StartHost() }));
 
 			DateTime start = UtcIn(TimeSpan.FromSeconds(1));
 			Item item = new Item(start, TimeSpan.FromMinutes(30), ch.m_ID, "News", "news.ts") { m_Period = EPeriod.EveryDay };
