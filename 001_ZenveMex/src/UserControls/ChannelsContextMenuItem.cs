@@ -10,24 +10,9 @@ namespace ZenveMex.UserControls
   {
     public ChannelsContextMenuItem()
     {
-      Click += ChannelsContextMenuItem_Click;
-
-
       // m_Scale is a percentage. For example, 150 gives a 1.5 scale on both axes.
       var scale = CMyOptions._m.UI.m_Scale / 100.0;
       LayoutTransform = new ScaleTransform(scale,scale);
-    }
-
-    void ChannelsContextMenuItem_Click(object sender, RoutedEventArgs e)
-    {
-      // Runs the command only when enabled, always with a null parameter.
-      if (Command != null)
-      {
-        if (IsEnabled)
-        {
-          Command.Execute(null);
-        }
-      }
     }
 
     /// <summary>
