@@ -13,7 +13,8 @@ namespace ZenveMex.Tests
 		public void Volume_IsSetAndReadBack()
 		{
 			int reports = 0;
-			Engine.OnUpdateMuteAndVolume = (s, e) => reports++;
+			System.EventHandler report = (s, e) => reports++;
+			Engine.OnUpdateMuteAndVolume += report;
 			try
 			{
 				AV.SetVolume2(35, false);
@@ -24,7 +25,7 @@ namespace ZenveMex.Tests
 				Assert.False(mute);
 				Assert.Equal(1, reports);
 			}
-			finally { Engine.OnUpdateMuteAndVolume = null; }
+			finally { Engine.OnUpdateMuteAndVolume -= report; }
 		}
 
 		[Fact]

@@ -53,7 +53,8 @@ namespace ZenveMex.Tests
 		{
 			var reports = new List<string>();
 			var started = new AutoResetEvent(false);
-			Engine.OnAfterChannelChange = (g, ch, file, isFile) => { lock (reports) reports.Add("channel " + ch.m_Caption); };
+			Engine.CAfterChannelOfFileChange report = (g, ch, file, isFile) => { lock (reports) reports.Add("channel " + ch.m_Caption); };
+			Engine.OnAfterChannelChange += report;
 			Engine.OnAfterRenderInit = g => { lock (reports) reports.Add("picture " + Engine.GetCurrentChannel().m_Caption); started.Set(); };
 			try
 			{
@@ -71,7 +72,7 @@ namespace ZenveMex.Tests
 			}
 			finally
 			{
-				Engine.OnAfterChannelChange = null;
+				Engine.OnAfterChannelChange -= report;
 				Engine.OnAfterRenderInit = null;
 			}
 		}

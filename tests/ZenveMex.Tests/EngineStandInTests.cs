@@ -77,7 +77,8 @@ namespace ZenveMex.Tests
 		public void SetChannel_MakesItTheCurrentChannelAndReportsIt()
 		{
 			Channel reported = null;
-			Engine.OnAfterChannelChange = (g, ch, file, isFile) => reported = ch;
+			Engine.CAfterChannelOfFileChange report = (g, ch, file, isFile) => reported = ch;
+			Engine.OnAfterChannelChange += report;
 			try
 			{
 				CGraph graph = Engine.SetChannel(NewChannel("Channel One", 11), null, ESetChildChannelMode.Normal);
@@ -86,7 +87,7 @@ namespace ZenveMex.Tests
 				Assert.Equal(11, Engine.GetCurrentChannel().m_SID);
 				Assert.Equal("Channel One", graph.GetCurrentChannel().m_Caption);
 			}
-			finally { Engine.OnAfterChannelChange = null; }
+			finally { Engine.OnAfterChannelChange -= report; }
 		}
 
 		[Fact]
