@@ -634,6 +634,8 @@ uint8_t Playback_Play(const wchar16 *fileName)
 	}
 	g->tuned = g->hasRecord = g->paused = 0;
 	u16copy(g->file, FILE_CHARS, fileName);
+	if (BACK(AfterChangeCurrentGraph)) /* the graph's kind is now a file */
+		e.back.AfterChangeCurrentGraph(e.backApi, g->id);
 	if (BACK(AfterFileChannelChange))
 		e.back.AfterFileChannelChange(e.backApi, g->id, g->file);
 	render_init_later(g->id);

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using BaseTypes;
 using ProgDvbEngine;
 using Xunit;
@@ -8,7 +10,9 @@ using Xunit;
 namespace ZenveMex.Tests
 {
 	// The joins the UI's screens call, through 002's public classes against the native stand-in.
-	public class UiJoinTests : IClassFixture<StartedEngine>
+	// In the start's collection: the file-node test reads the channel file at the platform's start.
+	[Collection("Start")]
+	public class UiJoinTests : OwnAppData, IClassFixture<StartedEngine>
 	{
 		public UiJoinTests(StartedEngine e) { Assert.True(e.Started); }
 
@@ -89,13 +93,41 @@ namespace ZenveMex.Tests
 			Assert.False(AV.IsSyncRecording());
 		}
 
-		// A file node of the channel list plays through the engine; a channel set afterwards ends it.
+		// A file line of the channel list is a file node; it plays through the engine, which reports
+		// the graph as a file as it starts and the file's end at NavToEnd; a channel set afterwards
+		// ends it. A node with no path plays nothing.
 		[Fact]
-		public void FileNode_PlaysThroughTheEngineUntilAChannelIsSet()
+		public void FileNode_PlaysThroughTheEngineUntilItsEndOrAChannel()
 		{
-			ProgDvbNet.HybridTimeShift._m.Play("node.ts");
-			Assert.Contains(Engine.GetGraphDescriptionList().m_List, d => d.m_Caption == "node.ts");
-			Assert.Equal("node.ts", ProgDvbNet.HybridTimeShift._m.GetPlaybackFileName());
+			Directory.CreateDirectory(Path.GetDirectoryName(ChList.ChannelList.FileName()));
+			File.WriteAllLines(ChList.ChannelList.FileName(), new[] { "[Clips]", "9;Holiday clip;URL;node.ts", "10;Empty;URL" });
+			Assert.True(ProgDvbNet.MainCDManager._m.Start(new ProgDvbNet.MainCDManager.StartParams { ChannelList = ChList.ChannelList._m, Progress = new StartHost() }));
+			List<ChList.Node> nodes = ChList.ChannelList._m.GetCurrentTree().Root.Nodes;
+			Assert.Equal(new[] { ChList.Node.EType.Url, ChList.Node.EType.Url }, nodes.Select(n => n.Type).ToArray());
+			Assert.Equal("Holiday clip", nodes[0].Text);
+
+			CGraph changedTo = null, finished = null;
+			var type = CGraphDescription.EType.DsChannel;
+			Engine.CSimpleGraphEvent changed = g => { changedTo = g; type = Array.Find(Engine.GetGraphDescriptionList().m_List, d => d.m_ID.IsSame(g)).m_Type; };
+			Engine.CSimpleGraphEvent finish = g => finished = g;
+			Engine.OnAfterChangeCurrentGraph += changed;
+			Engine.OnFilePlaybackFinish += finish;
+			try
+			{
+				ProgDvbNet.HybridTimeShift._m.Play(nodes[1].Url);
+				Assert.Null(changedTo);
+				ProgDvbNet.HybridTimeShift._m.Play(nodes[0].Url);
+				Assert.Equal(CGraphDescription.EType.File, type);
+				Assert.Contains(Engine.GetGraphDescriptionList().m_List, d => d.m_Caption == "node.ts");
+				Assert.Equal("node.ts", ProgDvbNet.HybridTimeShift._m.GetPlaybackFileName());
+				Assert.True(Playback.NavToEnd());
+				Assert.True(finished.IsSame(changedTo));
+			}
+			finally
+			{
+				Engine.OnAfterChangeCurrentGraph -= changed;
+				Engine.OnFilePlaybackFinish -= finish;
+			}
 			Engine.SetChannel(NewChannel("After file", 46), null, ESetChildChannelMode.Normal);
 			Assert.False(ProgDvbNet.HybridTimeShift._m.IsFile2);
 		}

@@ -220,8 +220,8 @@ namespace ChList
 
 		/// <summary>
 		/// Reads the lists from the channel-list file: a line [name] starts a list, each other line
-		/// is a channel of it (lines before the first [name] make a list named after the file); empty
-		/// lines and lines starting with # are skipped. No file gives no lists. The current list is
+		/// is a channel of it, or of type URL a file to play (lines before the first [name] make a
+		/// list named after the file); empty lines and lines starting with # are skipped. No file gives no lists. The current list is
 		/// kept by its name, else the first one is.
 		/// </summary>
 		public object RefreshChannelLists(object param)
@@ -239,7 +239,10 @@ namespace ChList
 					if (tree == null)
 						trees.Add(tree = new ChannelTree(Path.GetFileNameWithoutExtension(path)));
 					Channel ch = ReadChannel(line);
-					tree.Root.Nodes.Add(new Node(ch.m_Caption, ch, tree));
+					if (ch.m_ChannelType == EChannelType.URL) // number;caption;URL;file or address
+						tree.Root.Nodes.Add(new Node(ch.m_Caption, null, tree) { Type = Node.EType.Url, Url = line.Split(';').Skip(3).FirstOrDefault()?.Trim() ?? "" });
+					else
+						tree.Root.Nodes.Add(new Node(ch.m_Caption, ch, tree));
 				}
 			}
 			lock (m_Trees)
