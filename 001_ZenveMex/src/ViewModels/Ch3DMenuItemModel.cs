@@ -17,7 +17,7 @@ namespace ZenveMex.ViewModels
 
         public void RefreshItems(BaseTypes.Channel channel)
         {
-            // Enabled only when the renderer reports the super zoom capability, which 3D needs too.
+            // Enabled only when the renderer reports the super zoom capability.
             IsEnabled = (ProgDvbEngine.AV.GetRenderSupportedCaps(ProgDvbEngine.AV.ERenderType.VRT_Current)
                 & ProgDvbEngine.AV.EVideoRenderCaps.VRC_SupperZoom) == ProgDvbEngine.AV.EVideoRenderCaps.VRC_SupperZoom;
             SetChecked();

@@ -155,12 +155,11 @@ namespace ChList
 		}
 
 		/// <summary>
-		/// The channel-list file: [ChannelList] File of the INI file, else channels.txt, beside the
-		/// INI file in the user's application data.
+		/// The channel-list file: channels.txt beside the INI file in the user's application data.
 		/// </summary>
 		public static string FileName()
 		{
-			return Path.Combine(ProgDvbNet.CMyOptions.GetApplicationDataPath(), ProgDvbNet.CMyOptions.ProgDVB_Ini.ReadString("ChannelList", "File", "channels.txt"));
+			return Path.Combine(ProgDvbNet.CMyOptions.GetApplicationDataPath(), "channels.txt");
 		}
 
 		/// <summary>
