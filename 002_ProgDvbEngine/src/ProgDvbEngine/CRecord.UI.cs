@@ -15,11 +15,6 @@ namespace ProgDvbEngine
 			/// </summary>
 			internal CGraph m_Graph;
 
-			public CGraph GetGraphID()
-			{
-				return this.m_Graph;
-			}
-
 			public CRecordStatus GetStatus()
 			{
 				return CRecord.GetStatus(this.m_Graph, this);
@@ -57,7 +52,8 @@ namespace ProgDvbEngine
 			errorMessage = "";
 			CRecordProcessID rec = new CRecordProcessID(id);
 			rec.m_Graph = graph;
-			return GetStatus(graph, rec)?.m_RecordProcessID ?? rec;
+			CRecordStatus status = GetStatus(graph, rec);
+			return status == null ? rec : status.m_RecordProcessID;
 		}
 
 		/// <summary>
