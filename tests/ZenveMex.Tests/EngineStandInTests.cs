@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Threading;
 using BaseTypes;
 using ProgDvbEngine;
 using Xunit;
@@ -17,6 +18,21 @@ namespace ZenveMex.Tests
 		public void SyncController_Invoke(Delegate method, object[] args) { method.DynamicInvoke(args); }
 		public object SyncController_Invoke2(Delegate method, object[] args) { return method.DynamicInvoke(args); }
 	}
+
+	/// <summary>
+	/// The main window's side of the start.
+	/// </summary>
+	class StartHost : DirectSync, ProgDvbNet.MainCDManager.IStartupProgress
+	{
+		public void IStartupProgress_AfterStep() { }
+		public void IStartupProgress_RequestTvSourcesSetup(Providers.Provider prov, bool is_start_errror) { }
+		public void IStartupProgress_FirstAfterEngineStart(out bool is_start_errror) { is_start_errror = false; }
+	}
+
+	// Runs alone, after the other tests: its tests start the platform, point the user's application
+	// data elsewhere, or wait for the engine's reports of their own channel.
+	[CollectionDefinition("Start", DisableParallelization = true)]
+	public class StartCollection { }
 
 	/// <summary>
 	/// Starts the engine (the native stand-in beside the test assembly) once for the tests.
@@ -51,6 +67,7 @@ namespace ZenveMex.Tests
 	}
 
 	// The engine's jobs, through 002's public classes against the native stand-in.
+	[Collection("Start")]
 	public class EngineStandInTests : IClassFixture<StartedEngine>
 	{
 		// The stand-in's own ways in, where a real engine gets data from its device.
@@ -73,27 +90,36 @@ namespace ZenveMex.Tests
 			return ch;
 		}
 
+		// The TV screen's caption hides once the picture has started: the engine reports the channel
+		// change, then the picture's start once the call that set the channel has returned (the lock
+		// stands for the main window's busy dispatcher). A set with no channel leaves the graph empty.
 		[Fact]
 		public void SetChannel_MakesItTheCurrentChannelAndReportsIt()
 		{
-			Channel reported = null;
-			Engine.CAfterChannelOfFileChange report = (g, ch, file, isFile) => reported = ch;
+			var reports = new List<string>();
+			var started = new AutoResetEvent(false);
+			Engine.CAfterChannelOfFileChange report = (g, ch, file, isFile) => { lock (reports) reports.Add("channel " + ch.m_Caption); };
 			Engine.OnAfterChannelChange += report;
+			Engine.OnAfterRenderInit = g => { lock (reports) reports.Add("picture " + Engine.GetCurrentChannel().m_Caption); started.Set(); };
+			CGraph graph;
 			try
 			{
-				CGraph graph = Engine.SetChannel(NewChannel("Channel One", 11), null, ESetChildChannelMode.Normal);
+				lock (reports)
+				{
+					graph = Engine.SetChannel(NewChannel("Channel One", 11), null, ESetChildChannelMode.Normal);
+					reports.Add("returned");
+				}
+				Assert.True(started.WaitOne(5000));
 				Assert.False(graph.IsInvalid());
-				Assert.Equal("Channel One", reported.m_Caption);
+				Assert.Equal(new[] { "channel Channel One", "returned", "picture Channel One" }, reports);
 				Assert.Equal(11, Engine.GetCurrentChannel().m_SID);
 				Assert.Equal("Channel One", graph.GetCurrentChannel().m_Caption);
 			}
-			finally { Engine.OnAfterChannelChange -= report; }
-		}
-
-		[Fact]
-		public void SetChannel_WithNoChannelLeavesTheGraphEmpty()
-		{
-			CGraph graph = Engine.SetChannel(NewChannel("Before", 12), null, ESetChildChannelMode.Normal);
+			finally
+			{
+				Engine.OnAfterChannelChange -= report;
+				Engine.OnAfterRenderInit = null;
+			}
 			Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
 			Assert.Null(graph.GetCurrentChannel());
 		}

@@ -18,41 +18,28 @@ namespace ZenveMex.Tests
 
 		static Channel NewChannel(string caption, int sid) => new Channel { m_Caption = caption, m_SID = sid, m_ID = new ChannelID { m_SID = sid } };
 
-		// The mosaic screen asks for a picture of each channel of its list; each answer names the
-		// channel, a playing channel's picture can be had and another's not.
+		// The mosaic screen asks for a picture of each channel of its list, in as many requests as
+		// the list needs; each answer names the channel, a playing channel's picture can be had and
+		// another's not.
 		[Fact]
 		public void MosaicRequest_AnswersEachChannel()
 		{
-			Channel playing = NewChannel("Mosaic playing", 41), other = NewChannel("Mosaic other", 42);
+			Channel playing = NewChannel("Mosaic playing", 41);
 			Engine.SetChannel(playing, null, ESetChildChannelMode.Normal);
+			var ids = new List<ChannelID> { playing.m_ID };
+			for (int i = 0; i < 70; i++)
+				ids.Add(new ChannelID { m_SID = 100 + i });
 			var answers = new List<(Mosaic.EResult result, ChannelID id, bool image)>();
 			Engine.OnMosaicImageReceive = (r, id, bmp) => answers.Add((r, id, bmp != null));
 			try
 			{
-				Assert.True(Engine.RequestMosaicImages(new List<ChannelID> { playing.m_ID, other.m_ID }));
-				Assert.Equal(2, answers.Count);
+				Assert.True(Engine.RequestMosaicImages(ids));
+				Assert.Equal(ids.ConvertAll(id => id.m_SID), answers.ConvertAll(a => a.id.m_SID));
 				Assert.Equal(0, answers[0].id.CompareIDes(playing.m_ID));
 				Assert.Equal(Mosaic.EResult.OK, answers[0].result);
-				Assert.Equal(0, answers[1].id.CompareIDes(other.m_ID));
+				Assert.Equal(0, answers[1].id.CompareIDes(ids[1]));
 				Assert.Equal(Mosaic.EResult.Impossible, answers[1].result);
 				Assert.False(answers[0].image);
-			}
-			finally { Engine.OnMosaicImageReceive = null; }
-		}
-
-		// More channels than one request holds are asked for in several requests.
-		[Fact]
-		public void MosaicRequest_AnswersAListLongerThanOneRequest()
-		{
-			var ids = new List<ChannelID>();
-			for (int i = 0; i < 70; i++)
-				ids.Add(new ChannelID { m_SID = 100 + i });
-			var answered = new List<int>();
-			Engine.OnMosaicImageReceive = (r, id, bmp) => answered.Add(id.m_SID);
-			try
-			{
-				Assert.True(Engine.RequestMosaicImages(ids));
-				Assert.Equal(ids.ConvertAll(id => id.m_SID), answered);
 			}
 			finally { Engine.OnMosaicImageReceive = null; }
 		}
