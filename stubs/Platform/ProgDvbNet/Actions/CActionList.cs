@@ -91,7 +91,8 @@ namespace ProgDvbNet.Actions
 			});
 			Add("Record", Keys.R, (a, p) =>
 			{
-				// Starts a record of the current graph, or stops the one it has.
+				// Starts a record of the current graph, or stops the one it has; a refusal shows the
+				// engine's text.
 				CGraph g = UIApi._m?.ActionList_GetCurrentGraph();
 				if (g == null)
 					return false;
@@ -100,9 +101,13 @@ namespace ProgDvbNet.Actions
 					return rec.Stop();
 				Channel ch = g.GetCurrentChannel();
 				string file = Tools.RecordFileNameGenerator._m.Make(CMyOptions._m.m_RecordFormat, ch, null, DateTime.Now);
-				UIApi._m.ActionList_ShowStartRecordOSD(false, ch, file);
 				string error;
-				return g.StartRecord(file, out error, DateTime.MinValue, 0) != null;
+				if (g.StartRecord(file, out error, DateTime.MinValue, 0) == null)
+				{
+					MessageBox.Show(UIApi._m.ActionList_GetDialogParent(), error, Loc.GetString("MessageBoxCaption_Error"));
+					return false;
+				}
+				return UIApi._m.ActionList_ShowStartRecordOSD(false, ch, file);
 			});
 			Add("Mute", Keys.VolumeMute, (a, p) =>
 			{
