@@ -228,8 +228,12 @@ namespace ZenveMex.ViewModels
             // the PiP menu's add is.
             if (mode != ESetChildChannelMode.Normal && !ProgDvbNet.UIApi._m.ActionList_CheckAndShowLimitMessage())
                 return;
+            // A channel opened from the search leaves the panel in browse mode for its next showing.
             if (item.Do(mode) && mode == ESetChildChannelMode.Normal)
+            {
+                ChannelsMode = ChannelsViewMode.Browse;
                 _hide();
+            }
         }
 
         private void ToggleFavorite()
@@ -243,8 +247,8 @@ namespace ZenveMex.ViewModels
     }
 
     /// <summary>
-    /// The search panel: channels of the open list, or of all lists, whose caption holds the text
-    /// typed or whose number it is.
+    /// The search panel: channels of the open list, or of all lists, whose number is the text typed
+    /// when it is all digits, else whose caption holds it.
     /// </summary>
     public class SearchChannelsViewModel : BaseViewModel
     {
@@ -290,8 +294,8 @@ namespace ZenveMex.ViewModels
                 : ChannelList._m.GetTreesList().ToArray();
             foreach (ChannelTree tree in trees)
                 foreach (Channel ch in tree.GetChannels())
-                    if (ch.m_Caption.IndexOf(_searchText, StringComparison.CurrentCultureIgnoreCase) >= 0
-                        || ch.m_ChannelNumber.ToString() == _searchText)
+                    if (_searchText.All(char.IsDigit) ? ch.m_ChannelNumber.ToString() == _searchText
+                        : ch.m_Caption.IndexOf(_searchText, StringComparison.CurrentCultureIgnoreCase) >= 0)
                         Results.Add(new ChannelNodeViewModel(tree.FindChannel(ch)));
         }
     }

@@ -162,13 +162,18 @@ namespace ZenveMex.ViewModels
 
         /// <summary>
         /// The channel list is first shown in Browse mode so SetPanelContent stores the prior
-        /// panel, then switched to Search for entering a number.
+        /// panel, then switched to Search for entering a number. A new entry starts with an empty
+        /// text; while the search is shown, the digit is added to its text.
         /// </summary>
         public void ShowGlobalNumberMode(COSDManager.EKeys Key)
         {
             if (IsSearchVisible)
             {
                 Channels.ChannelsMode = ChannelsViewMode.Browse;
+            }
+            else
+            {
+                _searchPanel.SearchText = string.Empty;
             }
             SetPanelContent(Channels, true);
             if (IsChannelsVisible)
