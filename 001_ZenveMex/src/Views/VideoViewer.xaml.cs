@@ -502,6 +502,7 @@ namespace ZenveMex.Views
                             {
                                 _viewModel.Channels.SelectedIndex = index;
                                 _viewModel.Channels.OpenSelected();
+                                e.Handled = true;
                                 break;
                             }
                         }
