@@ -783,7 +783,7 @@ internal unsafe partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int Scanner_ScanTrasponder(void* hEnvironment, TTransponderInfo4* Transponder, [MarshalAs(UnmanagedType.U1)] bool bReset);
 
-	[DllImport(EngineDll, EntryPoint = "#378", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
+	[DllImport(EngineDll, EntryPoint = "VideoWindow_CreateScreenShot", SetLastError = true, CharSet = CharSet.None, ExactSpelling = false, CallingConvention = CallingConvention.StdCall)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	[return: MarshalAs(UnmanagedType.U1)]

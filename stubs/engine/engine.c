@@ -8,12 +8,14 @@
  *
  * Ordinal collisions in Module1.cs (one symbol per ordinal): #141 is Device_CI_OpenMenu (called)
  * and not GetModuleVersion; #278 is Teletext_SetSettings and not Record_GetSettings; #378 is
- * AV_GetMediaProperties and not VideoWindow_CreateScreenShot; #130 (Engine_GetBaseDialogStruct
- * or AV_EnumDsFilters) is not exported, since neither is called.
+ * AV_GetMediaProperties, and VideoWindow_CreateScreenShot is bound by its name; #130
+ * (Engine_GetBaseDialogStruct or AV_EnumDsFilters) is not exported, since neither is called.
  */
 #include <pthread.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 #include <time.h>
 #include <sys/stat.h>
 #include <sys/statvfs.h>
@@ -615,6 +617,65 @@ int VideoWindow_GetSetParallax(int value)
 uint8_t VideoWindow_MultiChannelRendering(uint8_t all)
 {
 	e.multiChannel = all;
+	return 1;
+}
+
+static void u16_to_utf8(char *dst, int cap, const wchar16 *src);
+
+static void put_le32(uint8_t *p, uint32_t v)
+{
+	for (int i = 0; i < 4; i++)
+		p[i] = (uint8_t)(v >> 8 * i);
+}
+
+/* There is no picture: writes a black one of the graph's video window size, as a 24-bit BMP (the
+ * one format the stand-in knows, named by ".bmp"). Refused when the graph plays nothing. */
+uint8_t VideoWindow_CreateScreenShot(int graph, const wchar16 *fileName, int quality)
+{
+	char path[FILE_CHARS * 3 + 1];
+	uint8_t head[54] = { 'B', 'M' }, *row;
+	int width, height, rowSize, ok;
+	size_t n;
+	FILE *f;
+	Graph *g;
+	(void)quality;
+	e.error[0] = 0;
+	if (!(g = graph_arg(graph)))
+		return 0;
+	if (!g->tuned && !g->file[0]) {
+		set_error("screenshot: the graph plays nothing");
+		return 0;
+	}
+	u16_to_utf8(path, sizeof path, fileName);
+	if ((n = strlen(path)) < 4 || strcasecmp(path + n - 4, ".bmp") != 0) {
+		set_error("screenshot: not a .bmp file name");
+		return 0;
+	}
+	width = g->rect.right > g->rect.left ? g->rect.right - g->rect.left : 0;
+	height = g->rect.bottom > g->rect.top ? g->rect.bottom - g->rect.top : 0;
+	rowSize = (width * 3 + 3) & ~3;
+	put_le32(head + 2, 54 + rowSize * height);
+	put_le32(head + 10, 54);
+	put_le32(head + 14, 40);
+	put_le32(head + 18, width);
+	put_le32(head + 22, height);
+	head[26] = 1;
+	head[28] = 24;
+	put_le32(head + 34, rowSize * height);
+	if (!(f = fopen(path, "wb"))) {
+		set_error("screenshot: the file cannot be written");
+		return 0;
+	}
+	row = calloc(1, rowSize + 1);
+	ok = row && fwrite(head, 1, sizeof head, f) == sizeof head;
+	for (int y = 0; ok && y < height; y++)
+		ok = fwrite(row, 1, rowSize, f) == (size_t)rowSize;
+	free(row);
+	if (fclose(f) != 0 || !ok) {
+		remove(path);
+		set_error("screenshot: the file cannot be written");
+		return 0;
+	}
 	return 1;
 }
 

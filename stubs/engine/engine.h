@@ -378,6 +378,7 @@ uint8_t VideoWindow_Get3DFormat(int graph) ORDINAL(194);
 uint8_t VideoWindow_Set3DFormat(int graph, uint8_t format) ORDINAL(734);
 int VideoWindow_GetSetParallax(int value) ORDINAL(170);
 uint8_t VideoWindow_MultiChannelRendering(uint8_t all) ORDINAL(217);
+uint8_t VideoWindow_CreateScreenShot(int graph, const wchar16 *fileName, int quality);
 
 uint8_t Playback_Play(const wchar16 *fileName) ORDINAL(288);
 uint8_t Playback_Pause(void) ORDINAL(74);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using BaseTypes;
 using ProgDvbEngine;
 using Xunit;
@@ -66,16 +67,25 @@ namespace ZenveMex.Tests
 			Assert.False(graph.GetChannelStatus().m_bTrafficPressent);
 		}
 
-		// The TV screen's video panel makes the graph's window in its host and moves it with the panel.
+		// The TV screen's video panel makes the graph's window in its host and moves it with the panel;
+		// Take snapshot writes the window's picture at its size, and nothing while the graph plays nothing.
 		[Fact]
 		public void VideoWindow_IsMadeInItsHostAndMoved()
 		{
 			CGraph graph = Engine.SetChannel(NewChannel("Window", 44), null, ESetChildChannelMode.Normal);
 			object tag = new object();
-			Assert.NotNull(CVideoWindow.Create(graph, new IntPtr(0x1234), new Rectangle(0, 0, 640, 360), tag));
+			CVideoWindow window = CVideoWindow.Create(graph, new IntPtr(0x1234), new Rectangle(0, 0, 640, 360), tag);
+			Assert.NotNull(window);
 			Assert.True(graph.IsVideoWindowPressent());
 			Assert.Same(tag, graph.GetTag());
 			Assert.True(graph.Video_MoveWindow(10, 20, 320, 180, false));
+			string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".bmp");
+			Assert.True(window.CreateScreenShot(file, 100));
+			Assert.Equal(54 + 320 * 3 * 180, new FileInfo(file).Length);
+			File.Delete(file);
+			Engine.SetChannel(null, null, ESetChildChannelMode.Normal);
+			Assert.False(window.CreateScreenShot(file, 100));
+			Assert.False(File.Exists(file));
 			Assert.Null(CVideoWindow.Create(CGraph.GetInvalid(), IntPtr.Zero, Rectangle.Empty, null));
 		}
 

@@ -56,6 +56,17 @@ namespace ProgDvbEngine
 		}
 
 		/// <summary>
+		/// Writes the graph's picture into fileName, in the format its extension names. False when
+		/// the engine refuses (its error text tells why).
+		/// </summary>
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool CreateScreenShot(string fileName, int quality)
+		{
+			fixed (char* f = fileName)
+				return Module1.VideoWindow_CreateScreenShot(this.m_GraphID.GetID(), f, quality);
+		}
+
+		/// <summary>
 		/// Forgets the window; the engine's window goes with its host window.
 		/// </summary>
 		public void Destroy()

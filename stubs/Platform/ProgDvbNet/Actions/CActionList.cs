@@ -3,6 +3,7 @@
 // bind go to the UI's popups as remote-control keys.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using BaseTypes;
 using ProgDvbEngine;
@@ -108,6 +109,18 @@ namespace ProgDvbNet.Actions
 					return false;
 				}
 				return UIApi._m.ActionList_ShowStartRecordOSD(false, ch, file);
+			});
+			Add("ScreenShot", Keys.None, (a, p) =>
+			{
+				// The current graph's picture into a file named like a record file.
+				CGraph g = UIApi._m?.ActionList_GetCurrentGraph();
+				CVideoWindow w = g?.GetVideoWindow();
+				if (w == null)
+					return false;
+				Channel ch = g.GetCurrentChannel();
+				string file = Path.ChangeExtension(Tools.RecordFileNameGenerator._m.Make(CMyOptions._m.m_RecordFormat, ch, null, DateTime.Now), ".bmp");
+				Directory.CreateDirectory(Path.GetDirectoryName(file));
+				return w.CreateScreenShot(file, 100) && UIApi._m.ActionList_ShowStartRecordOSD(true, ch, file);
 			});
 			Add("Mute", Keys.VolumeMute, (a, p) =>
 			{
