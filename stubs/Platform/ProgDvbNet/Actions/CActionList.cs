@@ -3,6 +3,7 @@
 // bind go to the UI's popups as remote-control keys.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
 using BaseTypes;
 using ProgDvbEngine;
@@ -91,7 +92,8 @@ namespace ProgDvbNet.Actions
 			});
 			Add("Record", Keys.R, (a, p) =>
 			{
-				// Starts a record of the current graph, or stops the one it has.
+				// Starts a record of the current graph, or stops the one it has; a refusal shows the
+				// engine's text.
 				CGraph g = UIApi._m?.ActionList_GetCurrentGraph();
 				if (g == null)
 					return false;
@@ -100,9 +102,25 @@ namespace ProgDvbNet.Actions
 					return rec.Stop();
 				Channel ch = g.GetCurrentChannel();
 				string file = Tools.RecordFileNameGenerator._m.Make(CMyOptions._m.m_RecordFormat, ch, null, DateTime.Now);
-				UIApi._m.ActionList_ShowStartRecordOSD(false, ch, file);
 				string error;
-				return g.StartRecord(file, out error, DateTime.MinValue, 0) != null;
+				if (g.StartRecord(file, out error, DateTime.MinValue, 0) == null)
+				{
+					MessageBox.Show(UIApi._m.ActionList_GetDialogParent(), error, Loc.GetString("MessageBoxCaption_Error"));
+					return false;
+				}
+				return UIApi._m.ActionList_ShowStartRecordOSD(false, ch, file);
+			});
+			Add("ScreenShot", Keys.None, (a, p) =>
+			{
+				// The current graph's picture into a file named like a record file.
+				CGraph g = UIApi._m?.ActionList_GetCurrentGraph();
+				CVideoWindow w = g?.GetVideoWindow();
+				if (w == null)
+					return false;
+				Channel ch = g.GetCurrentChannel();
+				string file = Path.ChangeExtension(Tools.RecordFileNameGenerator._m.Make(CMyOptions._m.m_RecordFormat, ch, null, DateTime.Now), ".bmp");
+				Directory.CreateDirectory(Path.GetDirectoryName(file));
+				return w.CreateScreenShot(file, 100) && UIApi._m.ActionList_ShowStartRecordOSD(true, ch, file);
 			});
 			Add("Mute", Keys.VolumeMute, (a, p) =>
 			{
