@@ -320,11 +320,15 @@ namespace ZenveMex.ViewModels
             CanMoveUp = isDataAvaliable && _selectedPageIndex > 0;
             CanMoveDown = isDataAvaliable && _selectedPageIndex < Pages.Count - 1;
 
-            // Writing to PageSelector comes back through PageSelectorOnPropertyChanged and sets
-            // CurrentPageNumber.
+            // A page chosen in the list is shown on a present subpage, as SetPageNumber shows it;
+            // SetPageNumber2 sets CurrentPageNumber before the index, so its own change of the
+            // index does not come back to it. PageSelector is then only kept in step.
             if (isDataAvaliable && _selectedPageIndex != -1)
             {
                 TeletextPageViewModel page = Pages[SelectedPageIndex];
+                SelectedPageItem = page;
+                if (page.PageNumber != CurrentPageNumber)
+                    SetPageNumber(page.PageNumber);
 
                 PageSelector.Instance.SelectedPageNumber = page.PageNumber;
             }
