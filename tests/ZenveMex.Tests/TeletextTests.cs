@@ -82,6 +82,8 @@ namespace ZenveMex.Tests
 				Assert.StartsWith("ÄStrasseÜ äxü", m_Teletext.GetPage(303, 0, ref update));
 				m_Teletext.SetCodePage(Teletext.ECodePage.FrenchEnc);
 				Assert.StartsWith("ëStrasseù âxû", m_Teletext.GetPage(303, 0, ref update));
+				m_Teletext.SetCodePage(Teletext.ECodePage.RussianBulgarianEnc);
+				Assert.StartsWith("ШСтрассеЩ шьщ", m_Teletext.GetPage(303, 0, ref update));
 				m_Teletext.SetCodePage(Teletext.ECodePage.UnknownEnc);
 				Assert.StartsWith("[Strasse] {x}", m_Teletext.GetPage(303, 0, ref update));
 			}

@@ -17,7 +17,7 @@ namespace ProgDvbEngine
 	/// alphanumeric colours 0x00-0x07 become 0x10-0x17, the screen's colour codes; after a mosaic
 	/// colour (0x10-0x17) the codes 0x20-0x3F and 0x60-0x7F become GetPsevdoCodepage() + code,
 	/// which the screen draws as 2x3 blocks; the 13 national positions take the characters of
-	/// the code page set in the engine.
+	/// the code page set in the engine, and 0x40-0x7F its letters where it has letters of its own.
 	///
 	/// STeletextSettings (stand-in layout, 8 bytes): i32 enabled@0, i32 codePage@4 (ECodePage).
 	/// Form 1 hands them to the engine, form 0 reads them back.
@@ -36,6 +36,7 @@ namespace ProgDvbEngine
 		static readonly Dictionary<ECodePage, string> m_National = new Dictionary<ECodePage, string>
 		{
 			{ ECodePage.Czech, "#ůčťžýířéáěúš" },
+			{ ECodePage.Danish, "#¤ÉÆØÅÜ_éæøåü" },
 			{ ECodePage.Estonian, "#õŠÄÖŽÜÕšäöžü" },
 			{ ECodePage.French, "éïàëêùî#èâôûç" },
 			{ ECodePage.German, "#$§ÄÖÜ^_°äöüß" },
@@ -46,6 +47,21 @@ namespace ProgDvbEngine
 			{ ECodePage.Romaian, "#¤ŢÂŞĂÎıţâşăî" },
 			{ ECodePage.Slovak, "#ËČĆŽĐŠëčćžđš" },
 			{ ECodePage.Swedish, "#¤ÉÄÖÅÜ_éäöåü" },
+			{ ECodePage.Turkish, "₺ğİŞÖÇÜĞışöçü" },
+		};
+
+		/// <summary>
+		/// The characters at 0x40 to 0x7F for each code page whose set has letters of its own in
+		/// place of the Latin ones. Arabic is written as the shapes its set draws, escaped as
+		/// it reads right to left.
+		/// </summary>
+		static readonly Dictionary<ECodePage, string> m_Letters = new Dictionary<ECodePage, string>
+		{
+			{ ECodePage.Russian, "ЮАБЦДЕФГХИЙКЛМНОПЯРСТУЖВЬЪЗШЭЩЧЫюабцдефгхийклмнопярстужвьъзшэщч■" },
+			{ ECodePage.Arabic, "\uFE94\uFE80\uFE92\uFE8F\uFE98\uFE95\uFE8E\uFE8D\uFE91\uFE93\uFE97\uFE9B\uFE9F\uFEA3\uFEA7\uFEA9"
+				+ "\uFEAB\uFEAD\uFEAF\uFEB3\uFEB7\uFEBB\uFEBF\uFEC3\uFEC7\uFECB\uFECF\uFE9C\uFEA0\uFEA4\uFEA8#"
+				+ "\u0640\uFED3\uFED7\uFEDB\uFEDF\uFEE3\uFEE7\uFEEB\uFEED\uFEEF\uFEF3\uFE99\uFE9D\uFEA1\uFEA5\uFEF4"
+				+ "\uFEC9\uFECC\uFED0\uFED4\uFED1\uFED8\uFED5\uFED9\uFEE0\uFEDD\uFEE4\uFEE1\uFEE8\uFEE5\uFEFB\u25A0" },
 		};
 
 		/// <summary>
@@ -74,9 +90,12 @@ namespace ProgDvbEngine
 				return null;
 			numberOfUpdate = *(int*)(p + UpdateOffset);
 			int* s = stackalloc int[SettingsSize / 4];
-			string national = null;
+			string national = null, letters = null;
 			if (Module1.Teletext_SetSettings(FormGet, (STeletextSettings*)s))
+			{
 				m_National.TryGetValue((ECodePage)s[1], out national);
+				m_Letters.TryGetValue((ECodePage)s[1], out letters);
+			}
 
 			int length = Math.Min(*(int*)(p + 12), DataSize);
 			var text = new StringBuilder(length);
@@ -95,6 +114,8 @@ namespace ProgDvbEngine
 					mosaic = true;
 				else if (mosaic && (c & 0x20) != 0)
 					c += GetPsevdoCodepage();
+				else if (letters != null && c >= 0x40)
+					c = letters[c - 0x40];
 				else if (national != null && (k = NationalPositions.IndexOf((char)c)) >= 0)
 					c = national[k];
 				text.Append((char)c);
