@@ -33,6 +33,8 @@ namespace ZenveMex.Tests
 			Assert.Equal(1, EngineStub_PutTeletextPage(address, subpage, data, data.Length));
 		}
 
+		// A page that is there is read back as its text; one that is not, or a subpage it lacks,
+		// is null and leaves the update count as it was.
 		[Fact]
 		public void Page_IsReadBackAsText()
 		{
@@ -42,6 +44,11 @@ namespace ZenveMex.Tests
 			int update = 0;
 			Assert.Equal(page, m_Teletext.GetPage(301, 0, ref update));
 			Assert.NotEqual(0, update);
+
+			int missing = 7;
+			Assert.Null(m_Teletext.GetPage(899, 0, ref missing));
+			Assert.Null(m_Teletext.GetPage(301, 1, ref missing));
+			Assert.Equal(7, missing);
 		}
 
 		[Fact]
@@ -88,16 +95,6 @@ namespace ZenveMex.Tests
 				Assert.StartsWith("[Strasse] {x}", m_Teletext.GetPage(303, 0, ref update));
 			}
 			finally { m_Teletext.EnableParser(false, Teletext.ECodePage.UnknownEnc); }
-		}
-
-		[Fact]
-		public void MissingPage_IsNull()
-		{
-			Put(0x304, 0, Rows("only subpage 0"));
-			int update = 7;
-			Assert.Null(m_Teletext.GetPage(899, 0, ref update));
-			Assert.Null(m_Teletext.GetPage(304, 1, ref update));
-			Assert.Equal(7, update);
 		}
 	}
 }
