@@ -4,7 +4,8 @@
  * video settings, volume, recordings, OSD windows, teletext pages, CI menu state) and gives
  * it back, and it calls the host's back-calls, synchronously, as the effect of the call that
  * causes them; only the picture's start (AfterRenderInit) is reported from a thread of its own,
- * as a real renderer reports it. Calls are expected from one thread at a time.
+ * as a real renderer reports it, and a record's stop at its planned end from the record's own.
+ * Calls are expected from one thread at a time.
  *
  * Ordinal collisions in Module1.cs (one symbol per ordinal): #141 is Device_CI_OpenMenu (called)
  * and not GetModuleVersion; #278 is Teletext_SetSettings and not Record_GetSettings; #378 is
@@ -217,7 +218,8 @@ static int records_stop(int graph, int id)
 		if (!r->id || (graph != -1 && r->graph != graph) || (id && r->id != id))
 			continue;
 		Record stopped = *r;
-		r->id = 0;
+		if (!__sync_bool_compare_and_swap(&r->id, stopped.id, 0))
+			continue; /* its planned end (record_end_wait) and the host stopped it at once */
 		record_report(&stopped, 0);
 		n++;
 	}
@@ -833,11 +835,42 @@ static TDateTime now_utc(void)
 	return d;
 }
 
-/* Starts a record of the graph (0 = the selected one), which must play a channel or a file.
- * Returns the record id, 0 when refused. */
+/* A record's planned end as a TDateTime's value; 0 when it has none. */
+static double record_end(const Record *r)
+{
+	TDateTime end;
+	memcpy(&end, r->end, sizeof end);
+	return end.value;
+}
+
+/* A record's own thread waits for its planned end, then stops it as Record_Stop does; a record
+ * stopped before then is left alone. */
+static void *record_end_wait(void *arg)
+{
+	int id = (int)(intptr_t)arg;
+	for (;;) {
+		Record *r = NULL;
+		double left;
+		for (int i = 0; i < MAX_RECORDS; i++)
+			if (e.records[i].id == id)
+				r = &e.records[i];
+		if (!r || !record_end(r))
+			return NULL;
+		if ((left = (record_end(r) - now_utc().value) * 86400.0) <= 0) {
+			records_stop(-1, id);
+			return NULL;
+		}
+		struct timespec t = { (time_t)left, (long)((left - (time_t)left) * 1e9) };
+		nanosleep(&t, NULL);
+	}
+}
+
+/* Starts a record of the graph (0 = the selected one), which must play a channel or a file; a
+ * record with a planned end stops then. Returns the record id, 0 when refused. */
 int Record_Start(const SRecordStartParams *p)
 {
 	Graph *g;
+	pthread_t t;
 	e.error[0] = 0;
 	if (!e.started || !p) {
 		set_error(e.started ? "record start: no parameters" : "record start: engine not started");
@@ -862,6 +895,8 @@ int Record_Start(const SRecordStartParams *p)
 		r->start = now_utc();
 		u16copy(r->file, FILE_CHARS, p->fileName);
 		record_report(r, 1);
+		if (record_end(r) && !pthread_create(&t, NULL, record_end_wait, (void *)(intptr_t)r->id))
+			pthread_detach(t);
 		return r->id;
 	}
 	set_error("record start: too many records");

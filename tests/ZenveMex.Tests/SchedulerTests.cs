@@ -123,8 +123,9 @@ namespace ZenveMex.Tests
 		}
 
 		// A daily recording that comes due, handed on by the platform as the program starts it:
-		// the engine plays the item's channel and records its file until its end; the item moves
-		// on a day.
+		// the engine plays the item's channel and records its file until its end, then reports the
+		// stop, whose finish command the platform runs in the action list (as the UI hands it on);
+		// the item moves on a day.
 		[Fact]
 		public void DailyRecording_ComingDueRecordsItsChannelThroughThePlatform()
 		{
@@ -133,12 +134,21 @@ namespace ZenveMex.Tests
 			Assert.NotNull(ChList.ChannelList._m);
 			Engine.OnReceiveChannelList(new System.Collections.Generic.List<Channel> { ch });
 			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { Progress = new StartHost() }));
+			MainCDManager._m.InitActions();
 
-			DateTime start = UtcIn(TimeSpan.FromSeconds(1));
-			Item item = new Item(start, TimeSpan.FromMinutes(30), ch.m_ID, "News", "news.ts") { m_Period = EPeriod.EveryDay };
+			DateTime start = UtcIn(TimeSpan.FromSeconds(1)), stoppedAt = DateTime.MinValue;
+			Item item = new Item(start, TimeSpan.FromSeconds(2), ch.m_ID, "News", "news.ts") { m_Period = EPeriod.EveryDay, m_FinishCommand = ECommand.PowerOff };
 			CGraph graph = null;
 			var started = new ManualResetEvent(false);
-			Engine.OnRecordStatusUpdate = (g, id, action, on) => { if (on) { graph = g; started.Set(); } };
+			var stopped = new ManualResetEvent(false);
+			int powerOffs = PowerControl.m_Requests.Count;
+			Engine.OnRecordStatusUpdate = (g, id, action, on) =>
+			{
+				if (on) { graph = g; started.Set(); return; }
+				stoppedAt = DateTime.UtcNow;
+				CSchedulerClass._m.AfterStopRecording2(id, on, action);
+				stopped.Set();
+			};
 			try
 			{
 				Assert.True(List.Add(null, item));
@@ -148,9 +158,14 @@ namespace ZenveMex.Tests
 				Assert.Equal("Daily", Engine.GetCurrentChannel().m_Caption);
 				Assert.Equal("news.ts", st.m_FileName);
 				Assert.True(st.m_UtcStartTime >= start);
-				Assert.True(Math.Abs((start.AddMinutes(30) - st.m_UtcFinishTime).TotalMilliseconds) < 1);
+				Assert.True(Math.Abs((start.AddSeconds(2) - st.m_UtcFinishTime).TotalMilliseconds) < 1);
 				Assert.Equal(start.AddDays(1), Read(item.m_ID).m_UtcStartTime.ToUniversalTime());
 				Assert.Equal(EStage.NotYetStarted, Read(item.m_ID).m_Stage);
+
+				Assert.True(stopped.WaitOne(4000));
+				Assert.InRange(stoppedAt, start.AddSeconds(2), start.AddSeconds(3));
+				Assert.Null(graph.IsAnyRecordingInGraph());
+				Assert.Equal(new[] { PowerControl.ERequest.PowerOff }, PowerControl.m_Requests.Skip(powerOffs).ToArray());
 			}
 			finally
 			{

@@ -1,7 +1,8 @@
-// Stand-in for the platform's scheduler processor on the UI side: holds the last recording that
-// stopped with no further record in its graph, with its finish command, and the tuner counts it
-// is given (none: the device layer that would count tuners is not here).
+// Stand-in for the platform's scheduler processor on the UI side: runs in the action list the
+// finish command of a recording that stopped with no further record in its graph, and holds the
+// tuner counts it is given (none: the device layer that would count tuners is not here).
 using ProgDvbEngine;
+using ProgDvbNet.Actions;
 
 namespace ProgDvbNet
 {
@@ -17,15 +18,11 @@ namespace ProgDvbNet
 			return m_FreeTunerCount;
 		}
 
-		public CRecord.CRecordProcessID m_LastStopped;
-		public bool m_bLastStarted;
-		public int m_LastFinalAction;
-
 		public void AfterStopRecording2(CRecord.CRecordProcessID recID, bool started, int finalAction)
 		{
-			m_LastStopped = recID;
-			m_bLastStarted = started;
-			m_LastFinalAction = finalAction;
+			Win.Scheduler.ECommand command = (Win.Scheduler.ECommand)finalAction;
+			if (!started && command != Win.Scheduler.ECommand.None)
+				CActionList._m.ExecCmdLine(command.ToString());
 		}
 	}
 }

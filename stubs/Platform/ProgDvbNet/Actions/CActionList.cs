@@ -70,6 +70,7 @@ namespace ProgDvbNet.Actions
 			IOSDManager osd() => UIApi.m_pOsdManager;
 			Add("Exit", Keys.None, (a, p) => UIApi._m != null && UIApi._m.ActionList_Exit());
 			Add("StandBy", Keys.None, (a, p) => UIApi._m != null && UIApi._m.ActionList_SetSuspendState(PowerState.Suspend));
+			Add("Hibernate", Keys.None, (a, p) => UIApi._m != null && UIApi._m.ActionList_SetSuspendState(PowerState.Hibernate));
 			Add("PowerOff", Keys.None, (a, p) => PowerControl.Request(PowerControl.ERequest.PowerOff));
 			Add("ChannelInfo", Keys.I, (a, p) => osd() != null && osd().Actions_Info(a, false));
 			Add("ChannelList", Keys.L, (a, p) => osd() != null && osd().Actions_ShowChanneList(a));
