@@ -367,14 +367,16 @@ namespace ZenveMex
                         }
                         // tune up the model; the list's start reads back in local time, so both are compared in UTC
                         DateTime joinStart = schIntersect.m_UtcStartTime.ToUniversalTime();
+                        DateTime joinEnd = sch.m_UtcStartTime + sch.m_Duration;
+                        if (joinStart + schIntersect.m_Duration > joinEnd)
+                        {
+                            joinEnd = joinStart + schIntersect.m_Duration;
+                        }
                         if (joinStart < sch.m_UtcStartTime)
                         {
                             sch.m_UtcStartTime = joinStart;
                         }
-                        if (joinStart + schIntersect.m_Duration > sch.m_UtcStartTime + sch.m_Duration)
-                        {
-                            sch.m_Duration = joinStart + schIntersect.m_Duration - sch.m_UtcStartTime;
-                        }
+                        sch.m_Duration = joinEnd - sch.m_UtcStartTime;
                         List.Remove(schIntersect);
                     }
                 }
