@@ -354,12 +354,13 @@ namespace Win.Scheduler
 		}
 
 		/// <summary>
-		/// The reverse of Module1.GetLocalTimeFromEngineFormat: a local (or unspecified) time goes
-		/// to UTC, a UTC time stays, then to the engine's day count; DateTime.MinValue (unset) is day 0.
+		/// The reverse of Module1.GetLocalTimeFromEngineFormat: a local time goes to UTC, a UTC (or
+		/// unspecified: the fields are UTC) time stays, then to the engine's day count;
+		/// DateTime.MinValue (unset) is day 0.
 		/// </summary>
 		static TDateTime ToEngineFormat( DateTime t )
 		{
-			return new TDateTime { m_Value = t == DateTime.MinValue ? 0 : t.ToUniversalTime().ToOADate() };
+			return new TDateTime { m_Value = t == DateTime.MinValue ? 0 : ( t.Kind == DateTimeKind.Local ? t.ToUniversalTime() : t ).ToOADate() };
 		}
 
 		static unsafe void WriteText( char* to, int size, string s )
