@@ -64,13 +64,22 @@ namespace ProgDvbNet
 			EPG.EpgInstance.MainStorage.m_TimeshiftEpgApi = p.pTimeshiftEpgApi;
 			// A reminder of the scheduler is shown by the UI.
 			Win.Scheduler.List.OnDoRemainder = (id, r) => UIApi._m != null && UIApi._m.ActionList_DoReminder(r);
-			// Its recording sets the item's channel (none when no list holds it), then records the item's
-			// file on the graph that gave; its command runs in the action list.
+			// Its recording sets the item's channel (none when no list holds it, or when the licence
+			// refuses a second picture), muted for NormalAndMute, then records the item's file on the
+			// graph that gave; its command runs in the action list.
 			Win.Scheduler.List.OnSetChannel = (id, mode, chId, providers) =>
 			{
 				Channel ch = ChList.ChannelList._m.FindChannel(chId);
-				return ch == null ? CGraph.GetInvalid() : Engine.SetChannel(ch, providers,
+				if (ch == null || ((mode == Win.Scheduler.ESetChannelMode.BackgroundRecord || mode == Win.Scheduler.ESetChannelMode.Child) &&
+					!(UIApi._m != null && UIApi._m.ActionList_CheckAndShowLimitMessage())))
+					return CGraph.GetInvalid();
+				CGraph graph = Engine.SetChannel(ch, providers,
 					mode == Win.Scheduler.ESetChannelMode.NormalAndMute ? ESetChildChannelMode.Normal : (ESetChildChannelMode)mode);
+				int volume;
+				bool mute;
+				if (mode == Win.Scheduler.ESetChannelMode.NormalAndMute && graph.IsGood() && AV.GetVolume(out volume, out mute))
+					AV.SetVolume2(volume, true);
+				return graph;
 			};
 			Win.Scheduler.List.OnStartRecord = r =>
 			{
