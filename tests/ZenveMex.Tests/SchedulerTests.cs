@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using BaseTypes;
@@ -10,7 +11,10 @@ using Xunit;
 namespace ZenveMex.Tests
 {
 	// The scheduler's jobs, through Win.Scheduler.List and Item against the native stand-in.
-	public class SchedulerTests : IClassFixture<StartedEngine>
+	// In the start's collection: the daily recording reads its channel from the channel file at the
+	// platform's start.
+	[Collection("Start")]
+	public class SchedulerTests : OwnAppData, IClassFixture<StartedEngine>
 	{
 		public SchedulerTests(StartedEngine e) { Assert.True(e.Started); }
 
@@ -38,8 +42,9 @@ namespace ZenveMex.Tests
 			};
 		}
 
+		// Added, read back, edited, read back: the edit is written over the item.
 		[Fact]
-		public void Recording_IsReadBackThroughTheList()
+		public void Recording_IsReadBackThroughTheListAndEdited()
 		{
 			DateTime start = UtcIn(TimeSpan.FromDays(2));
 			Item item = Recording(start);
@@ -47,6 +52,7 @@ namespace ZenveMex.Tests
 			List.OnUpdateSchedulerList = (s, e) => updates++;
 			try { Assert.True(List.Add(null, item)); }
 			finally { List.OnUpdateSchedulerList = null; }
+			int count = List.GetList().Count;
 
 			Item back = Read(item.m_ID);
 			Assert.Equal(1, updates);
@@ -61,22 +67,12 @@ namespace ZenveMex.Tests
 			Assert.Equal(EPeriod.EveryWeek, back.m_Period);
 			Assert.Equal(new[] { 1, 3, 5 }, back.m_PeriodDays);
 			Assert.Equal(start.AddDays(28), back.m_UtcEndPeriodDateTime.ToUniversalTime());
-			List.Remove(back);
-		}
 
-		[Fact]
-		public void Recording_EditIsWrittenOverTheItem()
-		{
-			Item item = Recording(UtcIn(TimeSpan.FromDays(3)));
-			Assert.True(List.Add(null, item));
-			int count = List.GetList().Count;
+			start = UtcIn(TimeSpan.FromDays(4));
+			back.Assing(new Item(start, TimeSpan.FromMinutes(30), Channel, "News", "news.ts") { m_Period = EPeriod.EveryDay });
+			List.SetItemAfterEdit(back);
 
-			Item edit = Read(item.m_ID);
-			DateTime start = UtcIn(TimeSpan.FromDays(4));
-			edit.Assing(new Item(start, TimeSpan.FromMinutes(30), Channel, "News", "news.ts") { m_Period = EPeriod.EveryDay });
-			List.SetItemAfterEdit(edit);
-
-			Item back = Read(item.m_ID);
+			back = Read(item.m_ID);
 			Assert.Equal(count, List.GetList().Count);
 			Assert.Equal(start, back.m_UtcStartTime.ToUniversalTime());
 			Assert.Equal(TimeSpan.FromMinutes(30), back.m_Duration);
@@ -129,11 +125,11 @@ namespace ZenveMex.Tests
 		[Fact]
 		public void DailyRecording_ComingDueRecordsItsChannelThroughThePlatform()
 		{
-			var ch = new Channel { m_Caption = "Daily", m_SID = 77, m_ChannelType = EChannelType.TV };
-			ch.m_ID.SetFromChannel(ch, 1, 1);
-			Assert.NotNull(ChList.ChannelList._m);
-			Engine.OnReceiveChannelList(new System.Collections.Generic.List<Channel> { ch });
-			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { Progress = new StartHost() }));
+			string file = ChList.ChannelList.FileName();
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllLines(file, new[] { "[Daily]", "1;Daily;TV;77;1;1" });
+			Assert.True(MainCDManager._m.Start(new MainCDManager.StartParams { ChannelList = ChList.ChannelList._m, Progress = new StartHost() }));
+			Channel ch = ChList.ChannelList._m.GetCurrentTree().GetChannels().Single();
 			MainCDManager._m.InitActions();
 
 			DateTime start = UtcIn(TimeSpan.FromSeconds(1)), stoppedAt = DateTime.MinValue;

@@ -1,6 +1,7 @@
-// Stand-in for the platform's start-up manager: starts and stops 002's engine with the UI's
-// main window (the ISyncController), runs the UI's start-up steps (IStartupProgress) and sets up
-// the action list, and hands the scheduler's reminders to the UI.
+// Stand-in for the platform's start-up manager: reads the channel lists, starts and stops 002's
+// engine with the UI's main window (the ISyncController), runs the UI's start-up steps
+// (IStartupProgress) and sets up the action list; hands the scheduler's reminders to the UI and its
+// set-channel, record and command on; keeps the last channel and opens it again at the next start.
 using System;
 using System.Windows.Forms;
 using BaseTypes;
@@ -35,11 +36,10 @@ namespace ProgDvbNet
 		public static readonly MainCDManager _m = new MainCDManager();
 
 		bool m_bStarted;
-		public Channel m_LastChannel;
 
 		/// <summary>
-		/// Nothing to prepare before the start: the engine starts in Start, where the UI's main
-		/// window is known.
+		/// Prepares the engine before the UI's main window exists; the engine starts in Start, where
+		/// that window is known.
 		/// </summary>
 		public bool EnginePreinitialization(bool inNewProcess, bool noGraphMode)
 		{
@@ -141,7 +141,6 @@ namespace ProgDvbNet
 		/// </summary>
 		public unsafe void SaveLastChannelID(Channel ch)
 		{
-			m_LastChannel = ch;
 			byte[] id = new byte[ChannelID.EngineSize];
 			fixed (byte* b = id)
 				ch.m_ID.ToEngineFormat(b);
