@@ -81,18 +81,18 @@ namespace ZenveMex.Tests
 		[Fact]
 		public void CodePage_ChangesTheNationalCharacters()
 		{
-			Put(0x303, 0, Rows("[Strasse] {x}"));
+			Put(0x303, 0, Rows("[Strasse] {x}&"));
 			int update = 0;
 			m_Teletext.EnableParser(true, Teletext.ECodePage.GermanEnc);
 			try
 			{
-				Assert.StartsWith("ÄStrasseÜ äxü", m_Teletext.GetPage(303, 0, ref update));
+				Assert.StartsWith("ÄStrasseÜ äxü&", m_Teletext.GetPage(303, 0, ref update));
 				m_Teletext.SetCodePage(Teletext.ECodePage.FrenchEnc);
-				Assert.StartsWith("ëStrasseù âxû", m_Teletext.GetPage(303, 0, ref update));
+				Assert.StartsWith("ëStrasseù âxû&", m_Teletext.GetPage(303, 0, ref update));
 				m_Teletext.SetCodePage(Teletext.ECodePage.RussianBulgarianEnc);
-				Assert.StartsWith("ШСтрассеЩ шьщ", m_Teletext.GetPage(303, 0, ref update));
+				Assert.StartsWith("ШСтрассеЩ шьщы", m_Teletext.GetPage(303, 0, ref update));
 				m_Teletext.SetCodePage(Teletext.ECodePage.UnknownEnc);
-				Assert.StartsWith("[Strasse] {x}", m_Teletext.GetPage(303, 0, ref update));
+				Assert.StartsWith("[Strasse] {x}&", m_Teletext.GetPage(303, 0, ref update));
 			}
 			finally { m_Teletext.EnableParser(false, Teletext.ECodePage.UnknownEnc); }
 		}

@@ -17,7 +17,8 @@ namespace ProgDvbEngine
 	/// alphanumeric colours 0x00-0x07 become 0x10-0x17, the screen's colour codes; after a mosaic
 	/// colour (0x10-0x17) the codes 0x20-0x3F and 0x60-0x7F become GetPsevdoCodepage() + code,
 	/// which the screen draws as 2x3 blocks; the 13 national positions take the characters of
-	/// the code page set in the engine, and 0x40-0x7F its letters where it has letters of its own.
+	/// the code page set in the engine, and 0x40-0x7F its letters where it has letters of its own
+	/// (Russian/Bulgarian also has ы at 0x26).
 	///
 	/// STeletextSettings (stand-in layout, 8 bytes): i32 enabled@0, i32 codePage@4 (ECodePage).
 	/// Form 1 hands them to the engine, form 0 reads them back.
@@ -91,10 +92,12 @@ namespace ProgDvbEngine
 			numberOfUpdate = *(int*)(p + UpdateOffset);
 			int* s = stackalloc int[SettingsSize / 4];
 			string national = null, letters = null;
+			var codePage = ECodePage.Unknow;
 			if (Module1.Teletext_SetSettings(FormGet, (STeletextSettings*)s))
 			{
-				m_National.TryGetValue((ECodePage)s[1], out national);
-				m_Letters.TryGetValue((ECodePage)s[1], out letters);
+				codePage = (ECodePage)s[1];
+				m_National.TryGetValue(codePage, out national);
+				m_Letters.TryGetValue(codePage, out letters);
 			}
 
 			int length = Math.Min(*(int*)(p + 12), DataSize);
@@ -116,6 +119,8 @@ namespace ProgDvbEngine
 					c += GetPsevdoCodepage();
 				else if (letters != null && c >= 0x40)
 					c = letters[c - 0x40];
+				else if (c == '&' && codePage == ECodePage.Russian)
+					c = 'ы';
 				else if (national != null && (k = NationalPositions.IndexOf((char)c)) >= 0)
 					c = national[k];
 				text.Append((char)c);
