@@ -210,8 +210,12 @@ namespace ZenveMex.ViewModels
             set { SetProperty(ref _isChannelsFocused, value, "IsChannelsFocused"); }
         }
 
+        /// <summary>
+        /// The panel is left in browse mode for its next showing, as after a pick from the search.
+        /// </summary>
         public void HideChannels()
         {
+            Channels.ChannelsMode = ChannelsViewMode.Browse;
             if (CMyOptions._m.UI.m_bRightMenu)
             {
                 CurrentRightPanel = null;
