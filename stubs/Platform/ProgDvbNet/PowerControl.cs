@@ -1,5 +1,5 @@
 // Stand-in for the platform's power control: PowerOff requests are recorded here; the machine is
-// not shut down. (StandBy goes to the UI's suspend call.)
+// not shut down. (StandBy and Hibernate go to the UI's suspend call.)
 using System.Collections.Generic;
 
 namespace ProgDvbNet
