@@ -228,12 +228,9 @@ namespace ZenveMex.ViewModels
             // the PiP menu's add is.
             if (mode != ESetChildChannelMode.Normal && !ProgDvbNet.UIApi._m.ActionList_CheckAndShowLimitMessage())
                 return;
-            // A channel opened from the search leaves the panel in browse mode for its next showing.
+            // Hiding the panel (HideChannels) leaves it in browse mode for its next showing.
             if (item.Do(mode) && mode == ESetChildChannelMode.Normal)
-            {
-                ChannelsMode = ChannelsViewMode.Browse;
                 _hide();
-            }
         }
 
         private void ToggleFavorite()
