@@ -1149,6 +1149,10 @@ internal unsafe partial class Module1
 
 	internal unsafe static int GetCurrentChannelList(CFromEngineBackApi* backApi, TChannel* result_list)
 	{
+		if (Engine.OnGetChannelList == null)
+		{
+			return 0;
+		}
 		return FillChannelList(backApi, Engine.OnGetChannelList(ESubListType.CurrentChannelList), result_list);
 	}
 

@@ -241,12 +241,15 @@ namespace ZenveMex.Tests
 			List<Channel> received = null;
 			int tunerReports = 0;
 			var lists = Engine.OnReceiveChannelList;
+			var current = Engine.OnGetChannelList;
 			Engine.OnReceiveChannelList = l => received = l;
+			Engine.OnGetChannelList = null;
 			Engine.OnUpdateTunerState = (d, s) => tunerReports++;
 			try
 			{
 				Module1.HandleReceiveChannelList(null, null, 0);
 				Assert.Empty(received);
+				Assert.Equal(0, Module1.GetCurrentChannelList(null, null));
 				byte* state = stackalloc byte[80];
 				for (int i = 0; i < 80; i++) state[i] = 0;
 				*(int*)state = 40;
@@ -256,7 +259,7 @@ namespace ZenveMex.Tests
 				Module1.HandleUpdateTunerState(null, (TDeviceTunerState*)state);
 				Assert.Equal(1, tunerReports);
 			}
-			finally { Engine.OnReceiveChannelList = lists; Engine.OnUpdateTunerState = null; }
+			finally { Engine.OnReceiveChannelList = lists; Engine.OnGetChannelList = current; Engine.OnUpdateTunerState = null; }
 		}
 
 		[Fact]
