@@ -30,9 +30,10 @@ namespace ZenveMex
 		public void ApplySkin(string path)
 		{
 			// The stream is not closed here because LoadAsync may still be reading from it after
-			// the call returns.
+			// the call returns; it is closed once the load completes.
 			var fs = new FileStream(path, FileMode.Open);
 			var xamlReader = new XamlReader();
+			xamlReader.LoadCompleted += (s, e) => fs.Dispose();
 			var skinDictionary = (ResourceDictionary)xamlReader.LoadAsync(fs);
 			var dictionaries = Resources.MergedDictionaries;
 			// Index 0 is never removed, so the first merged dictionary stays as the base and only
