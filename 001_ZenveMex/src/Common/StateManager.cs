@@ -90,9 +90,9 @@ namespace ZenveMex.Common
         public static bool TestErrorMessageText()
         {
             var txt = EngineErrorReportDialog.GetErrorMessageText(UIApi._m.ActionList_GetDialogParent());
-            if (txt != null)
+            if (!string.IsNullOrEmpty(txt))
                 UserControls.MessageBox.Show(txt, Loc.GetString("MessageBoxCaption_Error"), UserControls.MessageBoxType.Error);
-            // Empty text still shows the box but returns false. Only non-empty text returns true.
+            // Only non-empty text shows the box and returns true.
             return(!string.IsNullOrEmpty(txt));
         }
 
