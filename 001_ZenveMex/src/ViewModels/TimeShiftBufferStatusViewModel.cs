@@ -74,6 +74,7 @@ namespace ZenveMex.ViewModels
 				// m_TsBufferSize is shifted right by 20 bits, so the value is shown in whole
 				// mebibytes, e.g. 536870912 >> 20 gives 512.
 				Model.BufferSize = (CPC.Engines.EnginesSettings.TimeShift.m_TsBufferSize >> 20).ToString();
+				Model.IsEnabledBuffer = true;
 			}
 		}
 	}
