@@ -58,10 +58,12 @@ namespace ZenveMex.Views
             {
                 // Shell execute hands the mailto or http link to the default mail client or
                 // browser; any launch failure is swallowed so the About window stays open.
-                Process navigate = new Process();
-                navigate.StartInfo.FileName = uri;
-                navigate.StartInfo.UseShellExecute = true;
-                navigate.Start();
+                using (Process navigate = new Process())
+                {
+                    navigate.StartInfo.FileName = uri;
+                    navigate.StartInfo.UseShellExecute = true;
+                    navigate.Start();
+                }
             }
 
             catch (Exception)
