@@ -92,6 +92,8 @@ namespace ZenveMex.ViewModels
             _refreshTimer.Tick += RefreshTimer_Tick;
             _isFocused = false;
             PropertyChanged += RecordingItemViewModel_PropertyChanged;
+
+            Info = new RecordingItemInfoViewModel();
         }
 
         public void UpdateStatus()
