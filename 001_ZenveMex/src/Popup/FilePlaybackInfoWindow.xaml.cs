@@ -127,9 +127,8 @@ namespace ZenveMex.Popup
                         teletexts |= v.m_StreamType == BaseTypes.EStreamTypes.Teletext;
                     }
                     SubtitlesIcon.Visibility = subtitles > 1 ? Visibility.Visible : Visibility.Collapsed;
-                    // This second assignment overrides the first, so the icon's final state
-                    // follows the teletext check.
-                    SubtitlesIcon.Visibility = teletexts ? Visibility.Visible : Visibility.Collapsed;
+                    // A teletext stream also shows the icon, whatever the subtitle check gave.
+                    if (teletexts) SubtitlesIcon.Visibility = Visibility.Visible;
                 }
 
                 TV3DIcon.Visibility = ch.m_3DFormat != BaseTypes.E3DFormat.None ? Visibility.Visible : Visibility.Collapsed;
@@ -153,6 +152,7 @@ namespace ZenveMex.Popup
                 {
 
                     sVideoInfo = ChannelInfoViewModel.MakeVideoFormatString(mp);
+                    VideoInfoLabel.Visibility = Visibility.Visible;
                     // When a file whose channel was not TV turns out to carry video, the type icon
                     // is switched to TV once.
                     if (!IsTv)
