@@ -61,12 +61,12 @@ namespace ZenveMex.ViewModels
                         RefreshItems(channel);
                     };
                 }
-                // Reads the AGC enable flag from the previous refresh, since it is recomputed only
+                // Asks for the audio processor now, as the AGC entry's flag is recomputed only
                 // below.
-                IsEnabled = streams.Count != 0 || _agcMenuItem.IsEnabled;
+                IsEnabled = streams.Count != 0 || ProgDvbEngine.AV.IsAudioProcessorPressent();
             }
             else
-                IsEnabled = _agcMenuItem.IsEnabled;
+                IsEnabled = ProgDvbEngine.AV.IsAudioProcessorPressent();
 
             if (channel != null)
             {
