@@ -68,7 +68,7 @@ namespace ZenveMex
             switch (command)
             {
                 // Move minute up
-                case EKeys.RCDown: 
+                case EKeys.RCUp: 
                     DateTime time = this.Date;
                     if (time.Minute == 59)
                         time = time.Subtract(TimeSpan.FromMinutes(59));
@@ -77,7 +77,7 @@ namespace ZenveMex
                     Date = time;
                     return true;
                 // Move minute down
-                case EKeys.RCUp: 
+                case EKeys.RCDown: 
                     time = this.Date;
                     if (time.Minute == 0)
                         time = time.AddMinutes(59);
