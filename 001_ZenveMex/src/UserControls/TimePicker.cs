@@ -43,7 +43,7 @@ namespace ZenveMex.UserControls
 
 		// Using a DependencyProperty as the backing store for SelectedTime.  This enables animation, styling, binding, etc...
 		public static readonly DependencyProperty SelectedTimeProperty =
-			DependencyProperty.Register("SelectedTime", typeof(TimeSpan), typeof(TimePicker), new UIPropertyMetadata(TimeSpan.MinValue, SelectedTimeChanged));
+			DependencyProperty.Register("SelectedTime", typeof(TimeSpan), typeof(TimePicker), new UIPropertyMetadata(TimeSpan.Zero, SelectedTimeChanged));
 		#endregion
 
 		#region TimePart and support
