@@ -20,7 +20,7 @@ namespace ZenveMex
 		#endregion
 
 		/// <summary>
-		/// Up adds one hour with no upper cap; Down stops once the Hours component is zero. Left is
+		/// Up adds one hour with no upper cap; Down stops below one hour in total. Left is
 		/// swallowed rather than moving focus, so this field acts as the first in its row.
 		/// </summary>
 		protected override void OnPreviewKeyDown(KeyEventArgs e)
@@ -39,9 +39,8 @@ namespace ZenveMex
 					e.Handled = true;
 					break;
 				case Key.Down:
-					// Only the Hours component is checked, so a span of 1 day 0 hours cannot be
-					// stepped down.
-					if (duration.Hours > 0)
+					// The total is checked, so a span of 1 day 0 hours steps down to 23 hours.
+					if (duration.TotalHours >= 1)
 					{
 						duration = duration.Subtract(TimeSpan.FromHours(1));
 						Duration = duration;
@@ -77,7 +76,7 @@ namespace ZenveMex
 					}
 					return true;
 				case EKeys.cDown:
-					if (duration.Hours > 0)
+					if (duration.TotalHours >= 1)
 					{
 						duration = duration.Subtract(TimeSpan.FromHours(1));
 						Duration = duration;
@@ -122,7 +121,7 @@ namespace ZenveMex
 		#region Properties
 		#region Duration
 		/// <summary>
-		/// The default of TimeSpan.MinValue is negative, so Hours is not above zero and Down does
+		/// The default of TimeSpan.MinValue is negative, so less than one hour is left and Down does
 		/// nothing until a real duration is bound.
 		/// </summary>
 		public static readonly DependencyProperty DurationProperty =

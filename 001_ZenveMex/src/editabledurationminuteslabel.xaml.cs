@@ -134,7 +134,7 @@ namespace ZenveMex
 		#region Properties
 		#region Duration
 		public static readonly DependencyProperty DurationProperty =
-			DependencyProperty.Register("Duration", typeof(TimeSpan), typeof(EditableDurationMinutesLabel), new UIPropertyMetadata(TimeSpan.MinValue));
+			DependencyProperty.Register("Duration", typeof(TimeSpan), typeof(EditableDurationMinutesLabel), new UIPropertyMetadata(TimeSpan.Zero));
 		public TimeSpan Duration
 		{
 			get
