@@ -7,9 +7,9 @@ namespace ZenveMex.UserControls
     public static class MathUtil
     {
         /// <summary>
-        /// The number is clamped to [minValue, maxVal] first. Incrementing is capped at maxVal, but
-        /// decrementing is floored at 0, not minValue. For example, with min 5, "5" decremented
-        /// gives 4.
+        /// The number is clamped to [minValue, maxVal] first. Incrementing is capped at maxVal and
+        /// decrementing is floored at minValue. For example, with min 5, "5" decremented
+        /// gives 5.
         /// </summary>
         public static int IncrementDecrementNumber(string num, int minValue, int maxVal, bool increment)
         {
@@ -17,7 +17,7 @@ namespace ZenveMex.UserControls
             if (increment)
                 retval = Math.Min(retval + 1, maxVal);
             else
-                retval = Math.Max(retval - 1, 0);
+                retval = Math.Max(retval - 1, minValue);
 			return retval;
         }
 
