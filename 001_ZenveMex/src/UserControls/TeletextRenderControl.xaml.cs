@@ -266,10 +266,8 @@ namespace ZenveMex.UserControls
             //if rendering control has big size of height -now it's $$$, we have only 1/3 of text
             //so we need to append extra spaces to fill empty space
             int bgyes = 0;
-            // bgyes runs through pageData continuously across rows, 40 characters per row. Because
-            // fl holds the length before padding, the padding is never read and drawing stops at
-            // the original end.
-            int fl = pageData.Length;
+            // bgyes runs through pageData continuously across rows, 40 characters per row. The
+            // padding is read too, so cells past the original end are drawn and stored as spaces.
             var r = new Rect(0, 0, CharWidth, CharHeight);
 
             // The page number is padded with '_' to three characters, so 5 becomes "__5". The
@@ -293,7 +291,7 @@ namespace ZenveMex.UserControls
                 bgColor = Brushes.Black;
                 var fgcolor = Brushes.White;
 
-                for (int col = 0; col < NumColumns && bgyes < fl; col++, bgyes++)
+                for (int col = 0; col < NumColumns && bgyes < pageData.Length; col++, bgyes++)
                 {
                     int code = pageData[bgyes];
 
