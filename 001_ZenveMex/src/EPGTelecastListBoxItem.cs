@@ -103,14 +103,10 @@ namespace ZenveMex
                     typeof(EPGTelecastListBoxItem),
                     new UIPropertyMetadata());
 
-        /// <summary>
-        /// Registered with EPGChannelsListBoxItem as owner, unlike the other properties, which use
-        /// this class.
-        /// </summary>
         public static readonly DependencyProperty EndTimeProperty =
                 DependencyProperty.Register("EndTime",
                     typeof(DateTime),
-                    typeof(EPGChannelsListBoxItem),
+                    typeof(EPGTelecastListBoxItem),
                     new UIPropertyMetadata());
 
         public static readonly DependencyProperty CaptionProperty =
