@@ -238,7 +238,7 @@ namespace ZenveMex
 
         protected void RefreshVisibleTelecastList(int scale)
         {
-            if (double.IsNaN(_viewSize) && _viewSize == 0)
+            if (double.IsNaN(_viewSize) || _viewSize == 0)
             {
                 UILog.Log("_viewSize is NaN or Zero");
                 return;
@@ -303,6 +303,7 @@ namespace ZenveMex
         public void InsertTelecast(int index, EpgEvent telecast)
         {
             var tModel = new EpgTelecastViewModel(telecast);
+            tModel.PropertyChanged += TelecastViewModel_PropertyChanged;
             _telecastList.Insert(index, tModel);
             if (IsTelecastVisible(telecast))
             {
