@@ -307,18 +307,19 @@ namespace ZenveMex
             sch.m_UtcEndPeriodDateTime = DateTime.MinValue;
             if (IsPeriodicityEndTime)
             {
-                sch.m_UtcEndPeriodDateTime = PeriodicityEndTime.ToUniversalTime();
+                sch.m_UtcEndPeriodDateTime = PeriodicityEndTime;
                 // The end date takes its time of day from the start time. Otherwise a repeat on
                 // the last day could fall past the end and be dropped.
                 sch.m_UtcEndPeriodDateTime = new DateTime(sch.m_UtcEndPeriodDateTime.Year, sch.m_UtcEndPeriodDateTime.Month, sch.m_UtcEndPeriodDateTime.Day,
-                                  dt.Hour, dt.Minute, dt.Second);
+                                  StartTime.Hours, StartTime.Minutes, StartTime.Seconds).ToUniversalTime();
             }
 
             //  check the conflicts. 
             Item schIntersect;
             Boolean intersected;
             // The loop repeats because merging makes the record longer, which can make it overlap
-            // further records. It stops when no overlap is left or the user declines a merge.
+            // further records. It stops when no overlap is left, an overlap is accepted or the user
+            // declines a merge.
             do
             {
                 schIntersect = List.FindRecordIntersection(sch, _model);
@@ -381,7 +382,7 @@ namespace ZenveMex
                     }
                 }
             }
-            while (schIntersect != null);
+            while (intersected);
 
             if (_model == null)
             {
