@@ -334,7 +334,10 @@ namespace ZenveMex
 
         private void DoTimeOffset(object obj)
         {
-            new ProgDvbNet.XmlTvChannelsRelationsForm(null, BaseTypes.DeviceID.Empty()).ShowDialog();
+            using (System.Windows.Forms.Form form = new ProgDvbNet.XmlTvChannelsRelationsForm(null, BaseTypes.DeviceID.Empty()))
+            {
+                form.ShowDialog();
+            }
         }
         #endregion
 
