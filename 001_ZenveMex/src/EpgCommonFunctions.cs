@@ -101,6 +101,10 @@ namespace ZenveMex
                             {
                                 newIndex = FindUpIndex(lv, lv.Items.Count);
                             }
+                            else
+                            {
+                                newIndex = FindDownIndex(lv, -1);
+                            }
 
                             cnt--;
                         }

@@ -62,13 +62,12 @@ namespace ZenveMex.Views.EPG
         // instead.
         if (ChannelsListView.SelectedIndex == -1 || (lbi != null && !lbi.IsEnabled))
         {
-          // The last item is never checked, and the container cast assumes each item has a
-          // realized container.
-          for (int item = 0; item < ChannelsListView.Items.Count - 1; item++)
+          // A channel whose container is not realized is skipped.
+          for (int item = 0; item < ChannelsListView.Items.Count; item++)
           {
             lbi = (ListBoxItem)ChannelsListView.ItemContainerGenerator.ContainerFromIndex(item);
 
-            if (lbi.IsEnabled)
+            if (lbi != null && lbi.IsEnabled)
             {
               ChannelsListView.SelectedIndex = item;
               break;
