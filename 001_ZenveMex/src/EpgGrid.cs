@@ -241,7 +241,10 @@ namespace ZenveMex
       base.OnApplyTemplate();
       _timeLine = Template.FindName("PART_TimeLine", this) as TimeLine;
       if (_timeLine != null)
+      {
         _timeLine.Height = TimeLineHeight;
+        _timeLine.Margin = new Thickness(ChNamesWidth + 1, 0, 15, 0);
+      }
       _gridRows = Template.FindName("PART_GridRows", this) as EPGChannelsListBox;
       _textOutOf = Template.FindName("PART_TextOutOf", this) as TextBlock;
       if(_textOutOf != null)
