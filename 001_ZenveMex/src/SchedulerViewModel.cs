@@ -46,6 +46,11 @@ namespace ZenveMex
                 SelectedItemIndex = _items.IndexOf(cvm);
                 SelectedItem = cvm;
             }
+            else
+            {
+                SelectedItemIndex = -1;
+                SelectedItem = null;
+            }
         }
 
         private BaseSchedulerViewModel CreateSchdulerItem(Item model)
