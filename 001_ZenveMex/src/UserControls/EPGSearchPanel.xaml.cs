@@ -36,15 +36,15 @@ namespace ZenveMex.UserControls
 
 		private void SearchTextBox_Loaded(object sender, RoutedEventArgs e)
 		{
-            // Waits for the content-change animation before focusing. The sleep runs on the
-            // dispatcher thread, so the UI is blocked during that time.
+            // Waits for the content-change animation before focusing. The sleep runs off the
+            // dispatcher thread, so the UI and the animation go on meanwhile.
             Action finishAnimation = new Action(() =>
             {
                 System.Threading.Thread.Sleep(
                     (int)AnimatedContentControl.ContentChangeAnimationDuration.TotalMilliseconds);
-                SearchTextBox.Focus();
+                this.Dispatcher.BeginInvoke(new Action(() => SearchTextBox.Focus()));
             });
-            this.Dispatcher.BeginInvoke(finishAnimation);
+            System.Threading.Tasks.Task.Run(finishAnimation);
 		}
 
 		private void BackButton_OnRCCommand(object sender, RCCommandRoutedEventArgs e)
