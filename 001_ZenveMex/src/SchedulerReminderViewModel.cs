@@ -74,8 +74,8 @@ namespace ZenveMex
             
             if (IsPeriodicityEndTime)
             {
-                i.m_UtcEndPeriodDateTime = PeriodicityEndTime.ToUniversalTime();
-                i.m_UtcEndPeriodDateTime = new DateTime(i.m_UtcEndPeriodDateTime.Year, i.m_UtcEndPeriodDateTime.Month, i.m_UtcEndPeriodDateTime.Day, StartTimeUtc.Hour, StartTimeUtc.Minute, StartTimeUtc.Second);
+                i.m_UtcEndPeriodDateTime = PeriodicityEndTime;
+                i.m_UtcEndPeriodDateTime = new DateTime(i.m_UtcEndPeriodDateTime.Year, i.m_UtcEndPeriodDateTime.Month, i.m_UtcEndPeriodDateTime.Day, StartTime.Hours, StartTime.Minutes, StartTime.Seconds).ToUniversalTime();
             }
             if (_model == null)
             {
