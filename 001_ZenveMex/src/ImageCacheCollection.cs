@@ -55,6 +55,6 @@ namespace ZenveMex
             }
         }
 
-        public ImageSource this[T item] { get { return (cache.ContainsKey(item)) ? cache[item] : null; } }
+        public ImageSource this[T item] { get { lock (sync) { return (cache.ContainsKey(item)) ? cache[item] : null; } } }
     }
 }
