@@ -90,6 +90,7 @@ namespace ZenveMex.ViewModels
                     {
                         BitmapImage bm = new BitmapImage();
                         bm.BeginInit();
+                        bm.CacheOption = BitmapCacheOption.OnLoad;
                         bm.UriSource = item.Path;
                         bm.EndInit();
 
@@ -196,8 +197,9 @@ namespace ZenveMex.ViewModels
                                             Type = file.Extension.GetTypeString(),
                                             Date = file.LastWriteTime
                                         }).ToList();
-                    // Resets the selection to the first image and moves to page 0 when the folder
-                    // is not empty.
+                    // The old index belongs to the old list, so it is dropped first; then the
+                    // selection goes to the first image and page 0 when the folder is not empty.
+                    _selectedIndex = -1;
                     this.SelectedIndex = 0;
                     OnPropertyChanged("CurrentDirectory");
                     OnPropertyChanged("ActualItems");
