@@ -422,7 +422,7 @@ namespace ZenveMex.Media
 				case COSDManager.EKeys.KEY_RIGHT:
 					if (IsLowPanel(focusedItem))
 					{
-						(focusedItem as System.Windows.UIElement).MoveFocus(new System.Windows.Input.TraversalRequest(FocusNavigationDirection.Up));
+						(focusedItem as System.Windows.UIElement).MoveFocus(new System.Windows.Input.TraversalRequest(FocusNavigationDirection.Right));
 					}
 					else
 						if (focusedItem == EqPreAmp)

@@ -37,7 +37,7 @@ namespace ZenveMex.UserControls
 		int[] _spectrValues = new int[MaxSpectrCount];
 		double[] _spectrumValuesD = new double[MaxSpectrCount];
 		double _maximum;
-		bool _isChecked;
+		bool _isChecked = true;
 		string _actionText;
 		bool _isPresent;
 		/// <summary>
@@ -169,8 +169,6 @@ namespace ZenveMex.UserControls
 				_EqualizerControl.IsControlsEnabled = f;
 				_actionText = f ? "Turn off" : "Turn on";
 				_isPresent = f;
-				// The check state is forced on every refresh, whatever the user last picked.
-				_isChecked = true;
 				OnPropertyChanged("ActionText");
 				OnPropertyChanged("IsPresent");
 				OnPropertyChanged("IsOn");
