@@ -123,6 +123,8 @@ namespace ZenveMex.ViewModels
 
         public void ClearPoints()
         {
+            foreach (ValueItem item in Points)
+                item.UnSubscribe();
             Points.Clear();
         }
         /// <summary>
