@@ -184,6 +184,7 @@ namespace ZenveMex
             var vAlign = this.VerticalAlignment;
             switch (vAlign)
             {
+                case VerticalAlignment.Stretch: // the default, no vertical alignment set: placed like Top
                 case VerticalAlignment.Top:
                     // Vertical placement uses only the DPI factor koef, not the user scale.
                     Top = topRight.Y * koef + this.Margin.Top;
@@ -196,8 +197,7 @@ namespace ZenveMex
                     Top = topRight.Y * koef + (size.Height * userScale - itemHeightMapped) / 2;
                     break;
                 default:
-                    // Stretch and any other vertical alignment are not handled and throw; setting
-                    // VerticalAlignment to Stretch makes this method fail.
+                    // Only a value outside the VerticalAlignment enum reaches here, and it throws.
                     throw new InvalidOperationException();
             }
 
