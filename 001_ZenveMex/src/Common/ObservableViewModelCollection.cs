@@ -16,6 +16,9 @@ namespace ZenveMex.Common
         private readonly ObservableCollection<TSource> _source;
         private readonly Func<TModel, TViewModel> _viewModelFactory;
         private readonly SynchronizationContext _synchronizationContext = SynchronizationContext.Current;
+        // WPF gives each dispatcher operation its own context instance, so the capturing thread is
+        // recognised by the thread itself, not by the context.
+        private readonly Thread _synchronizationThread = Thread.CurrentThread;
 
         private readonly AutoResetEvent _isCollectionChangedFinished = new AutoResetEvent(true);
         private readonly AutoResetEvent _isRaiseCollectionChangedFinished = new AutoResetEvent(true);
@@ -37,9 +40,9 @@ namespace ZenveMex.Common
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            // On the capturing thread the event is raised before the change call returns; from any
-            // other thread it is posted and raised later.
-            if (SynchronizationContext.Current == _synchronizationContext)
+            // On the capturing thread, or when no context was captured, the event is raised before
+            // the change call returns; from any other thread it is posted and raised later.
+            if (_synchronizationContext == null || Thread.CurrentThread == _synchronizationThread)
             {                
                 RaiseCollectionChanged(e);
             }
@@ -75,6 +78,14 @@ namespace ZenveMex.Common
 
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // A source change made on another thread is applied on the capturing thread, so this
+            // list changes there together with its notification.
+            if (_synchronizationContext != null && Thread.CurrentThread != _synchronizationThread)
+            {
+                _synchronizationContext.Post(_ => OnSourceCollectionChanged(sender, e), null);
+                return;
+            }
+
             // Serialises source changes so that index-based edits from two threads cannot
             // interleave.
             _isCollectionChangedFinished.WaitOne();
