@@ -73,6 +73,11 @@ namespace ZenveMex.UserControls
             if (control != null)
             {
                 _items.Remove(control);
+                if (control == _selectedItem)
+                    SelectedItem = null;
+                if (control == _currentItem)
+                    CurrentItem = _selectedItem;
+                OnPropertyChanged("Items");
             }
         }
         #endregion
@@ -333,7 +338,11 @@ namespace ZenveMex.UserControls
             if (Mode == MultiVideoControlMode.IconsMode)
             {
 		        // Перейти на последний просмотренный элемент
-                CurrentItem = _lastCurrentItem ?? Items.Select((item) => item).First();
+                // A remembered item that was removed or is now the selected one is skipped.
+                var item = Items.Contains(_lastCurrentItem) ? _lastCurrentItem : Items.FirstOrDefault();
+                if (item == null)
+                    return false;
+                CurrentItem = item;
                 return true;
             }
             return false;
