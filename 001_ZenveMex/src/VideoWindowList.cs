@@ -43,7 +43,7 @@ namespace ZenveMex
 
         VideoPanelControl _selectedVideoPanel;
 
-        protected CGraphDescription[] Graphs;
+        protected CGraphDescription[] Graphs = new CGraphDescription[0];
         public BackgroundPanelsManager Backgrounds;
         public MultiVideoControlViewModel MVC;
 
@@ -91,7 +91,7 @@ namespace ZenveMex
                 lDel.AddRange(PlaybackGraphs);
 
                 bool bForceShowMultiChannel = false;
-                int oldCount = PlaybackGraphs.Count;
+                int oldCount = VideoPanels.Count;
 
                 foreach (CGraphDescription gd in Graphs)
                 {
@@ -137,8 +137,7 @@ namespace ZenveMex
                 }
                 lDel.Clear();
 
-                // Counts only video panels, not background graphs, while oldCount also counted
-                // backgrounds, so the two can differ even when nothing was added.
+                // Counts only video panels, not background graphs, as oldCount does.
                 int playbackCount = VideoPanels.Count;
                 if (playbackCount > 1)
                 {
@@ -263,7 +262,7 @@ namespace ZenveMex
                         // If the selected graph is NonMosaic, the last graph in Graphs that is not
                         // NonMosaic becomes the one kept open; all other playback graphs are
                         // closed.
-                        if (this.GetDescription(_selectedGraphID).m_Type == CGraphDescription.EType.DsChannel)
+                        if (this.GetGraphType(_selectedGraphID) == CGraphDescription.EType.DsChannel)
                         {
                             for (int i = 0; i < Graphs.Length; i++)
                             {
@@ -293,7 +292,7 @@ namespace ZenveMex
         /// <summary>
         /// Pulls the graph list from the engine, rebuilds panels, then places every non-current
         /// panel in its own PiP window and moves each native video window to its panel's client
-        /// rectangle. A null list clears PlaybackGraphs and Graphs and stops there.
+        /// rectangle. A null list counts as an empty one, so every panel and PiP window goes.
         /// </summary>
         public void RefreshGraphList(CGraph currentGr)
         {
@@ -314,9 +313,8 @@ namespace ZenveMex
             }
             else
             {
-                this.PlaybackGraphs.Clear();
-                this.Graphs = null;
-                return;
+                this.Graphs = new CGraphDescription[0];
+                this.UpdateTabControlWindowList();
             }
 
 
