@@ -8,7 +8,7 @@ namespace ZenveMex.UserControls
 {
     /// <summary>
     /// Border, text and spacing settings for the thumbnails. Cached pens and brushes are built on
-    /// first use and dropped whenever the colour they come from changes.
+    /// first use and dropped whenever the colour or width they come from changes.
     /// </summary>
     public class MultiVideoStyleSettings
     {
@@ -89,9 +89,9 @@ namespace ZenveMex.UserControls
             {
                 if (_borderWidth != value)
                 {
-                    // The cached pen is not reset here, so a pen already built keeps the old
-                    // width.
                     _borderWidth = value;
+                    // The pen is rebuilt on next read with the new width.
+                    _borderPen = null;
                     OnChanged();
                 }
             }
@@ -260,7 +260,7 @@ namespace ZenveMex.UserControls
                 if (_selectedBorderWidth != value)
                 {
                     _selectedBorderWidth = value;
-                    // The cached selected pen keeps its width until its colour changes.
+                    _selectedBorderPen = null;
                     OnChanged();
                 }
             }
