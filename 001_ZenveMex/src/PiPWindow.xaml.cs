@@ -27,7 +27,7 @@ namespace ZenveMex
 
             WindowInteropHelper child = new WindowInteropHelper(this);
             WindowInteropHelper helper = new WindowInteropHelper(Application.Current.MainWindow);
-            SetParent(child.Handle, helper.Handle);
+            SetParent(child.EnsureHandle(), helper.Handle);
             
 
         }
