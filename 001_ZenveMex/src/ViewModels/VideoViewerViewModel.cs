@@ -514,7 +514,10 @@ namespace ZenveMex.ViewModels
         {
             if (e.PropertyName == "CurrentPreviewContent")
             {
-                CurrentPreviewContent = Channels.CurrentPreviewContent;
+                if (!IsLocalMenuVisible)
+                {
+                    CurrentPreviewContent = Channels.CurrentPreviewContent;
+                }
             }
             else if (e.PropertyName == "ChannelsMode")
             {
@@ -1089,7 +1092,7 @@ namespace ZenveMex.ViewModels
 
         public void ActionList_WaitCursorOn(bool searchMode,bool on)
         {
-            System.Windows.Input.Mouse.OverrideCursor = on ? System.Windows.Input.Cursors.Wait : System.Windows.Input.Cursors.Arrow;
+            System.Windows.Input.Mouse.OverrideCursor = on ? System.Windows.Input.Cursors.Wait : null;
         }
 
         public bool ActionList_Exit()
