@@ -204,7 +204,7 @@ namespace ZenveMex
             if (_CurrentForm != null && !_CurrentForm.ToggleChannelList())
             {
                 SwitchToScreenForm(EMainMenuActionsID.TV);
-                _CurrentForm.ToggleChannelList();
+                _videoViewer.ToggleChannelList();
             }
         }
 
