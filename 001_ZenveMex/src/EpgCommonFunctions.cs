@@ -136,6 +136,10 @@ namespace ZenveMex
                             {
                                 newIndex = FindDownIndex(lv, -1);
                             }
+                            else
+                            {
+                                newIndex = FindUpIndex(lv, lv.Items.Count);
+                            }
 
                             cnt--;
                         }
