@@ -69,10 +69,12 @@ namespace ZenveMex.UserControls
       }
 
       // Moves past disabled items. At an end, it wraps only when cyclic moving is on; otherwise
-      // CurrentItem becomes null and the loop stops.
+      // CurrentItem becomes null and the loop stops. It also stops after one step per item, so a
+      // wrapping round with every item disabled ends.
       if (cmd == COSDManager.EKeys.Key_VK_DOWN || cmd == COSDManager.EKeys.Key_VK_UP)
       {
         object previousItem = Items.CurrentItem;
+        int steps = 0;
         do
         {
           bool moved = cmd == COSDManager.EKeys.Key_VK_UP ? Items.MoveCurrentToPrevious() : Items.MoveCurrentToNext();
@@ -83,9 +85,9 @@ namespace ZenveMex.UserControls
             else
               Items.MoveCurrentToFirst();
           }
-        } while (Items.CurrentItem != null && !(Items.CurrentItem as ContextMenuItemViewModel).IsEnabled);
+        } while (Items.CurrentItem != null && !(Items.CurrentItem as ContextMenuItemViewModel).IsEnabled && ++steps < Items.Count);
 
-        if (Items.CurrentItem != null)
+        if (Items.CurrentItem != null && (Items.CurrentItem as ContextMenuItemViewModel).IsEnabled)
         {
           if (previousItem != null)
             (previousItem as ContextMenuItemViewModel).IsSelected = false;
