@@ -45,7 +45,7 @@ namespace ZenveMex.UserControls
 				}
 			}
 			if (n < 0) return;
-			if (RecordItemsListBox.SelectedIndex <= n && RecordItemsListBox.SelectedIndex > 0)
+			if (RecordItemsListBox.SelectedIndex >= n && RecordItemsListBox.SelectedIndex > 0)
 				RecordItemsListBox.SelectedIndex--;
 		}
 		/// <summary>
@@ -97,7 +97,8 @@ namespace ZenveMex.UserControls
 
 		private void Animation_Completed(object sender, EventArgs e)
 		{
-			animation.Completed -= Animation_Completed;
+			localMenuLevelChangedSB.Completed -= Animation_Completed;
+			localMenuLevelChangedSBBack.Completed -= Animation_Completed;
 		}
 
 		/// <summary>
@@ -164,9 +165,8 @@ namespace ZenveMex.UserControls
 		}
 		private void LocalMenu_Unloaded(object sender, RoutedEventArgs e)
 		{
-			// Unsubscribes only when animation is on; if the option changed after loading, the
-			// handler stays attached.
-			if (CMyOptions._m.UI.m_bAnimation && currentPath != null)
+			// Unsubscribes whatever the animation option, as Loaded subscribes whatever it.
+			if (currentPath != null)
 			{
 				((INotifyCollectionChanged)currentPath).CollectionChanged -= currentPath_CollectionChanged;
 			}
