@@ -396,8 +396,9 @@ namespace ZenveMex.ViewModels
                 return;
             }
 
+            this.SelectedItemIndex = CurrentRoot.ChildItems.IndexOf(selectedItem);
             this.SelectedItem = selectedItem;
-            DoSelectionAction();
+            DoMenuSelectionAction();
         }
 
         /// <summary>
@@ -523,8 +524,8 @@ namespace ZenveMex.ViewModels
                             }
                             break;
                         case LocalMenuMode.Recording:
-                            // Leaving the last recording needs cyclic moving; if search cannot
-                            // take focus, focus returns to the menu.
+                            // Leaving the last recording needs cyclic moving; it goes to search,
+                            // or back to the menu if search cannot take focus.
                             if (SelectedRecordingItemIndex < RecordingItems.Count - 1 && RecordingItems.Count > 0)
                                 this.SelectedRecordingItemIndex++;
                             else if (CMyOptions._m.UI.m_bСyclicMoving)
@@ -534,6 +535,8 @@ namespace ZenveMex.ViewModels
                                     this.CurrentMode = LocalMenuMode.Menu;
                                     _myLocalMenu.IMyLocalMenu_ForcusToMenu(false);
                                 }
+                                else
+                                    this.CurrentMode = LocalMenuMode.Search;
                             }
                             break;
                     }
