@@ -92,8 +92,8 @@ namespace ZenveMex.ViewModels
 
         internal bool CanSelectPrevItem()
         {
-            // From -1, the previous move sets the index to -2, which is out of range for Items.
-            return !(Items == null || Items.Count == 0 || SelectedIndex == 0);
+            // At 0, or with nothing selected (-1), there is no previous entry to move to.
+            return !(Items == null || Items.Count == 0 || SelectedIndex <= 0);
         }
 
         internal bool SelectNextItem()
