@@ -335,6 +335,9 @@ namespace ZenveMex.UserControls
                     //there is a problem! sometimes this is null 
                     container = ItemContainerGenerator.ContainerFromIndex(SelectedIndex);
                 }
+
+                if (container is ListBoxItem)
+                    ((ListBoxItem)container).Focus();
             }
             finally
             {
@@ -417,7 +420,7 @@ namespace ZenveMex.UserControls
             if (_selectionTemplate != null && _selectionTemplate.IsVisible)
             {
                 var result = GetSelection();
-                if (result.Item1 != null && IsFocused)
+                if (result.Item1 != null && (IsFocused || result.Item1.IsFocused))
                 {
                     if (result.Item1.IsLoaded)
                     {
