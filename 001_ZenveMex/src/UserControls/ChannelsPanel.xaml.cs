@@ -83,9 +83,9 @@ namespace ZenveMex.UserControls
 		/// </summary>
 		private void currentPath_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 			{
-			// The storyboards are only played when cyclic moving is on, even though they are
-			// fetched under the animation option.
-			if (!CMyOptions._m.UI.m_bСyclicMoving)
+			// The storyboards are only played when the animation option is on, the option they
+			// are fetched under.
+			if (!CMyOptions._m.UI.m_bAnimation)
 				return;
 
 			animation =
@@ -96,17 +96,18 @@ namespace ZenveMex.UserControls
 			if (animation == null)
 				return;
 
-			// Completed is subscribed again every time the animation starts and removed once in
-			// Animation_Completed. A restart before completion stacks a second handler.
+			// Completed is subscribed again every time the animation starts and removed from both
+			// storyboards in Animation_Completed.
 			animation.Completed += new EventHandler(Animation_Completed);
 			animation.Begin();
 			}
 
 		private void Animation_Completed(object sender, EventArgs e)
 			{
-			// Removes the handler from whichever storyboard is now in the field. If it was
-			// switched in the meantime, the first storyboard keeps its handler.
-			animation.Completed -= new EventHandler(Animation_Completed);
+			// Removes the handler from both storyboards, as the field may have been switched to the
+			// other one in the meantime.
+			channelListLevelChangedSB.Completed -= new EventHandler(Animation_Completed);
+			channelListLevelChangedSBBack.Completed -= new EventHandler(Animation_Completed);
 			}
 
 		private void BackButton_Click(object sender, RoutedEventArgs e)
@@ -205,9 +206,14 @@ namespace ZenveMex.UserControls
 		public void ShowChannelMenu()
 			{
 			Channels.HideSelection();
-			// InitAndSetVM returns null when there is no view model or no item container, so
-			// crmvm.Items below would throw.
+			// InitAndSetVM returns null when there is no view model or no item container; then no
+			// menu opens and the selection highlight is shown again.
 			ChannelsContextMenuViewModel crmvm = InitAndSetVM(true);
+			if (crmvm == null)
+				{
+				Channels.ShowSelection();
+				return;
+				}
 			Channels.ContextMenu.IsOpen = true;
 			crmvm.Items[0].IsSelected = true;
 			// The handler removes itself on close, so each opening of the menu adds exactly one
@@ -277,14 +283,11 @@ namespace ZenveMex.UserControls
 			}
 
 		/// <summary>
-		/// Unsubscribes only under the same animation flag that was tested on load. If the option
-		/// changes while the panel is shown, the handler stays attached.
+		/// Unsubscribes whatever the animation option is now, so a change of the option while the
+		/// panel is shown does not leave the handler attached.
 		/// </summary>
 		private void channelsPanel_Unloaded( object sender, RoutedEventArgs e )
 			{
-			if (!CMyOptions._m.UI.m_bAnimation)
-				return;
-
 			if( currentPath != null )
 				currentPath.CollectionChanged -= new NotifyCollectionChangedEventHandler( currentPath_CollectionChanged );
 			}
