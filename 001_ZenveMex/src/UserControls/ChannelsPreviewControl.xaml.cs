@@ -181,8 +181,8 @@ namespace ZenveMex.UserControls
 			}
 
 		/// <summary>
-		/// Node under the pointer at the last mouse-down. A click is reported on mouse-up, even
-		/// when the button is released over another node.
+		/// Node under the pointer at the last mouse-down, cleared on mouse-up. A click is reported
+		/// on mouse-up, even when the button is released over another node.
 		/// </summary>
 		ViewModels.ChannelNodeViewModel _mouseDownNode = null;
 
@@ -202,6 +202,7 @@ namespace ZenveMex.UserControls
 			if( e.ChangedButton == System.Windows.Input.MouseButton.Left || e.ChangedButton == System.Windows.Input.MouseButton.Right )
 				if( _mouseDownNode != null )
 					OnNodeMouseClick( new ChannelNodeMouseClickEventArgs( _mouseDownNode, e.MouseDevice, e.Timestamp, e.ChangedButton ) );
+			_mouseDownNode = null;
 
 			base.OnPreviewMouseUp(e);
 			}
