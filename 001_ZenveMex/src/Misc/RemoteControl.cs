@@ -404,12 +404,12 @@ namespace ZenveMex.Misc
         }
     
         /// <summary>
-        /// Keyboard focus is preferred. The main window's logical focus is the fallback, and it
-        /// needs Application.Current to be non-null when nothing has keyboard focus.
+        /// Keyboard focus is preferred. The main window's logical focus is the fallback; with no
+        /// application or main window, the result is null.
         /// </summary>
         public static IInputElement GetFocusedElement()
         {
-            return Keyboard.FocusedElement ?? FocusManager.GetFocusedElement(Application.Current.MainWindow);
+            return Keyboard.FocusedElement ?? (Application.Current == null || Application.Current.MainWindow == null ? null : FocusManager.GetFocusedElement(Application.Current.MainWindow));
         }
 
         /// <summary>
