@@ -71,9 +71,9 @@ namespace ZenveMex.UserControls
 		/// </summary>
 		public bool OnRemoteControlKey(ProgDvbNet.COSDManager.EKeys key)
 		{
-			// Focus is taken first so the IsFocused checks below work when the key comes from the
-			// remote hook and not from the keyboard.
-			this.Focus();
+			// The window is activated first so the IsFocused checks below work when the key comes
+			// from the remote hook and not from the keyboard; the focused button keeps its focus.
+			this.Activate();
 			switch (key)
 			{
 				case ProgDvbNet.COSDManager.EKeys.CANCEL:
