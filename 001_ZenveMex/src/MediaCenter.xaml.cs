@@ -197,7 +197,7 @@ namespace ZenveMex
         {
             is_start_errror = false;
             string msg = ProgDvbNet.EngineErrorReportDialog.GetErrorMessageText(this);
-            if (msg != null)
+            if (!string.IsNullOrEmpty(msg))
             {
                 is_start_errror = true;
                 System.Windows.Forms.MessageBox.Show(this, msg, ProgDvbNet.Loc.GetString("MessageBoxCaption_Error"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
